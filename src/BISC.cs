@@ -8,10 +8,10 @@ using UnityEngine;
 public class BISC : MonoBehaviour
 {
     /// <summary>
-    /// RESBUFFULL stands for "no answer yet"; CoWaitVecrsionCheck polls until MsgVersionCheck
+    /// CHEKING stands for "no answer yet"; CoWaitVecrsionCheck polls until MsgVersionCheck
     /// replaces it.
     /// </summary>
-    private VersionCheck.RES m_eVersionCheck = VersionCheck.RES.RESBUFFULL;
+    private VersionCheck.RES m_eVersionCheck = VersionCheck.RES.CHEKING;
     public UILabel m_lpMessageText = null;
     public TempMsgBox m_lpTempMsgBox = null;
     public MessageButtonDlgBox m_lpMsgBtnDlg = null;
@@ -160,7 +160,7 @@ public class BISC : MonoBehaviour
             m_lpMessageText.text = "Check version...";
         }
 
-        while (m_eVersionCheck == VersionCheck.RES.RESBUFFULL)
+        while (m_eVersionCheck == VersionCheck.RES.CHEKING)
             yield return null;
 
         if (m_eVersionCheck == VersionCheck.RES.RUNOK)
@@ -222,7 +222,7 @@ public class BISC : MonoBehaviour
     /// </summary>
     private void OnLogInResult(NetworkManager.RESULT eResult)
     {
-        if (eResult == NetworkManager.RESULT.OK)
+        if (eResult == NetworkManager.RESULT.SUCCESS)
         {
             RALRITECIgawHandler.Instance.FirstTimeExperience("Login");
             Move();

@@ -94,7 +94,7 @@ public class CharInfoSc : MonoBehaviour
     /// Index 7 means a whole-set item that fills slots 0 to 4; any other index is offset by scSlot,
     /// and a result past the array end is ignored without touching the category.
     /// </summary>
-    public void SetInfo(int index, sbyte scSlot, CostumeData cData)
+    public void SetInfo(int index, sbyte scSlot, CostumeData cData = null)
     {
         if (index == 7)
             index = -1;
@@ -306,7 +306,7 @@ public class CharInfoSc : MonoBehaviour
     /// <summary>
     /// Remembers the target and state so a language change can rebuild this popup.
     /// </summary>
-    public void SetCostumeInfoHelp(bool state, CostumeData cData)
+    public void SetCostumeInfoHelp(bool state, CostumeData cData = null)
     {
         m_lpSetPreviewTarget = cData;
         m_bSetPreviewState   = state;

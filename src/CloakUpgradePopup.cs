@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UserData;
+using static UserData;
 
 public class CloakUpgradePopup : MonoBehaviour
 {

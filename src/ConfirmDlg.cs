@@ -50,7 +50,7 @@ public class ConfirmDlg : MonoBehaviour
     /// Sets the text and the notify id for the next answer. A null or empty warning hides the
     /// warning label, and bActivate false fills the dialog without showing it.
     /// </summary>
-    public void ChangeMessage(long lNortifyID, string strTitle, string strMessage, string strWaring, bool bActivate = true)
+    public void ChangeMessage(long lNortifyID, string strTitle, string strMessage, string strWaring = null, bool bActivate = true)
     {
         m_lNortifyID = lNortifyID;
 

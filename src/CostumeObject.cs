@@ -169,7 +169,7 @@ public class CostumeObject : MonoBehaviour
     /// <param name="State"></param>
     public virtual void BtnUISet(CostumeState State)
     {
-        if (State == CostumeState.Available)
+        if (State == CostumeState.NeedBuy)
         {
             BgBack.spriteName       =   "basics_box_02";
             BtnImage.spriteName     =   "Common_01";

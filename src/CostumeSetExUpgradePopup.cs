@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UserData;
+using static UserData;
 
 /// <summary>
 /// Level-up popup for a costume set. It costs three kinds of stone plus gems, and once max level is

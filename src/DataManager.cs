@@ -79,7 +79,7 @@ public class DataManager : MonoBehaviour
         GameManager.GMInit();           // 하단에서 KEY_UPGRADE를 체크 해주기 때문에 데이터 초기화 전에 호출해주어야 함.
 
 
-        NetworkManager.Instance.ApplyLoadedData();
+        NetworkManager.Instance.ApplyLoadedData(true);
         ApplyLoadData();
         MissionManager.OnGameStarted();
         PetBaseCountCheck();
@@ -592,7 +592,7 @@ public class DataManager : MonoBehaviour
 			{
 				UserData.UserCostume item = new UserData.UserCostume();
 				item.ID     = 9000 + i;
-				item.Type   = (ITEM_TYPE)(1 + i);
+				item.Type   = (int)(ITEM_TYPE)(1 + i);
 				item.Category   = (int)CostumeSet.COSTUME;
 				item.CostumeEquip   = true;
 				UserData.GameData.UserCostumeInfo2.Add(item);
@@ -607,7 +607,7 @@ public class DataManager : MonoBehaviour
 			{
 				UserData.UserCostume item = new UserData.UserCostume();
 				item.ID     = 9000 + i;
-				item.Type   = (ITEM_TYPE)(1 + i);
+				item.Type   = (int)(ITEM_TYPE)(1 + i);
 				item.Category   = (int)CostumeSet.COSTUME;
 				item.CostumeEquip   = true;
 				UserData.GameData.UserCostumeBuyInfo.Add(item);

@@ -7,6 +7,10 @@ using System.Collections.Generic;
 /// </summary>
 public class FontManager : MonoBehaviour {
 	private static FontManager _Instance;
+	// CreateFont's Sign and Type as WeaponList names them: a spent (minus) coin sprite number.
+	public enum CreateType { CREATETYPE_SPRITE = 1 }
+	public enum SpriteNumber { UPGRADE = 3 }
+
 	public static FontManager Instance{
 		get{
 			// Lazily found on first access, so callers get null if no FontManager exists in the

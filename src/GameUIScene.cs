@@ -621,7 +621,7 @@ public class GameUIScene : MonoBehaviour {
 	/// Pushes the live counter for one buff into its timer widget. Types 0 to 3 are the attack,
 	/// move, coin and exp buffs, and 4 is the pet buff. isCheck is not read.
 	/// </summary>
-	public void BuffText(int Type, bool isCheck)
+	public void BuffText(int Type, bool isCheck = false)
 	{
 		if(Type == 0)
 		{

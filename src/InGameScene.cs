@@ -2176,9 +2176,9 @@ public class InGameScene : MonoBehaviour
 				
 				// Cloak 7 boosts only the part of UserStat[7] above 1. For example, stat 1.5 with
 				// val2 20 gives 1.5 + 0.5 * 0.2 = 1.6.
-				decimal MulSalary = GameManager.UserStat[7] - new decimal(1.0M);
+				decimal MulSalary = GameManager.UserStat[7] - 1.0M;
 				
-				decimal val3 = MulSalary * val2 * new decimal(0.01M);
+				decimal val3 = MulSalary * val2 * 0.01M;
 				
 				TotalDamage = PlayerDamage * (BigDecimal)GameManager.UserStat[3] * (BigDecimal)ModeMultiple * (BigDecimal)(GameManager.UserStat[7] + val3) * (BigDecimal)AbilityMultiple * (BigDecimal)GameManager.ATKPOWER;
 			}
@@ -2201,7 +2201,7 @@ public class InGameScene : MonoBehaviour
             
             if (val2 > 0)
             {
-                TotalDamage = TotalDamage + (TotalDamage * (BigDecimal)val2 * (BigDecimal)new decimal(0.01M));
+                TotalDamage = TotalDamage + (TotalDamage * (BigDecimal)val2 * (BigDecimal)0.01M);
             }
         }
 
@@ -2286,7 +2286,7 @@ public class InGameScene : MonoBehaviour
 
             if (isCri)
             {
-                Damage *= (BigDecimal)(GameManager.UserStat[4] + new decimal(1.0M) + ((decimal)ClassInfo.Critical / 1000.0M));
+                Damage *= (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)ClassInfo.Critical / 1000.0M));
 
                 Damage *= new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero) / 100f));
             }
@@ -2418,7 +2418,7 @@ public class InGameScene : MonoBehaviour
 						
 						if (isCri)
 						{
-							Damage *= (BigDecimal)(GameManager.UserStat[4] + new decimal(1.0M) + ((decimal)Class.Critical / 1000.0M));
+							Damage *= (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)Class.Critical / 1000.0M));
 
                             Damage *= new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero) / 100f));
                         }
@@ -2504,7 +2504,7 @@ public class InGameScene : MonoBehaviour
 						
 						if (isCri)
 						{
-							Damage *= (BigDecimal)(GameManager.UserStat[4] + new decimal(1.0M) + ((decimal)Class.Critical / 1000.0M));
+							Damage *= (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)Class.Critical / 1000.0M));
 
                             Damage *= new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero) / 100f));
                         }
@@ -2522,7 +2522,7 @@ public class InGameScene : MonoBehaviour
 							
 							if (val2 > 0)
 							{
-								Damage = Damage + (Damage * (BigDecimal)val2 * (BigDecimal)new decimal(0.01M));
+								Damage = Damage + (Damage * (BigDecimal)val2 * (BigDecimal)0.01M);
 							}
 						}
 						
@@ -2584,7 +2584,7 @@ public class InGameScene : MonoBehaviour
 		//보유 HP 계산
 		BigDecimal CurrentUserHP = BigDecimal.ParseExponent(UserData.GameData.Hp);
 		BigDecimal MaxUserHP = UserData.Instance.UserHP(UserData.GameData.Level , (GameManager.TVSCENE != TvState.MainTv));
-		BigDecimal AddUserHP = new BigDecimal(BigDecimal.ParseExponent(RandomValue.ToString())) * (BigDecimal)new decimal(0.01M) * MaxUserHP;
+		BigDecimal AddUserHP = new BigDecimal(BigDecimal.ParseExponent(RandomValue.ToString())) * (BigDecimal)0.01M * MaxUserHP;
 
         if (GameManager.TVSCENE == TvState.TowerTv)
         {
@@ -2693,7 +2693,7 @@ public class InGameScene : MonoBehaviour
         {
 			// Defense removes damage * (ability + costume% - 1). For example, ability 1.2 with no
 			// costume bonus removes 20%.
-			damage -= damage * (BigDecimal)(UserData.GameData.UserAbility[1] + (GameManager.CostumeUpgradeValue(GameManager.lpCurrentHero.aCostumeEquipInfo[1].ID, ABILITYTYPE.DEFENCE, UserData.GameData.eCurrentHero) * new decimal(0.01M)) - new decimal(1.0M));
+			damage -= damage * (BigDecimal)(UserData.GameData.UserAbility[1] + (GameManager.CostumeUpgradeValue(GameManager.lpCurrentHero.aCostumeEquipInfo[1].ID, ABILITYTYPE.DEFENCE, UserData.GameData.eCurrentHero) * 0.01M) - 1.0M);
         }
         	
 
@@ -2791,7 +2791,7 @@ public class InGameScene : MonoBehaviour
 
 		if(UserData.GameData.UserAbility[1] != 1.0M)
         {
-            damage -= damage * (BigDecimal)(UserData.GameData.UserAbility[1] + (GameManager.CostumeUpgradeValue(GameManager.lpCurrentHero.aCostumeEquipInfo[1].ID, ABILITYTYPE.DEFENCE, UserData.GameData.eCurrentHero) * new decimal(0.01M)) - new decimal(1.0M));
+            damage -= damage * (BigDecimal)(UserData.GameData.UserAbility[1] + (GameManager.CostumeUpgradeValue(GameManager.lpCurrentHero.aCostumeEquipInfo[1].ID, ABILITYTYPE.DEFENCE, UserData.GameData.eCurrentHero) * 0.01M) - 1.0M);
         }
 
         if (!isPDie)
@@ -3828,7 +3828,7 @@ public class InGameScene : MonoBehaviour
         
 										DamageCri *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS;
 							            
-							            Damage = DamageCri * (BigDecimal)(GameManager.UserStat[4] + new decimal(1.0M) + ((decimal)Class.Critical / 1000.0M));
+							            Damage = DamageCri * (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)Class.Critical / 1000.0M));
 							        }
 						        }
 					        }
@@ -3924,7 +3924,7 @@ public class InGameScene : MonoBehaviour
 
 									DamageCri *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS;
 
-                                    Damage = DamageCri * (BigDecimal)(GameManager.UserStat[4] + new decimal(1.0M) + ((decimal)Class.Critical / 1000.0M));
+                                    Damage = DamageCri * (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)Class.Critical / 1000.0M));
                                 }
                             }
                         }

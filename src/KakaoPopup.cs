@@ -180,7 +180,7 @@ public class KakaoPopup : MonoBehaviour
 		// Save before logout, because scene 0 is loaded straight after and this panel is torn
 		// down.
 		DataManager.SaveUserData(SAVEPOINT.QUIT);
-		NetworkManager.Instance.Logout();
+		NetworkManager.Instance.Logout(true);
 		Application.LoadLevel(0);
 	}
 

@@ -71,7 +71,7 @@ public class LanguagetOptionPopup : MonoBehaviour
 			// Save before applying so the choice survives a restart even if the change fails
 			// partway.
 			LocaleManager.SaveLanguageOption(componentInChildren.eLanguage);
-			LocaleManager.Instance.ChangeLanguage(componentInChildren.eLanguage);
+			LocaleManager.Instance.ChangeLanguage(componentInChildren.eLanguage, true);
 		}
 	}
 

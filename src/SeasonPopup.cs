@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-using Define;
+using static Define;
 using SharpBag.Math;
 
 /// <summary>

@@ -31,7 +31,7 @@ public class SoundManagerSc : MonoBehaviour
     /// 사운드 객체 리소스 연결
     /// </summary>
     /// <param name="Type">Type.</param>
-    public static void SetSoundSource(SoundType Type, bool On, bool Save)
+    public static void SetSoundSource(SoundType Type, bool On, bool Save = false)
     {
         // One shared background object is created lazily and reused, so a new BGM replaces the
         // clip of the previous one instead of layering.

@@ -131,7 +131,7 @@ public class StoreObject : MonoBehaviour
 		SoundManagerSc.EffectPlaySound (obj, SoundManagerSc.SoundType.BUTTON);
 
 		// Packages and jewel goods open different purchase popups.
-		BasePopup.TYPE type = (isPackge) ? BasePopup.TYPE.BUY_PACKAGE : BasePopup.TYPE.BUY_JEWEL;
+		BasePopup.TYPE type = (isPackge) ? BasePopup.TYPE.PACKAGE_SHOP : BasePopup.TYPE.STORE_SHOP;
 		PopupControl.Instance.BasePopup ();
 		BasePopup.Instance.SetInfo (type, m_lpGoodsData.strProductCode);
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Define;
+using static Define;
 
 /// <summary>
 /// Confirmation popup for quitting, saving, or an unprocessed purchase; the mode picks the text and

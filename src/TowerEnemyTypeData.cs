@@ -11,6 +11,9 @@ public class TowerEnemyTypeData
 {
 	public int		Type;						//	Type
 
+	// NONE asks TowerMode.SpawnEnemy for a random non-tower type; TOWER is the tower itself.
+	public enum TYPE { NONE = 0, TOWER = 1 }
+
 	/// <summary>
 	/// A rate of 1.0 leaves the base stat unchanged, which is why the constructor starts from 1
 	/// rather than 0.

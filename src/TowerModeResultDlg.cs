@@ -1,5 +1,5 @@
 using UnityEngine;
-using TowerMode;
+using static TowerMode;
 
 /// <summary>
 /// Results dialog for a tower challenge: shows win or fail panels, five reward counts, stage, play
