@@ -1,0 +1,153 @@
+// Stand-ins for Unity's rendering, audio, animation, particles, physics picking and art assets
+// (the Unity engine is not here): they keep what is set on them and draw or play nothing.
+// Physics raycasts hit the object the host named in its last click, when it has a Collider.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object { }
+
+	public class Texture2D : Texture
+	{
+		[SerializeField] byte[] m_image = new byte[0];
+		public int width, height;
+		public Texture2D() : this(2, 2) { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public bool LoadImage(byte[] data)
+		{
+			m_image = data ?? new byte[0];
+			return true;
+		}
+		public byte[] EncodeToPNG() => (byte[])m_image.Clone();
+	}
+
+	public class AudioClip : Object { }
+	public class Font : Object { }
+	public class RuntimeAnimatorController : Object { }
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) => new Shader { name = name };
+	}
+
+	public class Material : Object
+	{
+		public Shader shader;
+		public int renderQueue = 2000;
+	}
+
+	public class Renderer : Component
+	{
+		[SerializeField] Material m_material;
+		[SerializeField] public bool enabled = true;
+		public Material material
+		{
+			get { return m_material ?? (m_material = new Material { name = name }); }
+			set { m_material = value; }
+		}
+		public Material[] materials
+		{
+			get { return new Material[] { material }; }
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class ParticleRenderer : Renderer { }
+	public class ParticleSystemRenderer : Renderer { }
+
+	public class ParticleSystem : Component
+	{
+		[SerializeField] bool m_playing;
+		public bool isPlaying => m_playing;
+		public void Play() => m_playing = true;
+		public void Stop() => m_playing = false;
+		public void Clear() { }
+	}
+
+	public class Animator : Behaviour
+	{
+		public RuntimeAnimatorController runtimeAnimatorController;
+		public float speed = 1f;
+		readonly HashSet<string> m_triggers = new HashSet<string>();
+		public void SetTrigger(string name) => m_triggers.Add(name);
+		public void ResetTrigger(string name) => m_triggers.Remove(name);
+		public bool IsTriggerSet(string name) => m_triggers.Contains(name);
+	}
+
+	public class AnimationState { }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop;
+		public bool playOnAwake = true;
+		public float volume = 1f;
+		[SerializeField] bool m_playing;
+		public bool isPlaying => m_playing;
+		public void Play() => m_playing = true;
+	}
+
+	public class Camera : Behaviour
+	{
+		public float orthographicSize = 5f;
+		// The first enabled camera of the running world.
+		public static Camera main
+		{
+			get
+			{
+				foreach (Object o in Engine.Running(typeof(Camera)))
+					if (((Camera)o).enabled) return (Camera)o;
+				return null;
+			}
+		}
+		public Ray ScreenPointToRay(Vector3 position) => new Ray(position, Vector3.forward);
+	}
+
+	public class Terrain : Behaviour
+	{
+		public bool drawTreesAndFoliage = true;
+	}
+
+	public class Collider : Component
+	{
+		[SerializeField] public bool enabled = true;
+
+		// Hit when this is the clicked object's collider.
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			if (!enabled || m_destroyed || !m_gameObject.Running || !ReferenceEquals(Physics.s_clickTarget, m_gameObject)) return false;
+			hitInfo.collider = this;
+			hitInfo.point = transform.position;
+			return true;
+		}
+	}
+
+	public class BoxCollider : Collider { }
+
+	public static class Physics
+	{
+		internal static GameObject s_clickTarget;
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			hitInfo = new RaycastHit();
+			GameObject target = s_clickTarget;
+			if (!Object.Alive(target) || !target.Running) return false;
+			foreach (Collider c in target.GetComponents<Collider>())
+				if (c.Raycast(ray, out hitInfo, float.MaxValue)) return true;
+			return false;
+		}
+	}
+
+	public class LightmapData
+	{
+		public Texture2D lightmapFar;
+	}
+
+	public static class LightmapSettings
+	{
+		public static LightmapData[] lightmaps = new LightmapData[0];
+	}
+}
