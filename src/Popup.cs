@@ -1,0 +1,41 @@
+/// <summary>
+/// The popup PopupControl.MovePopup opens (GameManager.popup); None opens nothing. Save_LoadPopup
+/// is the BasePopup shown over another popup.
+/// </summary>
+public enum Popup
+{
+	None,
+	MainStoryPopup,
+	BasePopup,
+	OptionPopup,
+	SeasonPopup,
+	MercenaryStoryPopup,
+	AttendancePopup,
+	SystemConfirmPopup,
+	CreditPopup,
+	CouponPopup,
+	TutorialPopup,
+	ResultPopup,
+	Result2Popup,
+	ReviewPopup,
+	AdvertisingPopup,
+	CrossShockPopup,
+	Save_LoadPopup,
+	GifticonShopPopup,
+	GetCoinPopup,
+	CostumeUpgradePopup,
+	CostumeSetExUpgradePopup,
+	RaidResultPopup,
+	RaidOpenPopup,
+	RaidShopPopup,
+	MessagePopup,
+	SaveBackupListPopup,
+	MailListPopup,
+	CloakUpgradePopup,
+	MissionPopup,
+	HeroPurchasePopup,
+	RankingPopup,
+	KakaoPopup,
+	GooglePopup,
+	FriendsPopup,
+};
