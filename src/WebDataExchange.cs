@@ -109,7 +109,7 @@ public class WebServerInfo
     
     static string m_strGUID = string.Empty;
 	static string m_strToken = string.Empty;
-    static string s_strWebServerURL = "https://gameserver.example";
+    static string s_strWebServerURL = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://gameserver.example";
 
 	static public string strGUID
 	{
