@@ -450,7 +450,7 @@ public class DataManager : MonoBehaviour
 	//====================================================================================================
 #region void SAVE_DATA() ***************************************************************
 
-	public static void SaveUserData(SAVEPOINT eSavePoint, bool bForce, bool bApplyPlayData, bool bFlush = true, System.Action<WEBRESULT> lpResultProc = null)
+	public static void SaveUserData(SAVEPOINT eSavePoint, bool bForce = false, bool bApplyPlayData = true, bool bFlush = true, System.Action<WEBRESULT> lpResultProc = null)
 	{
 		if(NetworkManager.Instance.bDuplicateLogin == true)
 			return;
@@ -1183,7 +1183,7 @@ public class DataManager : MonoBehaviour
 			lpBackupData.ParsingManagedDataFromWeb( pResult.lpJson );
 			lpBackupData.ParsingGlobalDataFromWeb( pResult.strBase64 );
 
-			bool	bTryWaiting = NetworkManager.Instance.SaveGameData(lpBackupData, SAVEPOINT.USERFORCE, OnResultSaveBackupData);
+			bool	bTryWaiting = NetworkManager.Instance.SaveGameData(lpBackupData, SAVEPOINT.USERFORCE, OnResultSaveBackupData, null);
 			if( bTryWaiting )	NetworkManager.Instance.mWebServer.LockData(true);
 		}
 		else
