@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-// A call to make later: a plain callback, or a method (any access, no parameters) found by name on a target.
+// A call to make later: a plain callback, or a method (any access, none or one parameter) found by name on a target.
 [System.Serializable]
 public class EventDelegate
 {
@@ -25,9 +25,9 @@ public class EventDelegate
 		if (target == null || string.IsNullOrEmpty(methodName)) return;
 		MethodInfo method = null;
 		for (System.Type t = target.GetType(); t != null && method == null; t = t.BaseType)
-			method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+			method = System.Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == methodName && m.GetParameters().Length <= 1);
 		if (method == null) Debug.LogError("EventDelegate: no method " + methodName + " on " + target.GetType().Name);
-		else method.Invoke(target, null);
+		else method.Invoke(target, new object[method.GetParameters().Length]); // an unset parameter goes as its default, as NGUI passes it
 	}
 
 	public static void Execute(List<EventDelegate> list)
