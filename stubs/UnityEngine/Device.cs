@@ -1,6 +1,7 @@
 // Stand-ins for the device side of Unity (the Unity engine is not here): the Java bridge
 // (AndroidJavaObject/AndroidJavaClass/AndroidJNI) whose calls do nothing and return defaults
-// (a Java object result is another inert AndroidJavaObject, so chained calls do not fail),
+// (a Java object result is another inert AndroidJavaObject, so chained calls do not fail; the
+// IndieStar ad popup reports its close),
 // Handheld (movies, activity indicator) and Unity Ads, which reports every shown ad as watched.
 using System;
 
@@ -15,7 +16,16 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) => Result<T>();
-		public void CallStatic(string methodName, params object[] args) { }
+		// The IndieStar cross-promotion popup (an ad) is reported closed at once, through the Unity
+		// message its registered close handler names, as the SDK reports the player closing it.
+		static string[] s_astrIndieStarCloseHandler;
+		public void CallStatic(string methodName, params object[] args)
+		{
+			if (className != "com.longtu.indiestar.IndieStar") return;
+			if (methodName == "RegisterCloseHandler") s_astrIndieStarCloseHandler = new string[] { (string)args[0], (string)args[1] };
+			else if (methodName == "Popup" && s_astrIndieStarCloseHandler != null)
+				GameObject.Find(s_astrIndieStarCloseHandler[0])?.SendMessage(s_astrIndieStarCloseHandler[1], SendMessageOptions.DontRequireReceiver);
+		}
 		public T CallStatic<T>(string methodName, params object[] args) => Result<T>();
 		public T GetStatic<T>(string fieldName) => Result<T>();
 		public void Dispose() { }

@@ -1,0 +1,57 @@
+// Starts the game as the player does, against the game-server stand-in running in this process,
+// and runs the player's commands. Every test shares the one engine, so tests run one at a time.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GameRun
+{
+	static string s_strServerURL;
+
+	public Player lpPlayer = new Player();
+	public StringWriter lpOut = new StringWriter();
+
+	// A fresh game: new PlayerPrefs and a new local account unless they are named.
+	public GameRun(string strAccount = null, string strPrefsPath = null)
+	{
+		StartServer();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", s_strServerURL);
+		Environment.SetEnvironmentVariable("LOCAL_ACCOUNT_ID", strAccount ?? Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", strPrefsPath ?? Path.GetTempFileName() + ".json");
+		lpPlayer.lpOut = lpOut;
+		lpPlayer.Start();
+	}
+
+	// Runs the commands and returns what they printed.
+	public string Do(params string[] astrLines)
+	{
+		lpOut.GetStringBuilder().Clear();
+		foreach (string strLine in astrLines)
+			lpPlayer.Execute(strLine);
+		return lpOut.ToString();
+	}
+
+	static void StartServer()
+	{
+		if (s_strServerURL != null)
+			return;
+
+		TcpListener lpPortFinder = new TcpListener(IPAddress.Loopback, 0);
+		lpPortFinder.Start();
+		int iPort = ((IPEndPoint)lpPortFinder.LocalEndpoint).Port;
+		lpPortFinder.Stop();
+
+		MethodInfo lpMain = Assembly.Load("GameServer").EntryPoint;
+		Thread lpThread = new Thread(() => lpMain.Invoke(null, new object[] { new string[] { "--port", iPort.ToString() } }));
+		lpThread.IsBackground = true;
+		lpThread.Start();
+		s_strServerURL = "http://127.0.0.1:" + iPort;
+		Thread.Sleep(500);
+	}
+}
