@@ -1,0 +1,54 @@
+// J1, J2: the start, as the player runs it from scene 0 against the game-server stand-in.
+using System.IO;
+using Xunit;
+
+public class StartTests
+{
+	const string SCENE = "UI Root/Camera/Anchor/00_Scene";
+	const string POPUP = "UI Root/Camera/Anchor/01_Popup";
+
+	[Fact]
+	public void FirstStartGoesThroughTitleStoryAndGiftToTheMainScreen()
+	{
+		GameRun run = new GameRun();
+		string strTitle = run.Do("wait 10", "show " + SCENE);
+		Assert.Contains("Title", strTitle);
+		Assert.Contains("NoticeView(Clone)", strTitle);
+
+		string strPopup = run.Do("click " + SCENE + "/Title/Touch", "wait 1", "show " + POPUP);
+		Assert.Contains("MainStoryPopup", strPopup);
+		Assert.Contains("MessageAutoCloseDlgObj(Clone)", strPopup);
+
+		string strMain = run.Do("click " + POPUP + "/MainStoryPopup/Exit", "wait 3", "show " + SCENE);
+		Assert.Contains("InGame", strMain);
+		Assert.DoesNotContain("Title", strMain);
+	}
+
+	[Fact]
+	public void SecondStartLoadsTheSaveAndGoesStraightIn()
+	{
+		string strAccount = "restart-" + System.Guid.NewGuid().ToString("N");
+		string strPrefs = Path.GetTempFileName() + ".json";
+		GameRun first = new GameRun(strAccount, strPrefs);
+		first.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3",
+			"key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
+		Assert.True(UnityEngine.EngineHost.QuitRequested);
+
+		GameRun second = new GameRun(strAccount, strPrefs);
+		string strMain = second.Do("wait 10", "click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3",
+			"show " + POPUP, "show " + SCENE);
+		Assert.DoesNotContain("MainStoryPopup", strMain);
+		Assert.Contains("InGame", strMain);
+		Assert.DoesNotContain("Title", strMain);
+	}
+
+	[Fact]
+	public void BackOnTheFirstScreenAsksToQuit()
+	{
+		GameRun run = new GameRun();
+		string strShown = run.Do("key Escape", "show UI");
+		Assert.Contains("TempMsgBox", strShown);
+		run.Do("click UI/TempMsgBox/OK");
+		Assert.True(UnityEngine.EngineHost.QuitRequested);
+	}
+}
