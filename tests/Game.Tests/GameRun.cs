@@ -28,6 +28,18 @@ public class GameRun
 		lpPlayer.Start();
 	}
 
+	public const string SCENE = "UI Root/Camera/Anchor/00_Scene";
+	public const string POPUP = "UI Root/Camera/Anchor/01_Popup";
+	public const string INGAME = SCENE + "/InGame";
+
+	// A first start taken through the title and the story popup to the main screen.
+	public static GameRun ToMainScreen()
+	{
+		GameRun run = new GameRun();
+		run.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3");
+		return run;
+	}
+
 	// Runs the commands and returns what they printed.
 	public string Do(params string[] astrLines)
 	{

@@ -4,8 +4,8 @@ using Xunit;
 
 public class StartTests
 {
-	const string SCENE = "UI Root/Camera/Anchor/00_Scene";
-	const string POPUP = "UI Root/Camera/Anchor/01_Popup";
+	const string SCENE = GameRun.SCENE;
+	const string POPUP = GameRun.POPUP;
 
 	[Fact]
 	public void FirstStartGoesThroughTitleStoryAndGiftToTheMainScreen()
