@@ -80,7 +80,8 @@ public class Player
 		return lpObj;
 	}
 
-	// A tap as NGUI delivers it: press, release, click, then one frame.
+	// A tap as NGUI delivers it: press and the frame that sees the button go down, then release,
+	// click and one more frame (a click never lands in the frame of its own press).
 	private void Click(string strPath)
 	{
 		GameObject lpObj = Find(strPath);
@@ -89,6 +90,9 @@ public class Player
 
 		EngineHost.SetClickTarget(lpObj);
 		lpObj.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		EngineHost.Frame();
+		if (!lpObj.activeInHierarchy)
+			return;
 		lpObj.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		lpObj.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		EngineHost.Frame();

@@ -92,6 +92,12 @@ public class AttendancePopup : MonoBehaviour {
 	}
 
 	private void Compensation(int index) {
+		AttendanceData data = DataReader.Instance.AttendanceDataList [index];
+		if (data.Type == 3) {
+			UserData.GameData.UserJewel += data.Count;
+		} else if (data.Type == 4) {
+			UserData.GameData.SpecialCoin += data.Count;
+		}
 	}
 
 	private void ExitClick(GameObject obj) {

@@ -29,11 +29,11 @@ public static class GameManager
 
 	// 스페셜 TV
 	public const int		SPECIALRMAX				= 20;	// stages of one special round (the cut bar fills 0.05 a stage)
-	public const int		SPECIALMAXCOUNT			= 5;	// free entries that can be stored
+	public const int		SPECIALMAXCOUNT			= 15;	// free entries that can be stored (a new account starts full: GlobalData.StartData)
 	public const int		SPECIALCHARGE			= 600;	// seconds to charge one free entry
 	public const int		SPECIALJEWEL			= 30;	// jewels for an instant entry
 	public const int		SPECIALTIME				= 60;	// seconds of rest between broadcasts
-	public const int		AUTOENTERTIME			= 5;	// countdown before an automatic re-entry
+	public const int		AUTOENTERTIME			= 10;	// countdown before an automatic re-entry (its label shows only the last five seconds)
 
 	// 레이드
 	public const int		iRaidModeNum			= 2;	// NORMAL and SPECIAL

@@ -294,12 +294,11 @@ public class PopupControl : MonoBehaviour {
           MovePopup();
       }
 
-      /// <summary>
-      /// Sets no state and opens nothing; AttendancePopup is only reachable by setting
-      /// GameManager.popup directly.
-      /// </summary>
       public void AttendancePopup()
       {
+          GameManager.popup = Popup.AttendancePopup;
+
+          MovePopup();
       }
 
 

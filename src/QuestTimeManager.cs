@@ -45,7 +45,7 @@ public class QuestTimeManager : MonoBehaviour
 	private List<QuestTimer> m_aTimer = new List<QuestTimer>() ;
 
 	// Timer loop control...
-	private void Update() { }
+	private void Update() { UpdateTimer() ; }
 	
 	// Initialize quest timer...
 	public void Initialize()

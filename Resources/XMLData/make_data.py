@@ -44,17 +44,21 @@ def reincarnation_rows():
         yield [st, st, st]
 
 
+PET_VIEW = {1: 0, 2: 1, 3: 2, 4: 3, 5: 4, 6: 7, 7: 6, 8: 8, 9: 9, 10: 5}
+
+
 def pet_rows():
     for t in range(1, 11):
         for lv in range(1, 6):
-            yield [t * 100 + lv, t, lv, 5300 + t, 'pet_%02d' % t, 'Pet01', 5310 + t, 5320 + t,
+            # DataName is the unit view Prefab/Unit/Pet/Pet_N whose name PetSc.Start maps back to type t.
+            yield [t * 100 + lv, t, lv, 5300 + t, 'pet_%02d' % t, 'Pet_%d' % PET_VIEW[t], 5310 + t, 5320 + t,
                    10 * lv, 30, 5 * lv, 10 * lv, 5 + lv, 10 * lv, 3, 5 * lv, '%g' % (lv / 10.0),
-                   100 * t * lv, 1]
+                   10 * t * lv, 1]
 
 
 def special_tv_rows():
     for i in range(300):
-        yield [10000 + i, i + 1, grow(20, 1.1, i), grow(200, 1.12, i), 1 + i // 10]
+        yield [10000 + i, i + 1, grow(2, 1.1, i), grow(50, 1.12, i), 1 + i // 10]
 
 
 def level_rows():
@@ -77,12 +81,12 @@ def cloak_upgrade_rows():
 def tower_stage_rows():
     for st in range(1, 101):
         yield ['stage%d' % st, st, 'Stage %d' % st, 1 + st // 10, 1 + st // 5, 5 * st, 2 * st, 10 * st, 1,
-               grow(1, 1.15, st - 1), grow(1000, 1.2, st - 1)]
+               grow(1, 1.15, st - 1), grow(300, 1.2, st - 1)]
 
 
 def tower_stat_rows():
-    for i in range(1, 21):
-        yield ['unit%d' % i, i, 5 + i, 50 + 10 * i]
+    for i in range(1, 9):
+        yield ['unit%d' % i, i, 5 + i, 20 + 5 * i]
 
 
 GENERATORS = {

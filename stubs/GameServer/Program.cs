@@ -44,6 +44,7 @@ class Account
     public List<SaveEntry> Saves { get; set; } = new();     // oldest first; the last one is current
     public List<Mail> Mail { get; set; } = new();
     public HashSet<string> Used { get; set; } = new();      // coupons, beginner gift, notice presents, gifts sent
+    public Dictionary<string, string> Orders { get; set; } = new();    // P2 "PID" -> product; P3 "PID/orderId" -> product; P4 removes it
     public int Deny { get; set; }                           // KH setting; 1 (BLOCK) refuses gifts and invites
     public int NextSave { get; set; } = 1;
 }
@@ -67,12 +68,13 @@ class Mail
 
 class GameServer
 {
-    const int SAVE_KEEP = 10, MAIL_PER_PAGE = 10, RANK_LIST = 50, FRIENDS_PER_PAGE = 50;
+    const int SAVE_KEEP = 10, MAIL_PER_PAGE = 2, RANK_LIST = 50, FRIENDS_PER_PAGE = 50;   // two mails a page: a few mails already page
 
-    // code -> (valid, reward); a valid code works once per account, the other one is expired.
+    // code -> (valid, reward); the codes of the game's CouponData work once per account, OLDCOUPON is expired.
     static readonly Dictionary<string, (bool bValid, string strAttach)> s_aCoupon = new()
     {
-        ["TESTCOUPON1"] = (true, "{\"HEART\":100}"),
+        ["WELCOME"] = (true, "{\"HEART\":10}"),
+        ["THANKYOU"] = (true, "{\"HEART\":20}"),
         ["OLDCOUPON"] = (false, "{}"),
     };
     static readonly string[][] s_aNotice =
@@ -81,17 +83,22 @@ class GameServer
         new[] { "2", "2026-01-02 00:00:00", "Event", "A small present for every player.", "Get 10 hearts" },
     };
     const string NOTICE_PRESENT = "{\"HEART\":10}";
-    // PRODUCT_CODE, PRICE, SHOP, TID, contents: product ids of the game's own store assets
+    // PRODUCT_CODE, PRICE, SHOP, TID, contents[, LIMIT]: product ids of the game's own store assets
     // (AppCash.cs), TIDs of its ShopData, PackageData, GiftIconShopData and RaidShopData rows.
     static readonly string[][] s_aProduct =
     {
         new[] { "150heart", "1100", "S1", "101", "{\"HEART\":150}" },
         new[] { "900heart", "5500", "S1", "102", "{\"HEART\":950}" },
         new[] { "package01", "3300", "P1", "301", "{\"HEART\":100,\"GIFTCON\":10,\"BUFF\":3600}" },
+        new[] { "package02", "11000", "P1", "302", "{\"HEART\":300,\"GIFTCON\":30}", "M1" },
         new[] { "giftcon1", "1100", "G1", "201", "{\"GIFTCON\":10}" },
+        new[] { "giftcon2", "3300", "G1", "202", "{\"GIFTCON\":30,\"HEART\":10}" },
         new[] { "raidpack01", "1100", "R1", "401", "{\"KEY\":5}" },
+        new[] { "raidpack02", "3300", "R1", "402", "{\"KEY\":15}" },
+        new[] { "raidpack04", "1100", "R2", "404", "{\"R\":10}" },
     };
     static readonly string[] s_aRankKey = { "MAX_FLOOR", "MAX_LEVEL", "CLASS", "SEASON" };
+    static readonly string[] s_aInvitee = { "Alice", "Bob" };   // Kakao friends who do not play the game yet
     static readonly JsonSerializerOptions s_Json = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     int m_iPort;
@@ -224,10 +231,12 @@ class GameServer
             case "G5": return BackupList(lpAcc, true);
             case "P1": return StoreList();
             case "P2":
-                return string.IsNullOrEmpty(Str(lpData, "PID")) ? Result(4003)
-                    : Result(1, new JsonObject { ["DEVELOP_PAYLOAD"] = lpAcc.Guid + "-" + Str(lpData, "PID") });
-            case "P3": return Result(aForm.ContainsKey("RECEIPT") ? 4009 : 4001);  // no purchase is ever paid here
-            case "P4": return Result(4005);                                        // so no order exists to provide
+                if (string.IsNullOrEmpty(Str(lpData, "PID"))) return Result(4003);
+                if (!s_aProduct.Any(a => a[0] == Str(lpData, "PRODUCT_CODE"))) return Result(4004);
+                lpAcc.Orders[Str(lpData, "PID")] = Str(lpData, "PRODUCT_CODE");
+                return Result(1, new JsonObject { ["DEVELOP_PAYLOAD"] = lpAcc.Guid + "-" + Str(lpData, "PID") });
+            case "P3": return VerifyReceipt(lpAcc, aForm.GetValueOrDefault("SIG"), aForm.GetValueOrDefault("RECEIPT"));
+            case "P4": return ProvidePurchased(lpAcc, Str(lpData, "PID") + "/" + Str(lpData, "ORDER_ID"));
             case "C1": return Coupon(lpAcc, (Str(lpData, "CODE") ?? "").Trim().ToUpperInvariant());
             case "C2": return BeginnerGift(lpAcc);
             case "M1": return MailList(lpAcc, Int(lpData, "PAGE", 1), Int(lpData, "READ", 1));
@@ -236,7 +245,7 @@ class GameServer
             case "N1": return NoticeList(lpAcc);
             case "N2": return NoticePresent(lpAcc, Str(lpData, "ATTRIB") ?? "");
             case "K6": return FriendsList(lpAcc, Int(lpData, "FILTER"), Int(lpData, "PAGE", 1));
-            case "K8": return Result(1, new JsonObject { ["RESULT"] = FindFriend(lpAcc, Str(lpData, "UUID")) != null });
+            case "K8": return Result(1, new JsonObject { ["RESULT"] = FindFriend(lpAcc, Str(lpData, "UUID")) != null || s_aInvitee.Select((n, i) => "i" + (i + 1)).Contains(Str(lpData, "UUID")) });
             case "KC": return FriendGift(lpAcc, FindFriend(lpAcc, Str(lpData, "UUID")));
             case "KH":
                 if (Int(lpData, "DENY") != 0) lpAcc.Deny = Int(lpData, "DENY");   // KAKAOMSGBLK: 0 NONE asks, 1 BLOCK
@@ -349,7 +358,8 @@ class GameServer
         SaveEntry lpLast = lpAcc.Saves.LastOrDefault();
         JsonObject lpReply = lpLast == null ? Result(1, new JsonObject { ["NEW"] = true })
             : Result(1, new JsonObject { ["URL"] = BlobURL(lpAcc, lpLast) });
-        if (lpAcc.Game != null) lpReply["GAME"] = lpAcc.Game.DeepClone();
+        // a new account starts on floor 1 (the client reads FLOOR into UserTotalDays)
+        lpReply["GAME"] = lpAcc.Game?.DeepClone() ?? Obj("{\"SEASON\":1,\"LEVEL\":1,\"FLOOR\":1,\"CLASS\":0,\"MAX_LEVEL\":1,\"MAX_FLOOR\":1}");
         if (lpAcc.Items != null) lpReply["ITEMS"] = lpAcc.Items.DeepClone();
         return lpReply;
     }
@@ -380,11 +390,39 @@ class GameServer
         foreach (string[] aProduct in s_aProduct)
         {
             JsonObject lpRow = new JsonObject { ["PRODUCT_CODE"] = aProduct[0], ["PRICE"] = int.Parse(aProduct[1]),
-                ["DAILY"] = 0, ["LIMIT"] = "0", ["DISPLAY"] = 1, ["SHOP"] = aProduct[2], ["TID"] = int.Parse(aProduct[3]) };
+                ["DAILY"] = 0, ["LIMIT"] = aProduct.Length > 5 ? aProduct[5] : "0", ["DISPLAY"] = 1, ["SHOP"] = aProduct[2], ["TID"] = int.Parse(aProduct[3]) };
             foreach (var pItem in Obj(aProduct[4])) lpRow[pItem.Key] = pItem.Value.DeepClone();
             aList.Add(lpRow);
         }
         return Result(1, new JsonObject { ["VERSION"] = 1, ["PRODUCT_LIST"] = aList });
+    }
+
+    // P3: no market pays here, so the only receipt taken is the billing stand-in's test purchase
+    // (signature "test-signature"), and only for a payload this account got from P2.
+    const string TEST_SIGNATURE = "test-signature";
+    static JsonObject VerifyReceipt(Account lpAcc, string strSig, string strReceipt)
+    {
+        if (string.IsNullOrEmpty(strReceipt)) return Result(4001);
+        if (string.IsNullOrEmpty(strSig)) return Result(4000);
+        if (strSig != TEST_SIGNATURE) return Result(4002);
+        JsonObject lpReceipt;
+        try { lpReceipt = Obj(strReceipt); } catch (JsonException) { return Result(4009); }
+        string strPayload = Str(lpReceipt, "developerPayload") ?? "", strOrder = Str(lpReceipt, "orderId");
+        string strPID = strPayload.StartsWith(lpAcc.Guid + "-") ? strPayload[(lpAcc.Guid.Length + 1)..] : "";
+        if (!lpAcc.Orders.TryGetValue(strPID, out string strProduct) || strProduct != Str(lpReceipt, "productId")) return Result(4008);
+        if (string.IsNullOrEmpty(strOrder)) return Result(4005);
+        lpAcc.Orders.Remove(strPID);
+        lpAcc.Orders[strPID + "/" + strOrder] = strProduct;
+        return Result(1, new JsonObject { ["ORDER_ID"] = strOrder, ["PRODUCT_ID"] = strProduct, ["DEVELOPER"] = false });
+    }
+
+    // P4: a verified order is provided once; its contents go to the mailbox.
+    JsonObject ProvidePurchased(Account lpAcc, string strKey)
+    {
+        if (!lpAcc.Orders.Remove(strKey, out string strProduct)) return Result(4005);
+        string[] aProduct = s_aProduct.First(a => a[0] == strProduct);
+        SendMail(lpAcc, "Purchase " + strProduct, aProduct[4]);
+        return Result(1, new JsonObject { ["PRODUCT_CODE"] = strProduct });
     }
 
     JsonObject Coupon(Account lpAcc, string strCode)
@@ -476,15 +514,17 @@ class GameServer
         return Result(1, new JsonObject { ["ATTACH"] = Obj(NOTICE_PRESENT) });
     }
 
-    // K6: the other local accounts are the player's friends. They all play the game, so they are
-    // listed for FILTER 1 (friends in the game) and nobody is left to invite (FILTER 2).
+    // K6: the other local accounts are the player's friends in the game (FILTER 1, newest first); the Kakao
+    // friends who do not play yet (s_aInvitee) are the ones to invite (FILTER 2).
     JsonObject FriendsList(Account lpAcc, int iFilter, int iPage)
     {
-        List<Account> aFriends = iFilter != 1 ? new() : m_State.Accounts.Values.Where(a => a != lpAcc).OrderBy(a => a.Number).ToList();
+        List<(string, long, string, bool)> aFriends = iFilter == 1
+            ? m_State.Accounts.Values.Where(a => a != lpAcc).OrderByDescending(a => a.Number).Select(a => ("k" + a.Guid, (long)a.Number, a.Nick, a.Deny != 1)).ToList()
+            : iFilter == 2 ? s_aInvitee.Select((n, i) => ("i" + (i + 1), 900001L + i, n, true)).ToList() : new();
         JsonArray aList = new JsonArray();
-        foreach (Account a in aFriends.Skip((Math.Max(iPage, 1) - 1) * FRIENDS_PER_PAGE).Take(FRIENDS_PER_PAGE))
-            aList.Add(new JsonObject { ["UUID"] = "k" + a.Guid, ["USER_ID"] = a.Number, ["NICK"] = a.Nick,
-                ["ALLOWED_MSG"] = a.Deny != 1, ["RELATION"] = 1, ["TALK_OS"] = "android", ["APP_REGISTER"] = iFilter });
+        foreach (var (strUUID, lID, strNick, bAllowed) in aFriends.Skip((Math.Max(iPage, 1) - 1) * FRIENDS_PER_PAGE).Take(FRIENDS_PER_PAGE))
+            aList.Add(new JsonObject { ["UUID"] = strUUID, ["USER_ID"] = lID, ["NICK"] = strNick,
+                ["ALLOWED_MSG"] = bAllowed, ["RELATION"] = 1, ["TALK_OS"] = "android", ["APP_REGISTER"] = iFilter });
         return Result(1, new JsonObject { ["COUNT"] = aFriends.Count,
             ["TOTAL_PAGE"] = (aFriends.Count + FRIENDS_PER_PAGE - 1) / FRIENDS_PER_PAGE, ["LIST"] = aList });
     }

@@ -236,7 +236,9 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
 		{
 			if (routine == null) return null;
-			if (mb.m_gameObject == null || !mb.m_gameObject.m_notifiedActive)
+			// Active in the hierarchy, as Unity checks: a parent's OnEnable may start one on a child
+			// that is being activated with it.
+			if (mb.m_gameObject == null || !mb.m_gameObject.Running)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
 				return null;

@@ -65,14 +65,81 @@ namespace UnityEngine
 		public void Clear() { }
 	}
 
+	// A clip of the Animator: the state a trigger of that name enters, its length in seconds at
+	// speed 1, whether it loops, and the animation events it sends to its object on the way.
+	[System.Serializable]
+	public class AnimatorClip
+	{
+		public string state;
+		public float length = 1f;
+		public bool loop;
+		public AnimatorEvent[] events = new AnimatorEvent[0];
+	}
+
+	[System.Serializable]
+	public class AnimatorEvent
+	{
+		public float time;
+		public string function;
+		public string arg;
+	}
+
+	// Keeps its triggers. A trigger enters the state of that name unless it is already there; the
+	// state's clip (set in the view), if it has one, then plays over game time at speed, sending
+	// its events to the object as SendMessage does (the way animation events reach scripts).
 	public class Animator : Behaviour
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
+		public AnimatorClip[] clips = new AnimatorClip[0];
 		readonly HashSet<string> m_triggers = new HashSet<string>();
-		public void SetTrigger(string name) => m_triggers.Add(name);
+		AnimatorClip m_clip;
+		float m_time;
+
+		public void SetTrigger(string name)
+		{
+			m_triggers.Add(name);
+			AnimatorClip clip = System.Array.Find(clips, c => string.Equals(c.state, name, System.StringComparison.OrdinalIgnoreCase));
+			if (clip == m_clip) return;
+			m_clip = clip;
+			m_time = 0f;
+			if (clip != null) Fire(-1f, 0f);
+		}
 		public void ResetTrigger(string name) => m_triggers.Remove(name);
 		public bool IsTriggerSet(string name) => m_triggers.Contains(name);
+
+		void Update()
+		{
+			AnimatorClip clip = m_clip;
+			if (clip == null || clip.length <= 0f || (!clip.loop && m_time >= clip.length)) return;
+			float from = m_time;
+			m_time += Time.deltaTime * speed;
+			while (clip == m_clip && m_time >= clip.length)
+			{
+				Fire(from, clip.length);
+				if (!clip.loop || clip != m_clip) { if (clip == m_clip) m_time = clip.length; return; }
+				m_time -= clip.length;
+				from = -1f;
+				Fire(from, 0f);
+				from = 0f;
+			}
+			if (clip == m_clip) Fire(from, m_time);
+		}
+
+		// Sends the events of the current clip timed in (from, to], stopping if one changes state.
+		void Fire(float from, float to)
+		{
+			AnimatorClip clip = m_clip;
+			foreach (AnimatorEvent e in clip.events)
+			{
+				if (clip != m_clip || !enabled || !gameObject.activeInHierarchy) return;
+				if (e.time > from && e.time <= to && (e.time < clip.length || to >= clip.length))
+				{
+					if (e.arg == null) gameObject.SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
+					else gameObject.SendMessage(e.function, e.arg, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+		}
 	}
 
 	public class AnimationState { }

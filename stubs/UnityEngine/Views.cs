@@ -47,9 +47,11 @@ namespace UnityEngine
 						go = Walk(root, parts, true);
 						foreach (JsonProperty comp in entry.Value.EnumerateObject())
 						{
-							Type t = FindType(comp.Name);
+							// "Type#2" adds a further component of that type (e.g. a second TweenAlpha).
+							int mark = comp.Name.IndexOf('#');
+							Type t = FindType(mark < 0 ? comp.Name : comp.Name.Substring(0, mark));
 							if (t == null) { Debug.LogError("View " + path + ": no component type " + comp.Name); continue; }
-							Component c = go.GetComponent(t);
+							Component c = mark < 0 ? go.GetComponent(t) : null;
 							if (c == null || c.GetType() != t) c = go.AddComponent(t);
 							fills.Add((c, comp.Value));
 						}

@@ -1,0 +1,173 @@
+// J9 cash store, J29 gift-coin shop, J28 video ads and partner offers, as the player runs them
+// from the start against the game-server stand-in. Billing answers unpaid; only a test's own
+// SoomlaStore.TestNextPurchaseSucceeds lets one purchase through.
+using System.IO;
+using Soomla.Store;
+using Xunit;
+
+public class StoreAdTests
+{
+	const string POPUP = GameRun.POPUP;
+	const string INGAME = GameRun.INGAME;
+	const string STORE = INGAME + "/Lists/Store";
+	const string ROWS = STORE + "/ScrollView/Center";
+	const string GIFTSHOP = POPUP + "/GifticonShopPopup/ScrollView/Grid";
+	const string ITEMS = INGAME + "/Lists/Item/ScrollView/Center";
+
+	// A fresh device: the billing stand-in's state (static, like the SDK's) does not outlive the
+	// app, but every test here runs in one process.
+	static GameRun ToMainScreen()
+	{
+		typeof(SoomlaStore).GetProperty("Initialized").SetValue(null, false);
+		return GameRun.ToMainScreen();
+	}
+
+	static GameRun ToStore()
+	{
+		GameRun run = ToMainScreen();
+		run.Do("click " + INGAME + "/UI/Tabs/Store", "wait 1");
+		return run;
+	}
+
+	// The account's mailbox, asked through the game's own request.
+	static string Mailbox(GameRun run)
+	{
+		string strMail = null;
+		NetworkManager.Instance.RequestMailList(1, 1, r => strMail = r.lpJson.ToString());
+		run.Do("wait 0.1");
+		return strMail;
+	}
+
+	[Fact]
+	public void StoreListsTheServersProductsAndAnUnpaidPurchaseGrantsNothing()
+	{
+		GameRun run = ToStore();
+		string strList = run.Do("show " + ROWS);
+		Assert.Contains("StoreName \"Handful of gems\"", strList);
+		Assert.Contains("StoreMoney \"₩1,100\"", strList);
+		Assert.Contains("ojbLabel \"50%\"", strList);
+		Assert.Contains("StoreName \"Growth package\"", strList);
+		Assert.Contains("limit1", strList);
+		Assert.DoesNotContain("Gift coins S", strList);
+		int iJewel = UserData.GameData.UserJewel;
+
+		Assert.Contains("Label \"Buy 150 gems?\"", run.Do("click " + ROWS + "/101/Btn", "wait 0.5", "show " + POPUP));
+		string strAfter = run.Do("click " + POPUP + "/BasePopup/OK", "wait 1", "show " + POPUP);
+		Assert.DoesNotContain("BasePopup", strAfter);
+		Assert.DoesNotContain("ResultPopup", strAfter);
+		Assert.Equal(iJewel, UserData.GameData.UserJewel);
+		Assert.Empty(UserData.GameData.LimitedCashItem);
+		Assert.False(GameManager.ISPAUSE);
+		Assert.DoesNotContain("Purchase", Mailbox(run));
+	}
+
+	[Fact]
+	public void ATestPurchaseIsVerifiedDeliveredByMailAndUsesUpTheMonthlyLimit()
+	{
+		GameRun run = ToStore();
+		SoomlaStore.TestNextPurchaseSucceeds = true;
+		string strShown = run.Do("click " + ROWS + "/302/Btn", "wait 0.5", "click " + POPUP + "/BasePopup/OK", "wait 1",
+			"show " + POPUP, "show " + ROWS);
+		Assert.Contains("Label \"Purchase complete!\"", strShown);
+		Assert.DoesNotContain("Growth package", strShown);
+		Assert.Contains("Starter package", strShown);
+		Assert.Equal(1, UserData.GameData.LimitedPackage[302].iCount);
+		string strMail = Mailbox(run);
+		Assert.Contains("Purchase package02", strMail);
+		Assert.Contains("300", strMail);
+		Assert.False(SoomlaStore.TestNextPurchaseSucceeds);
+	}
+
+	[Fact]
+	public void AMonthlyLimitUsedUpLastMonthIsOpenAgain()
+	{
+		GameRun run = ToMainScreen();
+		UserData.GameData.LimitedPackage[302] = new UserData.LimitedShopItem(302, System.DateTime.Now.AddMonths(-1), 1);
+		Assert.Contains("Growth package", run.Do("click " + INGAME + "/UI/Tabs/Store", "wait 1", "show " + ROWS));
+		Assert.Equal(0, UserData.GameData.LimitedPackage[302].iCount);
+	}
+
+	[Fact]
+	public void AReceiptWithoutTheTestSignatureIsRefusedAsAPurchasingError()
+	{
+		GameRun run = ToStore();
+		var aForged = new System.Collections.Generic.Dictionary<string, string> { ["signature"] = "forged",
+			["originalJson"] = "{\"orderId\":\"GPA.1\",\"productId\":\"150heart\",\"developerPayload\":\"\"}" };
+		CashStoreScriptsOnline.Instance.OnMarketPurchase(StoreInfo.GetPurchasableItemWithProductId("150heart"), "token", aForged);
+		Assert.Contains("Message \"The purchase failed.\"", run.Do("wait 0.5", "show " + POPUP));
+		Assert.Empty(UserData.GameData.LimitedCashItem);
+		Assert.DoesNotContain("Purchase", Mailbox(run));
+	}
+
+	[Fact]
+	public void GiftCoinShopListsItsGoodsRefusesUnpaidAndATestPurchaseArrivesByMail()
+	{
+		GameRun run = ToStore();
+		string strShop = run.Do("click " + STORE + "/GifticonShop", "wait 1", "show " + POPUP);
+		Assert.Contains("Name \"Gift coins S\"", strShop);
+		Assert.Contains("Help \"10 gift coins\"", strShop);
+		Assert.Contains("Help \"30 gift coins\n10 gems\"", strShop);
+		Assert.Contains("Price \"₩3,300\"", strShop);
+		int iCoin = UserData.GameData.SpecialCoin;
+
+		Assert.DoesNotContain("GifticonShopPopup", run.Do("click " + GIFTSHOP + "/201/Btn", "wait 1", "show " + POPUP));
+		Assert.Equal(iCoin, UserData.GameData.SpecialCoin);
+		Assert.False(GifticonShopPopup.Instance != null && GifticonShopPopup.Instance.isBtnClick);
+
+		SoomlaStore.TestNextPurchaseSucceeds = true;
+		string strDone = run.Do("click " + STORE + "/GifticonShop", "wait 1", "click " + GIFTSHOP + "/202/Btn", "wait 1", "show " + POPUP);
+		Assert.Contains("Label \"Purchase complete!\"", strDone);
+		Assert.Equal(iCoin, UserData.GameData.SpecialCoin);
+		Assert.Contains("Purchase giftcon2", Mailbox(run));
+	}
+
+	[Fact]
+	public void AVideoAdPaysItsRewardAndIsRefusedAgainUntilTheCoolDownEnds()
+	{
+		GameRun run = ToMainScreen();
+		run.Do("click " + INGAME + "/UI/Tabs/Item", "wait 1");
+		int iJewel = UserData.GameData.UserJewel, iGift = UserData.GameData.SpecialCoin;
+
+		string strRow = run.Do("click " + ITEMS + "/6000/Btn", "wait 1", "show " + ITEMS + "/6000", "show " + INGAME + "/Hud/Jewel");
+		int iGot = UserData.GameData.UserJewel - iJewel;
+		Assert.InRange(iGot, ADREWARD.JEWEL_MIN, ADREWARD.JEWEL_MAX);
+		Assert.Contains("Label \"" + UserData.GameData.UserJewel + "\"", strRow);
+		Assert.Contains("BtnImage [Common_02]", strRow);
+		Assert.Contains("ItemText \"00:09:5", strRow);
+
+		run.Do("click " + ITEMS + "/6000/Btn", "wait 1");
+		Assert.Equal(iJewel + iGot, UserData.GameData.UserJewel);
+
+		strRow = run.Do("click " + ITEMS + "/6008/Btn", "wait 1", "show " + ITEMS + "/6008");
+		Assert.InRange(UserData.GameData.SpecialCoin - iGift, ADREWARD.GIFTICON_MIN, ADREWARD.GIFTICON_MAX);
+		Assert.Contains("BtnImage [Common_02]", strRow);
+		Assert.Equal(2, UserData.GameData.iFreeGainCount);
+
+		UserData.GameData.FreeJewelTime = GameManager.CFCOOLTIME - 1;	// the cool-down nearly over
+		strRow = run.Do("wait 3", "show " + ITEMS + "/6000");
+		Assert.Contains("ItemText \"Free 2/10 Gems\"", strRow);
+		Assert.Contains("BtnImage [Common_01]", strRow);
+		run.Do("click " + ITEMS + "/6000/Btn", "wait 1");
+		Assert.InRange(UserData.GameData.UserJewel - iJewel - iGot, ADREWARD.JEWEL_MIN, ADREWARD.JEWEL_MAX);
+	}
+
+	[Fact]
+	public void APartnerAdPaysItsGemsAndThePartnerOffersListNothingOffline()
+	{
+		string strPrefs = Path.GetTempFileName() + ".json";
+		File.WriteAllText(strPrefs, "{\"ints\":{\"LocalData_Tutorial\":1},\"floats\":{},\"strings\":{}}");
+		GameRun run = new GameRun(null, strPrefs);
+		run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3");
+		Assert.Contains("AdvertisingPopup", run.Do("click " + POPUP + "/AttendancePopup/Exit", "wait 0.5", "show " + POPUP));
+		int iJewel = UserData.GameData.UserJewel;
+
+		Assert.Contains("Label \"Thank you!\"", run.Do("click " + POPUP + "/AdvertisingPopup/Go", "wait 0.5", "show " + POPUP));
+		Assert.Equal(iJewel + DataReader.Instance.AdDataList[0].Reward, UserData.GameData.UserJewel);
+		Assert.True(DataReader.Instance.AdListCheck(DataReader.Instance.AdDataList[0].ID));
+
+		string strOffers = run.Do("click " + POPUP + "/ResultPopup/OK", "wait 0.5", "click UI Root/Camera/Anchor/CrossShock", "wait 0.5", "show " + POPUP);
+		Assert.Contains("CrossShockPopup", strOffers);
+		Assert.Empty(csCrossShock.Instance.AdList);
+		Assert.DoesNotContain("CrossShockPopup", run.Do("click " + POPUP + "/CrossShockPopup/Exit", "wait 0.5", "show " + POPUP));
+	}
+}
