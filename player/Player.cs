@@ -91,8 +91,6 @@ public class Player
 		EngineHost.SetClickTarget(lpObj);
 		lpObj.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		EngineHost.Frame();
-		if (!lpObj.activeInHierarchy)
-			return;
 		lpObj.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		lpObj.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		EngineHost.Frame();
@@ -100,7 +98,11 @@ public class Player
 
 	private void Type(string strArg)
 	{
-		string[] astrWords = strArg.Split(new char[] { ' ' }, 2);
+		// The path may hold spaces ("UI Root/..."): it is the longest leading part that names an object.
+		int iSplit = strArg.Length;
+		while (iSplit > 0 && EngineHost.FindPath(strArg.Substring(0, iSplit)) == null)
+			iSplit = strArg.LastIndexOf(' ', iSplit - 1);
+		string[] astrWords = iSplit > 0 && iSplit < strArg.Length ? new[] { strArg.Substring(0, iSplit), strArg.Substring(iSplit + 1) } : new[] { strArg };
 		GameObject lpObj = Find(astrWords[0]);
 		if (lpObj == null)
 			return;

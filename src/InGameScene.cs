@@ -1475,7 +1475,7 @@ public class InGameScene : MonoBehaviour
             }
         }
 		
-		if (isHeal && GameUIScene.Instance.isHealSkill)
+		if (isHeal && !GameUIScene.Instance.isHealSkill)
 		{
 			GameUIScene.Instance.StartSkillAni3();
 		}

@@ -101,8 +101,8 @@ public class UILabelChange : MonoBehaviour
             return;
 
 
-        // ApplyText still skips when the ID is unchanged, so a new language alone does not redraw
-        // the text.
+        // Clears the shown ID so ApplyText redraws the same ID in the new language.
+        m_iCurrentText = -1;
         ApplyText();
     }
 }

@@ -58,7 +58,7 @@ def pet_rows():
 
 def special_tv_rows():
     for i in range(300):
-        yield [10000 + i, i + 1, grow(2, 1.1, i), grow(50, 1.12, i), 1 + i // 10]
+        yield [10000 + i, i + 1, grow(1, 1.05, i), grow(40, 1.06, i), 1 + i // 10]
 
 
 def level_rows():

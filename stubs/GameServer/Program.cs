@@ -47,6 +47,7 @@ class Account
     public Dictionary<string, string> Orders { get; set; } = new();    // P2 "PID" -> product; P3 "PID/orderId" -> product; P4 removes it
     public int Deny { get; set; }                           // KH setting; 1 (BLOCK) refuses gifts and invites
     public int NextSave { get; set; } = 1;
+    public string Udid { get; set; }                        // the device (UDID) of the last G2
 }
 
 class SaveEntry
@@ -225,7 +226,7 @@ class GameServer
         {
             case "A2": return Result(1);
             case "A3": return SaveManaged(lpAcc, lpData);
-            case "G2": return SaveGlobal(lpAcc, aForm.GetValueOrDefault("SAVEFILE"));
+            case "G2": return SaveGlobal(lpAcc, aForm.GetValueOrDefault("SAVEFILE"), lpData);
             case "G3": return Load(lpAcc);
             case "G4": return BackupList(lpAcc, false);
             case "G5": return BackupList(lpAcc, true);
@@ -332,10 +333,14 @@ class GameServer
         return Result(1);
     }
 
-    // G2: the global part, kept byte-exact as a new entry of the save history.
-    JsonObject SaveGlobal(Account lpAcc, string strSaveFile)
+    // G2: the global part, kept byte-exact as a new entry of the save history. An unforced save
+    // (FORCE 0) from another device than the last save's is refused with 5002.
+    JsonObject SaveGlobal(Account lpAcc, string strSaveFile, JsonObject lpData)
     {
         if (string.IsNullOrEmpty(strSaveFile)) return Result(2001);
+        string strUdid = Str(lpData, "UDID");
+        if (Int(lpData, "FORCE") == 0 && lpAcc.Udid != null && strUdid != lpAcc.Udid) return Result(5002);
+        lpAcc.Udid = strUdid;
         SaveEntry lpEntry = new SaveEntry { N = lpAcc.NextSave++, Time = DateTime.UtcNow,
             Game = (JsonObject)lpAcc.Game?.DeepClone(), Items = (JsonObject)lpAcc.Items?.DeepClone() };
         m_State.Blobs[lpAcc.Guid + "/" + lpEntry.N] = strSaveFile;

@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using Xunit;
 
-public class MailFriendRankingTests
+public class MailFriendRankingTests : IDisposable
 {
 	const string SCENE = GameRun.SCENE;
 	const string POPUP = GameRun.POPUP;
@@ -14,6 +14,9 @@ public class MailFriendRankingTests
 	const string FRIENDS = POPUP + "/FriendsPopup";
 	const string RANKING = POPUP + "/RankingPopup";
 
+	// The nicks named here are not left to the other test classes.
+	public void Dispose() => Environment.SetEnvironmentVariable("LOCAL_ACCOUNT_NAME", null);
+
 	static GameRun Start(string strNick, string strAccount = null, string strPrefs = null)
 	{
 		Environment.SetEnvironmentVariable("LOCAL_ACCOUNT_NAME", strNick);
@@ -22,8 +25,6 @@ public class MailFriendRankingTests
 
 	static string[] ToMainScreen = { "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3" };
 	static string[] OpenMail = { "click " + INGAME + "/UI/Mail", "wait 1", "click " + POPUP + "/BulletinPopup/Tabs/Mail", "wait 1", "show " + MAIL };
-
-	static string Jewel() => UserData.GameData.UserJewel.ToString();
 
 	static int Count(string strText, string strPart)
 	{
@@ -161,8 +162,7 @@ public class MailFriendRankingTests
 		run.Do(ToMainScreen);
 		run.Do(OpenMail);
 		run.Do("click " + MAIL + "/ReceiveAll", "wait 1", "click " + POPUP + "/BulletinPopup/Close", "wait 1");
-		PopupControl.Instance.RankingPopup();
-		string strAll = run.Do("wait 1", "show " + RANKING);
+		string strAll = run.Do("click " + INGAME + "/UI/Menu", "wait 1", "click " + POPUP + "/OptionPopup/Rank", "wait 1", "show " + RANKING);
 		Assert.Matches("AllTime\\n\\s+On \\[tab_on\\]", strAll);
 		Assert.True(Count(strAll, "RankingItem(Clone)") >= 2);
 		Assert.Contains("Nick \"Olga\"", strAll);
@@ -173,6 +173,7 @@ public class MailFriendRankingTests
 		Assert.Matches("Weekly\\n\\s+On \\[tab_on\\]", strWeekly);
 		Assert.Contains("Nick \"Olga\"", strWeekly);
 		Assert.Equal(1, Count(strWeekly, "Mine [my_rank]"));
+		Assert.Matches("Level\\n\\s+On \\[tab_on\\]", run.Do("click " + RANKING + "/Tabs/Level", "wait 1", "show " + RANKING + "/Tabs"));
 	}
 
 	[Fact]

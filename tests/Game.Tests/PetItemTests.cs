@@ -65,7 +65,7 @@ public class PetItemTests
 			"click " + PET + "/m_lpExtendSlot/m_lpConfirmDlg/m_lpOKBtn", "wait 1.5", "show " + PET + "/m_lpExtendSlot");
 		Assert.True(UserData.GameData.rUserPetExtendLimitUtcTime.Ticks > 0);
 		Assert.Equal(0, UserData.GameData.SpecialCoin);
-		Assert.Contains("days left", strExtend);
+		Assert.True(strExtend.Contains("days left"), strExtend);
 
 		// Short key 1 gets the pet; unequipped, the bar's key 1 brings it back.
 		string strKey = run.Do("click " + HaveRow(iPet) + "/EquipBtn", "wait 0.1", "click " + HaveRow(iPet) + "/m_lpShortKeyPopup/Key1",
@@ -100,6 +100,23 @@ public class PetItemTests
 			"click " + PET + "/m_lpExtendSlot/m_lpPurchaseButton", "wait 0.1", "show " + POPUP);
 		Assert.Contains("Not enough gift coins.", strSlot);
 		Assert.Equal(0, UserData.GameData.rUserPetExtendLimitUtcTime.Ticks);
+	}
+
+	[Fact]
+	public void FreeResetDrawsOnlyWeightedPetsThenWaitsAnHour()
+	{
+		GameRun run = ToPetShop(0);
+		foreach (Gacha.GachList lpEntry in Gacha.Instance.Petlist)
+			lpEntry.Probability = (lpEntry.ID == 201 || lpEntry.ID == 501 || lpEntry.ID == 901) ? 10000 : 0;
+		string strShop = run.Do("click " + PET + "/UserPetShopResetBtn2", "wait 1", "show " + PET);
+		Assert.Equal(new int[] { 1, 4, 8 }, UserData.GameData.PetShopID.OrderBy(i => i).ToArray());
+		Assert.Contains("Shop_201", strShop);
+		Assert.Matches("FResetTime \"00:59:5[6-9]\"", strShop);
+
+		foreach (Gacha.GachList lpEntry in Gacha.Instance.Petlist)
+			lpEntry.Probability = 10000;
+		run.Do("click " + PET + "/UserPetShopResetBtn2", "wait 0.1");
+		Assert.Equal(new int[] { 1, 4, 8 }, UserData.GameData.PetShopID.OrderBy(i => i).ToArray());
 	}
 
 	static string Buy(GameRun run, int iItem)

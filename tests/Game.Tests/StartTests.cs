@@ -30,8 +30,11 @@ public class StartTests
 		string strAccount = "restart-" + System.Guid.NewGuid().ToString("N");
 		string strPrefs = Path.GetTempFileName() + ".json";
 		GameRun first = new GameRun(strAccount, strPrefs);
-		first.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3",
-			"key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
+		first.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3");
+		// Back closes the first day's popups (tutorial, calendar, ads) one by one, then asks to quit.
+		for (int i = 0; i < 6 && !first.Do("show " + POPUP).Contains("SystemConfirmPopup"); ++i)
+			first.Do("key Escape", "wait 0.5");
+		first.Do("click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 		Assert.True(UnityEngine.EngineHost.QuitRequested);
 
 		GameRun second = new GameRun(strAccount, strPrefs);

@@ -1,0 +1,161 @@
+// Issue 12: the battle (J3), the treasure box (J3) and the offline earnings (J27), as the player runs them.
+using System;
+using System.IO;
+using SharpBag.Math;
+using Xunit;
+
+public class BattleTests
+{
+	const string SCENE = GameRun.SCENE;
+	const string POPUP = GameRun.POPUP;
+	const string INGAME = GameRun.INGAME;
+
+	static void Has(string s, string strPart)
+	{
+		if (!s.Contains(strPart)) Console.WriteLine("DUMP>>\n" + s + "<<DUMP");
+		Assert.Contains(strPart, s);
+	}
+
+	// Runs the battle until the shown object lists strWanted; returns what was shown then.
+	static string WaitFor(GameRun run, string strShow, string strWanted, float fMax)
+	{
+		string s = "";
+		for (float f = 0; f < fMax && !s.Contains(strWanted); f += 0.25f)
+			s = run.Do("wait 0.25", "show " + strShow);
+		return s;
+	}
+
+	[Fact]
+	public void RoundStartsWithReadyThenKillsRaiseCoinExpAndLevel()
+	{
+		GameRun run = new GameRun();
+		run.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit");
+		Has(run.Do("wait 0.6", "show " + INGAME + "/Ready"), "Ready [ready]");
+		Has(run.Do("wait 0.5", "show " + INGAME + "/Ready"), "Start [start]");
+		Has(run.Do("wait 0.1", "show " + INGAME + "/UI/Time"), "Time \"Map 1 day 1\"");
+
+		// The hero walks up and hits: the enemy's HP label falls and damage numbers come from the pool.
+		string s = WaitFor(run, INGAME + "/Fonts/Damage", "DamageFont(Clone)", 5);
+		Has(s, "0 [1]");
+		Assert.Equal(10, FontManager.Instance.DamageFontList.Count);
+		Assert.True(InGameScene.Instance.EnemyHp < InGameScene.Instance.EnemyMainMaxHP);
+
+		// Kills pay coin and exp; a full exp bar raises the level.
+		s = run.Do("wait 8", "show " + INGAME + "/Hud");
+		Assert.True(InGameScene.Instance.UserCoin > (BigDecimal)20);
+		Assert.True(UserData.GameData.Level > 1);
+		Has(s, "Coin\n    Icon [coin_icon]\n    Label \"" + GameManager.ChangeMoney(InGameScene.Instance.UserCoin.ToString()) + "\"");
+		Has(s, "Level \"Lv." + UserData.GameData.Level + "\"");
+	}
+
+	[Fact]
+	public void BossComesOnItsDayAndItsFallAdvancesTheDay()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		GameManager.ATKPOWER = 1000f;			// as a strong attack buff gives it
+		InGameScene.Instance.TotalDays = 9;		// the day a save at day 9 is on
+
+		string s = WaitFor(run, "World/eStartPoint", "Boss_0(Clone)", 40);
+		Has(s, "Boss_0(Clone)");
+		Has(run.Do("show " + INGAME + "/UI/Time"), "Time \"Map 1 day 10\"");
+		Assert.Equal(InGameScene.Instance.EnemyMaxIndex - 1, InGameScene.Instance.EnemyIndex);
+
+		s = WaitFor(run, INGAME + "/UI/Time", "day 11", 10);
+		Has(s, "Time \"Map 1 day 11\"");
+		Has(run.Do("show " + INGAME + "/Hud/MostDays"), "MostDays \"11\"");
+		Assert.Equal(11, UserData.GameData.UserHighDays);
+	}
+
+	[Fact]
+	public void HeroDeathSendsTheRoundBackADayWithFullHp()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		InGameScene.Instance.TotalDays = 5;
+		UserData.GameData.Hp = "1";				// the next enemy hit takes the last HP
+
+		string s = WaitFor(run, INGAME + "/Hud", "NGIcon [ng_icon]", 10);
+		Has(s, "NGExp\n    Label \"2\"");
+		Assert.True(UserData.GameData.NGState);
+		Assert.Equal(4, InGameScene.Instance.TotalDays);
+		s = run.Do("wait 1", "show " + INGAME + "/UI/Time", "show " + INGAME + "/Hud/Char/HpLabel");
+		Has(s, "Time \"Map 1 day 4\"");
+		string strMax = GameManager.ChangeMoney(UserData.Instance.UserHP(UserData.GameData.Level, false).ToString());
+		Assert.Matches("HpLabel \"[0-9,]+/" + strMax + "\"", s);
+		// A failed day pays no coin until the hero passes the enemy that beat him.
+		BigDecimal mCoin = InGameScene.Instance.UserCoin;
+		run.Do("wait 2");
+		Assert.Equal(mCoin, InGameScene.Instance.UserCoin);
+	}
+
+	[Fact]
+	public void HealButtonShowsOnAKillWithTheRecoverySetAndATapRefillsHp()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		UserData.GameData.UserCostumeSet = (CostumeSet)3;	// a set with the recovery effect, always rolling
+		GameManager.SETVALUE0[(int)CostumeSet.ADDHP] = 100;
+
+		string s = WaitFor(run, INGAME + "/UI/Skills", "Heal", 20);
+		Has(s, "Image [skill_heal]");
+		UserData.GameData.Hp = "5";
+		s = run.Do("click " + INGAME + "/UI/Skills/Heal/box", "wait 0.1", "show " + INGAME + "/UI/Skills", "show " + INGAME + "/Hud/Char/HpLabel");
+		Assert.DoesNotContain("Heal", s);
+		string strMax = GameManager.ChangeMoney(UserData.Instance.UserHP(UserData.GameData.Level, false).ToString());
+		Has(s, "HpLabel \"" + strMax + "/" + strMax + "\"");
+	}
+
+	[Fact]
+	public void MedalBoxShowsWithinDaysAndATapGivesFilmOrJewels()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		GameManager.ATKPOWER = 1000f;
+		Assert.Equal(3000, DataReader.Instance.TreasureDataList[1].Probability);
+
+		string s = WaitFor(run, "World/TreasurePoint", "RareTreasure", 60);
+		Has(s, "RareTreasure");
+		BigDecimal mFilm = InGameScene.Instance.UserFilm;
+		int iJewel = UserData.GameData.UserJewel;
+		s = run.Do("click World/TreasurePoint/RareTreasure", "wait 0.1", "show World/TreasurePoint", "show " + INGAME + "/Hud");
+		Assert.DoesNotContain("RareTreasure", s);
+		bool bFilm = InGameScene.Instance.UserFilm == mFilm + 5;
+		Assert.True(bFilm || UserData.GameData.UserJewel == iJewel + 5);
+		if (bFilm)
+			Has(s, "Film\n    Label \"" + GameManager.ChangeMoney(InGameScene.Instance.UserFilm.ToString()) + "\"");
+		else
+			Has(s, "Jewel\n    Label \"" + UserData.GameData.UserJewel.ToString("N0") + "\"");
+	}
+
+	[Fact]
+	public void OfflineEarningsPayTheAutoQuestsForTheTimeAwayOnTheNextStart()
+	{
+		string strAccount = "away-" + Guid.NewGuid().ToString("N");
+		string strPrefs = Path.GetTempFileName() + ".json";
+		GameRun first = new GameRun(strAccount, strPrefs);
+		first.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3",
+			"click " + POPUP + "/TutorialPopup/Exit", "wait 0.1");
+		Assert.True(UserData.GameData.Tutorial);
+		// Quest 1 bought and in auto mode, as a save with auto quest proceed holds it.
+		UserData.GameData.bAutoQuestProceed = true;
+		InGameScene.Instance.UserCoin += 1000;
+		InGameScene.Instance.ReTextLabel();
+		Assert.True(UserData.GameData.UsetQuestInfo[0].QuestAble);
+		// Today's attendance taken and the advert ticked away, as the popups of an earlier start leave them.
+		string strToday = DateTime.Now.ToString("yyyyMMdd");
+		UserData.GameData.AttendanceDay = strToday;
+		UserData.GameData.Advertising = strToday;
+		first.Do("key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
+
+		GameRun second = new GameRun(strAccount, strPrefs);
+		second.Do("wait 10");
+		UserData.GameData.LogOutTime = UserData.GameData.LogOutTime.AddHours(-1);	// an hour away
+		BigDecimal mRate = DataReader.Instance.GetSecondCoin2();
+		Assert.True(mRate > 0);
+		string s = second.Do("click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3", "show " + POPUP);
+		Has(s, "GetCoinPopup");
+		BigDecimal mCoin = InGameScene.Instance.UserCoin;
+		Assert.True(mCoin >= mRate * (BigDecimal)3600);
+		Has(s, "gold while away.");
+		s = second.Do("click " + POPUP + "/GetCoinPopup/OkBtn", "wait 0.1", "show " + POPUP, "show " + INGAME + "/Hud/Coin");
+		Assert.DoesNotContain("GetCoinPopup", s);
+		Has(s, "Label \"" + GameManager.ChangeMoney(InGameScene.Instance.UserCoin.ToString()) + "\"");
+	}
+}

@@ -1,0 +1,196 @@
+// J14 special TV mode, J15 raids and the raid shop, J16 tower mode, as the player runs them from
+// the main screen. A test may set the class, tickets or a saved progress through UserData first.
+using Soomla.Store;
+using Xunit;
+
+public class SpecialRaidTowerTests
+{
+	const string POPUP = GameRun.POPUP;
+	const string UI = GameRun.INGAME + "/UI";
+	const string LISTS = GameRun.INGAME + "/Lists";
+	const string SPECIAL = LISTS + "/Special";
+	const string RAIDPOPUP = POPUP + "/RaidOpenPopup";
+	const string TOWER = LISTS + "/Tower";
+
+	static GameRun ToSpecialLobby()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		run.Do("click " + UI + "/Tabs/Treasure", "wait 1", "click " + LISTS + "/Treasure/SpecialTVObject", "wait 1");
+		return run;
+	}
+
+	[Fact]
+	public void SpecialTvFreeEntryClearsTheWaveForItsRewardAndTheMissionPays()
+	{
+		GameRun run = ToSpecialLobby();
+		string strLobby = run.Do("show " + SPECIAL);
+		Assert.Contains("Count \"Free 15\"", strLobby);
+		Assert.Contains("Explain \"Run 20 m in the special stage.\"", strLobby);
+		Assert.Contains("Value \"0 / 20\"", strLobby);
+		// the last stretch of the first wave is left from an earlier broadcast
+		UserData.GameData.SpecialDistance = 19;
+
+		string strPlay = run.Do("click " + SPECIAL + "/FreeEntrance", "wait 15", "show " + SPECIAL);
+		Assert.Equal(14, UserData.GameData.SpecialOpen);
+		Assert.Equal(1, UserData.GameData.SpecialCount);
+		Assert.True(UserData.GameData.SpecialDistance >= 20);
+		Assert.Equal("2", InGameScene.Instance.UserFilm.ToString());	// Indemnity of row 10019
+		Assert.Contains("Value \"20 / 20\"", strPlay);
+		Assert.Contains("Value \"1 / 3\"", strPlay);
+
+		run.Do("click " + SPECIAL + "/ScrollView/Center/20001/Btn0", "wait 0.5");
+		Assert.Equal(5, UserData.GameData.SpecialCoin);
+		Assert.True(UserData.GameData.UserSMissionInfo[1].isReward);
+		Assert.Contains("Label \"5\"", run.Do("show " + GameRun.INGAME + "/Hud/FanLetter"));
+	}
+
+	[Fact]
+	public void SpecialTvInstantEntryWithoutGemsIsRefusedAndBackLeaves()
+	{
+		GameRun run = ToSpecialLobby();
+		string strShown = run.Do("click " + SPECIAL + "/InstantEntrance", "wait 0.5", "show " + POPUP);
+		Assert.Contains("ResultPopup", strShown);
+		Assert.Equal(15, UserData.GameData.SpecialOpen);
+		Assert.Equal(0, UserData.GameData.SpecialCount);
+		Assert.Equal(SpecialTvState.lobby, GameManager.STVSCENE);
+
+		string strMain = run.Do("click " + POPUP + "/ResultPopup/OK", "wait 0.5", "click " + SPECIAL + "/Back", "wait 2", "show " + LISTS);
+		Assert.Equal(TvState.MainTv, GameManager.TVSCENE);
+		Assert.DoesNotContain("FreeEntrance", strMain);
+	}
+
+	[Fact]
+	public void RaidGradeWithATicketFightsTheBossInTimeAndShowsTheRewards()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		UserData.GameData.Class = GameManager.OPEN_RAID_NORMAL_CLASS;
+		UserData.GameData.UserRaidTicket = 3;
+		UserData.GameData.aUserRaidLevel[0] = 2;
+		UserData.GameData.UserRaidInfo[1].RaidGauge = "19990";	// an earlier try on grade 2 nearly filled it
+		string strOpen = run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Grades/Grade_2", "click " + RAIDPOPUP + "/Token",
+			"wait 0.5", "show " + RAIDPOPUP + "/Confirm");
+		Assert.Contains("Text \"Enter with 1 keys\"", strOpen);
+
+		string strRaid = run.Do("click " + RAIDPOPUP + "/Confirm/OK", "wait 1", "show " + LISTS + "/Raid");
+		Assert.Equal(TvState.RaidTv, GameManager.TVSCENE);
+		Assert.Equal(2, UserData.GameData.UserRaidTicket);
+		Assert.Contains("Level \"Lv.2\"", strRaid);
+
+		string strResult = run.Do("wait 4", "show " + POPUP);
+		Assert.True(UserData.GameData.UserRaidInfo[1].isClear);
+		Assert.Contains("RaidResultPopup", strResult);
+		Assert.True(UserData.GameData.UserAtkStone >= 2 && UserData.GameData.UserHonor >= 10 && UserData.GameData.UserJewel >= 2);
+		Assert.Contains("Honor \"" + UserData.GameData.UserHonor + "\"", strResult);
+
+		run.Do("click " + POPUP + "/RaidResultPopup/Close", "wait 2");
+		Assert.Equal(TvState.MainTv, GameManager.TVSCENE);
+	}
+
+	[Fact]
+	public void RaidIsRefusedBelowItsClassAndWithoutTicketsAndResetsCostGems()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		Assert.Contains("Label \"Needs class 5\"", run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "show " + POPUP));
+		Assert.DoesNotContain("RaidOpenPopup", run.Do("show " + POPUP));
+
+		UserData.GameData.Class = GameManager.OPEN_RAID_NORMAL_CLASS;
+		UserData.GameData.UserRaidTicket = 0;
+		UserData.GameData.UserJewel = 100;
+		string strNoKey = run.Do("click " + POPUP + "/ResultPopup/OK", "click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Token",
+			"show " + RAIDPOPUP + "/Confirm", "click " + RAIDPOPUP + "/Confirm/OK", "wait 1");
+		Assert.Contains("Text \"Not enough keys.\"", strNoKey);
+		Assert.Equal(TvState.MainTv, GameManager.TVSCENE);
+		Assert.Equal(100, UserData.GameData.UserJewel);
+
+		UserData.GameData.UserRaidInfo[0].isClear = true;
+		string strReset = run.Do("click " + RAIDPOPUP + "/Reset", "show " + RAIDPOPUP + "/Confirm", "click " + RAIDPOPUP + "/Confirm/OK", "show " + RAIDPOPUP + "/ResetCount");
+		Assert.Contains("Text \"Reset for 100 gems\"", strReset);
+		Assert.Contains("ResetCount \"Resets 2/3\"", strReset);
+		Assert.Equal(0, UserData.GameData.UserJewel);
+		Assert.False(UserData.GameData.UserRaidInfo[0].isClear);
+
+		string strNoGem = run.Do("click " + RAIDPOPUP + "/Reset", "show " + RAIDPOPUP + "/Confirm", "click " + RAIDPOPUP + "/Confirm/OK");
+		Assert.Contains("Text \"Not enough gems.\"", strNoGem);
+		Assert.Equal(3, UserData.GameData.UserRaidReset);
+	}
+
+	[Fact]
+	public void RaidShopListsItsPacksAndOnlyAPaidPurchaseIsDeliveredByMail()
+	{
+		typeof(SoomlaStore).GetProperty("Initialized").SetValue(null, false);
+		GameRun run = GameRun.ToMainScreen();
+		string strShop = run.Do("click " + UI + "/Tabs/Weapon", "wait 1", "click " + LISTS + "/Weapon/CostumeBtn", "wait 1",
+			"click " + LISTS + "/Costume/RaidShop", "wait 2", "show " + POPUP);
+		Assert.Contains("Price \"₩1,100\"", strShop);
+		Assert.Contains("Price \"₩3,300\"", strShop);
+		int iTicket = UserData.GameData.UserRaidTicket;
+
+		run.Do("click " + POPUP + "/RaidShopPopup/Keys/402/Btn", "wait 2");
+		Assert.DoesNotContain("Purchase", Mailbox(run));
+
+		run.Do("click " + LISTS + "/Costume/RaidShop", "wait 2");
+		SoomlaStore.TestNextPurchaseSucceeds = true;
+		run.Do("click " + POPUP + "/RaidShopPopup/Keys/402/Btn", "wait 2");
+		Assert.Contains("Purchase raidpack02", Mailbox(run));
+		Assert.Equal(iTicket, UserData.GameData.UserRaidTicket);	// the keys wait in the mailbox
+	}
+
+	static string Mailbox(GameRun run)
+	{
+		string strMail = null;
+		NetworkManager.Instance.RequestMailList(1, 1, r => strMail = r.lpJson.ToString());
+		run.Do("wait 0.1");
+		return strMail;
+	}
+
+	[Fact]
+	public void TowerStagesRunFromBeginToTheResultAndOnToTheNextStage()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		Assert.Contains("Label \"Needs class 8\"", run.Do("click " + UI + "/Mode/Tower", "wait 0.5", "show " + POPUP));
+		UserData.GameData.Class = GameManager.OPEN_TOWER_MODE_CLASS;
+		UserData.GameData.UserRaidTicket = 50;
+
+		string strBegin = run.Do("click " + POPUP + "/ResultPopup/OK", "click " + UI + "/Mode/Tower", "wait 1", "show " + TOWER);
+		Assert.True(TowerMode.Instance.IsReady());
+		Assert.Contains("Label \"Keys 20/50\"", strBegin);
+		Assert.DoesNotContain("Lock", strBegin.Split("Upgrade")[0]);
+
+		string strFirst = run.Do("click " + TOWER + "/Begin", "wait 1", "show " + TOWER + "/Tower", "wait 30", "show " + TOWER + "/Result");
+		Assert.Equal(30, UserData.GameData.UserRaidTicket);
+		Assert.Contains("Stage \"LEVEL 1\"", strFirst);
+		Assert.Contains("Win [tower_win]", strFirst);
+		Assert.Equal(1, UserData.GameData.rTowerClear.iStage);
+		Assert.Equal(1, UserData.GameData.UserJewel);
+		Assert.Equal(5, UserData.GameData.UserHonor);
+
+		string strSecond = run.Do("click " + TOWER + "/Result/Close", "click " + TOWER + "/Begin", "wait 35", "show " + TOWER);
+		Assert.Contains("Stage \"LEVEL 2\"", strSecond);
+		Assert.Equal(2, UserData.GameData.rTowerClear.iStage);
+		Assert.Contains("Label \"Keys 20/10\"", strSecond);
+
+		run.Do("click " + TOWER + "/Result/Close", "click " + TOWER + "/Begin", "wait 1");
+		Assert.True(TowerMode.Instance.IsReady());	// too few keys: the stage does not start
+		Assert.Equal(10, UserData.GameData.UserRaidTicket);
+	}
+
+	[Fact]
+	public void TowerWeaponUpgradeSpendsItsCostAndIsRefusedWhenShort()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		UserData.GameData.Class = GameManager.OPEN_TOWER_MODE_CLASS;
+		string strDlg = run.Do("click " + UI + "/Mode/Tower", "wait 1", "click " + TOWER + "/Upgrade/Button", "wait 1", "show " + TOWER + "/Upgrade");
+		Assert.Equal(0, UserData.GameData.iTowerModeWeaponUpgrade);
+		Assert.Contains("Rate \"100%\"", strDlg);
+		Assert.Contains("AtkStone \"[FF0000]5/0[-]\"", strDlg);
+
+		UserData.GameData.UserAtkStone = UserData.GameData.UserHpStone = UserData.GameData.UserDefStone = 6;
+		UserData.GameData.UserHonor = 10;
+		string strUp = run.Do("click " + TOWER + "/Upgrade/Button", "wait 2", "show " + TOWER + "/Upgrade");
+		Assert.Equal(1, UserData.GameData.iTowerModeWeaponUpgrade);
+		Assert.Equal(1, UserData.GameData.UserAtkStone);
+		Assert.Equal(0, UserData.GameData.UserHonor);
+		Assert.Contains("Level \"[07DEFD]+1[-]\"", strUp);
+		Assert.Contains("Rate \"99%\"", strUp);
+	}
+}
