@@ -30,8 +30,8 @@ public class BattleTests
 	{
 		GameRun run = new GameRun();
 		run.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit");
-		Has(run.Do("wait 0.6", "show " + INGAME + "/Ready"), "Ready [ready]");
-		Has(run.Do("wait 0.5", "show " + INGAME + "/Ready"), "Start [start]");
+		Has(run.Do("wait 0.1", "show " + INGAME + "/Ready"), "Ready [ready]");
+		Has(run.Do("wait 0.8", "show " + INGAME + "/Ready"), "Start [start]");
 		Has(run.Do("wait 0.1", "show " + INGAME + "/UI/Time"), "Time \"Map 1 day 1\"");
 
 		// The hero walks up and hits: the enemy's HP label falls and damage numbers come from the pool.
@@ -52,7 +52,8 @@ public class BattleTests
 	public void BossComesOnItsDayAndItsFallAdvancesTheDay()
 	{
 		GameRun run = GameRun.ToMainScreen();
-		GameManager.ATKPOWER = 1000f;			// as a strong attack buff gives it
+		GameManager.ATKPOWER = 1000f;			// as the attack and move buffs give them
+		GameManager.MOVESPEED = 4f;
 		InGameScene.Instance.TotalDays = 9;		// the day a save at day 9 is on
 
 		string s = WaitFor(run, "World/eStartPoint", "Boss_0(Clone)", 40);
@@ -107,7 +108,9 @@ public class BattleTests
 	public void MedalBoxShowsWithinDaysAndATapGivesFilmOrJewels()
 	{
 		GameRun run = GameRun.ToMainScreen();
-		GameManager.ATKPOWER = 1000f;
+		GameManager.ATKPOWER = 1000f;			// as the attack and move buffs give them
+		GameManager.MOVESPEED = 4f;
+		GameManager.ChangeAutoUpgradeTreasure(-1);	// the film is not spent on treasure 1 by itself
 		Assert.Equal(3000, DataReader.Instance.TreasureDataList[1].Probability);
 
 		string s = WaitFor(run, "World/TreasurePoint", "RareTreasure", 60);
@@ -116,8 +119,11 @@ public class BattleTests
 		int iJewel = UserData.GameData.UserJewel;
 		s = run.Do("click World/TreasurePoint/RareTreasure", "wait 0.1", "show World/TreasurePoint", "show " + INGAME + "/Hud");
 		Assert.DoesNotContain("RareTreasure", s);
-		bool bFilm = InGameScene.Instance.UserFilm == mFilm + 5;
-		Assert.True(bFilm || UserData.GameData.UserJewel == iJewel + 5);
+		// 70 in 101 give the film (doubled while the film x2 buff runs), the rest the jewels.
+		bool bFilm = DataReader.Instance.TreasureIndex == 0;
+		int iFilm = UserData.GameData.rSlateX2LimitUtcTime.Ticks > 0 ? 10 : 5;
+		Assert.True(bFilm ? InGameScene.Instance.UserFilm == mFilm + iFilm : UserData.GameData.UserJewel == iJewel + 5,
+			mFilm + " " + InGameScene.Instance.UserFilm + " " + iJewel + " " + UserData.GameData.UserJewel + " " + DataReader.Instance.TreasureIndex + " " + InGameScene.Instance.EnemyIndex);
 		if (bFilm)
 			Has(s, "Film\n    Label \"" + GameManager.ChangeMoney(InGameScene.Instance.UserFilm.ToString()) + "\"");
 		else
@@ -138,22 +144,25 @@ public class BattleTests
 		InGameScene.Instance.UserCoin += 1000;
 		InGameScene.Instance.ReTextLabel();
 		Assert.True(UserData.GameData.UsetQuestInfo[0].QuestAble);
+		UserData.GameData.bAutoQuestProceed = false;
+		GameManager.ChangeAutoUpgradeTreasure(-1);	// no treasure changes the quest times on the next start
 		// Today's attendance taken and the advert ticked away, as the popups of an earlier start leave them.
 		string strToday = DateTime.Now.ToString("yyyyMMdd");
 		UserData.GameData.AttendanceDay = strToday;
 		UserData.GameData.Advertising = strToday;
+		BigDecimal mSaved = InGameScene.Instance.UserCoin;
 		first.Do("key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 
 		GameRun second = new GameRun(strAccount, strPrefs);
 		second.Do("wait 10");
 		UserData.GameData.LogOutTime = UserData.GameData.LogOutTime.AddHours(-1);	// an hour away
-		BigDecimal mRate = DataReader.Instance.GetSecondCoin2();
+		BigDecimal mRate = DataReader.Instance.GetSecondCoin2();	// coin a second of the quests in auto mode
 		Assert.True(mRate > 0);
 		string s = second.Do("click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3", "show " + POPUP);
 		Has(s, "GetCoinPopup");
-		BigDecimal mCoin = InGameScene.Instance.UserCoin;
-		Assert.True(mCoin >= mRate * (BigDecimal)3600);
-		Has(s, "gold while away.");
+		BigDecimal mPaid = mRate * (BigDecimal)3600;
+		Has(s, "Label \"" + string.Format(LocaleManager.Instance.Text(81), GameManager.ChangeMoney(mPaid.ToString())) + "\"");
+		Assert.True(InGameScene.Instance.UserCoin >= mSaved + mPaid);
 		s = second.Do("click " + POPUP + "/GetCoinPopup/OkBtn", "wait 0.1", "show " + POPUP, "show " + INGAME + "/Hud/Coin");
 		Assert.DoesNotContain("GetCoinPopup", s);
 		Has(s, "Label \"" + GameManager.ChangeMoney(InGameScene.Instance.UserCoin.ToString()) + "\"");

@@ -5,7 +5,7 @@ public class CostumeHeroSkillTests
 {
 	const string POPUP = GameRun.POPUP;
 	const string INGAME = GameRun.INGAME;
-	const string COSTUME = INGAME + "/Lists/Costume";
+	const string COSTUME = INGAME + "/UI/Lists/Costume";
 	const string HEROPOINT = "World/pStartPoint/HeroPoint";
 
 	static void Has(string s, string strPart)

@@ -3,22 +3,30 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using SharpBag.Math;
 using Xunit;
+using EngineHost = UnityEngine.EngineHost;
 
 public class OptionSaveSeasonTests
 {
 	const string POPUP = GameRun.POPUP;
 	const string INGAME = GameRun.INGAME;
 	const string OPTION = POPUP + "/OptionPopup";
+	const string TAP_POPUP = "click " + POPUP + "/", TAP_OPTION = "click " + OPTION + "/", TAP_INGAME = "click " + INGAME + "/";
+
+	static void Has(string strShown, params string[] astrPart)
+	{
+		foreach (string strPart in astrPart) Assert.Contains(strPart, strShown);
+	}
 
 	// A first start to the main screen; the tutorial opens there and is closed with its Exit.
 	static GameRun Start(string strAccount = null, string strPrefs = null)
 	{
 		GameRun run = new GameRun(strAccount, strPrefs);
-		run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3",
-			"click " + POPUP + "/TutorialPopup/Exit", "wait 0.1", "click " + INGAME + "/UI/Menu", "wait 0.1");
+		run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", TAP_POPUP + "MainStoryPopup/Exit", "wait 3",
+			TAP_POPUP + "TutorialPopup/Exit", "wait 0.1", TAP_INGAME + "UI/Menu", "wait 0.1");
 		return run;
 	}
 
@@ -27,22 +35,16 @@ public class OptionSaveSeasonTests
 	{
 		string strAccount = "options-" + Guid.NewGuid().ToString("N"), strPrefs = Path.GetTempFileName() + ".json";
 		GameRun run = Start(strAccount, strPrefs);
-		string strShown = run.Do("click " + OPTION + "/BgSound", "click " + OPTION + "/EffectSound", "click " + OPTION + "/Graphic",
-			"click " + OPTION + "/Push", "show " + OPTION);
-		Assert.Contains("[bg_sound_off]", strShown);
-		Assert.Contains("[effect_sound_off]", strShown);
-		Assert.Contains("[push_icon_off]", strShown);
-		Assert.Contains("\"Graphics: High\"", strShown);
-		run.Do("click " + OPTION + "/Exit", "wait 0.1", "key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
-		Assert.True(UnityEngine.EngineHost.QuitRequested);
+		string strShown = run.Do(TAP_OPTION + "BgSound", TAP_OPTION + "EffectSound", TAP_OPTION + "Graphic",
+			TAP_OPTION + "Push", "show " + OPTION);
+		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: High\"");
+		run.Do(TAP_OPTION + "Exit", "wait 0.1", "key Escape", "wait 0.1", TAP_POPUP + "SystemConfirmPopup/OK", "wait 1");
+		Assert.True(EngineHost.QuitRequested);
 
 		GameRun second = new GameRun(strAccount, strPrefs);
 		strShown = second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3",
-			"click " + INGAME + "/UI/Menu", "wait 0.1", "show " + OPTION);
-		Assert.Contains("[bg_sound_off]", strShown);
-		Assert.Contains("[effect_sound_off]", strShown);
-		Assert.Contains("[push_icon_off]", strShown);
-		Assert.Contains("\"Graphics: High\"", strShown);
+			TAP_INGAME + "UI/Menu", "wait 0.1", "show " + OPTION);
+		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: High\"");
 		Assert.Equal(0f, UserData.GameData.BG_SOUND);
 	}
 
@@ -50,22 +52,19 @@ public class OptionSaveSeasonTests
 	public void LanguageSwitchRedrawsShownTextsAndAccountPopupsOpenAndClose()
 	{
 		GameRun run = Start();
-		string strShown = run.Do("click " + OPTION + "/AutoSeason", "wait 0.1", "click " + OPTION + "/Language", "wait 0.1",
-			"click " + OPTION + "/LanguageOptionPopupObj(Clone)/Japanese", "wait 0.5", "show " + OPTION, "show " + INGAME + "/Hud/Season");
-		Assert.Contains("\"[JP] Graphics: Best\"", strShown);
-		Assert.Contains("Name \"日本語\"", strShown);
-		Assert.Contains("\"[JP] Season 1\"", strShown);
-		Assert.Contains("State \"[JP] Off\"", strShown);
+		string strShown = run.Do(TAP_OPTION + "AutoSeason", "wait 0.1", TAP_OPTION + "Language", "wait 0.1",
+			TAP_OPTION + "LanguageOptionPopupObj(Clone)/Japanese", "wait 0.5", "show " + OPTION, "show " + INGAME + "/Hud/Season");
+		Has(strShown, "\"[JP] Graphics: Best\"", "Name \"日本語\"", "\"[JP] Season 1\"", "State \"[JP] Off\"");
 		Assert.Equal(LANGUAGE.JP, LocaleManager.Instance.eCurrentLanguage);
-		run.Do("click " + OPTION + "/LanguageOptionPopupObj(Clone)/English", "wait 0.5", "click " + OPTION + "/LanguageOptionPopupObj(Clone)/Exit");
+		run.Do(TAP_OPTION + "LanguageOptionPopupObj(Clone)/English", "wait 0.5", TAP_OPTION + "LanguageOptionPopupObj(Clone)/Exit");
 
-		Assert.Contains("CreditPopup", run.Do("click " + OPTION + "/Credits", "wait 0.1", "show " + POPUP));
-		Assert.DoesNotContain("CreditPopup", run.Do("click " + POPUP + "/CreditPopup/Exit", "wait 0.1", "show " + POPUP));
+		Assert.Contains("CreditPopup", run.Do(TAP_OPTION + "Credits", "wait 0.1", "show " + POPUP));
+		Assert.DoesNotContain("CreditPopup", run.Do(TAP_POPUP + "CreditPopup/Exit", "wait 0.1", "show " + POPUP));
 
-		run.Do("click " + INGAME + "/UI/Menu", "wait 0.1", "click " + OPTION + "/Social", "wait 0.1");
-		strShown = run.Do("click " + POPUP + "/GooglePopup/Logout", "show " + POPUP + "/GooglePopup/ConfirmDlg");
+		run.Do(TAP_INGAME + "UI/Menu", "wait 0.1", TAP_OPTION + "Social", "wait 0.1");
+		strShown = run.Do(TAP_POPUP + "GooglePopup/Logout", "show " + POPUP + "/GooglePopup/ConfirmDlg");
 		Assert.Contains("\"Log out now?\"", strShown);
-		strShown = run.Do("click " + POPUP + "/GooglePopup/ConfirmDlg/OK", "wait 10", "show " + GameRun.SCENE);
+		strShown = run.Do(TAP_POPUP + "GooglePopup/ConfirmDlg/OK", "wait 10", "show " + GameRun.SCENE);
 		Assert.Contains("Title", strShown);
 		Assert.DoesNotContain("InGame", strShown);
 	}
@@ -83,20 +82,18 @@ public class OptionSaveSeasonTests
 	{
 		GameRun run = Start();
 		BigDecimal rFirst = SetCoin("123456789012345678901234567890123.25");
-		string strShown = run.Do("click " + OPTION + "/Save", "wait 0.1", "click " + POPUP + "/BasePopup/OK", "show " + OPTION + "/DataText");
-		Assert.Contains("\"Saving...\"", strShown);
+		Assert.Contains("\"Saving...\"", run.Do(TAP_OPTION + "Save", "wait 0.1", TAP_POPUP + "BasePopup/OK", "show " + OPTION + "/DataText"));
 		Assert.DoesNotContain("DataText", run.Do("wait 2", "show " + OPTION));
 		string strSaved = UserData.GameData.UserCoin;    // what went into the save (a kill may have added a little)
 		Assert.StartsWith(rFirst.ToString().Substring(0, 25), strSaved);
 
 		// play on without saving, then restore the newest backup (the first row): the saved game comes back
 		SetCoin("7");
-		strShown = run.Do("click " + OPTION + "/Recover", "wait 2", "show " + POPUP);
+		string strShown = run.Do(TAP_OPTION + "Recover", "wait 2", "show " + POPUP);
 		Assert.Contains("SaveBackupListItem(Clone)", strShown);
 		Assert.DoesNotContain("Loading...", strShown);
-		strShown = run.Do("click " + POPUP + "/SaveBackupListPopup/List/SaveBackupListItem(Clone)/Load", "wait 0.1", "show " + POPUP + "/BasePopup");
-		Assert.Contains("Label", strShown);
-		run.Do("click " + POPUP + "/BasePopup/OK", "wait 10");
+		Assert.Contains("Label", run.Do(TAP_POPUP + "SaveBackupListPopup/List/SaveBackupListItem(Clone)/Load", "wait 0.1", "show " + POPUP + "/BasePopup"));
+		run.Do(TAP_POPUP + "BasePopup/OK", "wait 10");
 		Assert.Equal(strSaved, UserData.GameData.UserCoin);
 		Assert.Equal(strSaved, BigDecimal.ParseExponent(strSaved).ToString());
 		strShown = run.Do("click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 1", "show " + INGAME + "/Hud/Coin");
@@ -108,9 +105,9 @@ public class OptionSaveSeasonTests
 	{
 		GameRun run = Start();
 		// the timer of the 150 s term, run down to its last 8 s to keep the test short
-		typeof(DataManager).GetField("s_fSaveTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 8f);
-		Assert.Contains("\"No backups.\"", run.Do("click " + OPTION + "/Recover", "wait 2", "show " + POPUP));
-		run.Do("click " + POPUP + "/SaveBackupListPopup/Close", "wait 7", "click " + INGAME + "/UI/Menu", "wait 0.1", "click " + OPTION + "/Recover", "wait 2");
+		typeof(DataManager).GetField("s_fSaveTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 8f);
+		Assert.Contains("\"No backups.\"", run.Do(TAP_OPTION + "Recover", "wait 2", "show " + POPUP));
+		run.Do(TAP_POPUP + "SaveBackupListPopup/Close", "wait 7", TAP_INGAME + "UI/Menu", "wait 0.1", TAP_OPTION + "Recover", "wait 2");
 		Assert.Contains("SaveBackupListItem(Clone)", run.Do("show " + POPUP));
 		Assert.Equal(1f, UnityEngine.PlayerPrefs.GetFloat("LocalData_BG_SOUND", -1f));   // and locally
 	}
@@ -119,7 +116,7 @@ public class OptionSaveSeasonTests
 	public void ASaveAfterAnotherDeviceSavedAsksWhichToKeep()
 	{
 		GameRun run = Start();
-		run.Do("click " + OPTION + "/Save", "wait 0.1", "click " + POPUP + "/BasePopup/OK", "wait 2");
+		run.Do(TAP_OPTION + "Save", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 2");
 
 		// another device saves the same account
 		string strData = Convert.ToBase64String(Encoding.ASCII.GetBytes("{\"UDID\":\"other-device\",\"FORCE\":1}"));
@@ -127,10 +124,10 @@ public class OptionSaveSeasonTests
 			+ "&TOKEN=" + WebServerInfo.strToken + "&DATA=" + strData;
 		new HttpClient().PostAsync(strURL, new StringContent("SAVEFILE=x", Encoding.UTF8, "application/x-www-form-urlencoded")).Wait();
 
-		string strShown = run.Do("click " + OPTION + "/Save", "wait 0.1", "click " + POPUP + "/BasePopup/OK", "wait 2", "show " + POPUP);
+		string strShown = run.Do(TAP_OPTION + "Save", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 2", "show " + POPUP);
 		Assert.Contains("\"Signed in on another device.\"", strShown);
-		run.Do("click " + POPUP + "/BasePopup/OK", "wait 2");
-		Assert.True(UnityEngine.EngineHost.QuitRequested);
+		run.Do(TAP_POPUP + "BasePopup/OK", "wait 2");
+		Assert.True(EngineHost.QuitRequested);
 	}
 
 	static void SetDays(int iDays)
@@ -144,42 +141,40 @@ public class OptionSaveSeasonTests
 	{
 		GameRun run = Start();
 		const string RESTART = OPTION + "/SeasonRestartOptionPopupObj(Clone)";
-		run.Do("click " + OPTION + "/AutoSeason", "wait 0.1", "type " + RESTART + "/Days 150", "click " + RESTART + "/Auto", "click " + RESTART + "/OK", "wait 0.1");
+		run.Do(TAP_OPTION + "AutoSeason", "wait 0.1", "type " + RESTART + "/Days 150", "click " + RESTART + "/Auto", "click " + RESTART + "/OK", "wait 0.1");
 		Assert.True(UserData.GameData.bAutoSeasonRestart);
 		Assert.Equal(Math.Max(GameManager.iMinSeasonDays, Math.Min(150, DataReader.Instance.EnemyDataList.Count + 1)), UserData.GameData.iAutoSeasonDays);
-		Assert.Contains("State \"On\"", run.Do("click " + OPTION + "/AutoSeason", "wait 0.1", "show " + RESTART + "/Auto"));
-		run.Do("click " + RESTART + "/Exit", "click " + OPTION + "/Exit", "click " + INGAME + "/UI/Tabs/Treasure", "wait 0.5");
+		Assert.Contains("State \"On\"", run.Do(TAP_OPTION + "AutoSeason", "wait 0.1", "show " + RESTART + "/Auto"));
+		run.Do("click " + RESTART + "/Exit", TAP_OPTION + "Exit", TAP_INGAME + "UI/Tabs/Treasure", "wait 0.5");
 
 		// before the minimum only OK shows
-		string strShown = run.Do("click " + INGAME + "/Lists/Treasure/SeasonObject", "wait 0.1", "show " + POPUP);
+		string strShown = run.Do(TAP_INGAME + "Lists/Treasure/SeasonObject", "wait 0.1", "show " + POPUP);
 		Assert.Contains("OK", strShown);
 		Assert.DoesNotContain("End", strShown);
 		Assert.Contains("\"Reach day 100 to end the season.\"", strShown);
-		run.Do("click " + POPUP + "/SeasonPopup/OK", "wait 0.1");
+		run.Do(TAP_POPUP + "SeasonPopup/OK", "wait 0.1");
 
 		// past it: too few gems for the gem end is refused, nothing changes
 		SetDays(120);
 		UserData.GameData.UserJewel = 100;
-		strShown = run.Do("click " + INGAME + "/Lists/Treasure/SeasonObject", "wait 0.1", "show " + POPUP);
-		Assert.Contains("EndJewel", strShown);
-		Assert.Contains("Film \"Film reward", strShown);
-		Assert.Contains("ResultPopup", run.Do("click " + POPUP + "/SeasonPopup/EndJewel", "wait 0.1", "show " + POPUP));
+		strShown = run.Do(TAP_INGAME + "Lists/Treasure/SeasonObject", "wait 0.1", "show " + POPUP);
+		Has(strShown, "EndJewel", "Film \"Film reward");
+		Assert.Contains("ResultPopup", run.Do(TAP_POPUP + "SeasonPopup/EndJewel", "wait 0.1", "show " + POPUP));
 		Assert.Equal(120, InGameScene.Instance.TotalDays);
 		Assert.Equal(100, UserData.GameData.UserJewel);
 
 		BigDecimal rFilm = InGameScene.Instance.UserFilm;
-		run.Do("click " + POPUP + "/ResultPopup/OK", "wait 0.1", "click " + INGAME + "/Lists/Treasure/SeasonObject", "wait 0.1");
-		strShown = run.Do("click " + POPUP + "/SeasonPopup/End", "wait 0.1", "show " + POPUP, "show " + INGAME + "/Hud/Season");
+		run.Do(TAP_POPUP + "ResultPopup/OK", "wait 0.1", TAP_INGAME + "Lists/Treasure/SeasonObject", "wait 0.1");
+		strShown = run.Do(TAP_POPUP + "SeasonPopup/End", "wait 0.1", "show " + POPUP, "show " + INGAME + "/Hud/Season");
 		Assert.Equal(1, InGameScene.Instance.TotalDays);
 		Assert.True(InGameScene.Instance.UserFilm > rFilm);
-		Assert.Contains("\"Season 2\"", strShown);
-		Assert.Contains("\"x1000\"", strShown);          // the review popup opens with its reward
+		Has(strShown, "\"Season 2\"", "\"x1000\"");          // and the review popup opens with its reward
 
-		run.Do("click " + POPUP + "/ReviewPopup/OK", "wait 0.1", "click " + POPUP + "/ResultPopup/OK", "wait 0.1");
+		run.Do(TAP_POPUP + "ReviewPopup/OK", "wait 0.1", TAP_POPUP + "ResultPopup/OK", "wait 0.1");
 		Assert.Equal(1100, UserData.GameData.UserJewel);
 
 		SetDays(120);
-		strShown = run.Do("click " + INGAME + "/Lists/Treasure/SeasonObject", "wait 0.1", "click " + POPUP + "/SeasonPopup/End", "wait 0.1", "show " + POPUP);
+		strShown = run.Do(TAP_INGAME + "Lists/Treasure/SeasonObject", "wait 0.1", TAP_POPUP + "SeasonPopup/End", "wait 0.1", "show " + POPUP);
 		Assert.DoesNotContain("ReviewPopup", strShown);
 		Assert.Equal(1100, UserData.GameData.UserJewel);
 	}
@@ -188,13 +183,11 @@ public class OptionSaveSeasonTests
 	public void BackAsksToQuitCancelReturnsAndOkSavesAndEnds()
 	{
 		GameRun run = Start();
-		string strShown = run.Do("click " + OPTION + "/Exit", "key Escape", "wait 0.1", "show " + POPUP);
-		Assert.Contains("\"Quit the game?\"", strShown);
-		strShown = run.Do("click " + POPUP + "/SystemConfirmPopup/Cancel", "wait 0.1", "show " + POPUP);
-		Assert.DoesNotContain("SystemConfirmPopup", strShown);
-		Assert.False(UnityEngine.EngineHost.QuitRequested);
-		run.Do("key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
-		Assert.True(UnityEngine.EngineHost.QuitRequested);
+		Assert.Contains("\"Quit the game?\"", run.Do(TAP_OPTION + "Exit", "key Escape", "wait 0.1", "show " + POPUP));
+		Assert.DoesNotContain("SystemConfirmPopup", run.Do(TAP_POPUP + "SystemConfirmPopup/Cancel", "wait 0.1", "show " + POPUP));
+		Assert.False(EngineHost.QuitRequested);
+		run.Do("key Escape", "wait 0.1", TAP_POPUP + "SystemConfirmPopup/OK", "wait 1");
+		Assert.True(EngineHost.QuitRequested);
 	}
 
 	[Fact]
@@ -202,11 +195,10 @@ public class OptionSaveSeasonTests
 	{
 		GameRun run = new GameRun();
 		const string TUTORIAL = POPUP + "/TutorialPopup";
-		string strShown = run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3", "show " + POPUP);
+		string strShown = run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", TAP_POPUP + "MainStoryPopup/Exit", "wait 3", "show " + POPUP);
 		Assert.Contains("Page \"1/5\"", strShown);
 		strShown = run.Do("click " + TUTORIAL + "/Right", "click " + TUTORIAL + "/Right", "show " + TUTORIAL);
-		Assert.Contains("Page \"3/5\"", strShown);
-		Assert.Contains("[tutorial_03]", strShown);
+		Has(strShown, "Page \"3/5\"", "[tutorial_03]");
 		for (int i = 0; i < 4; ++i) run.Do("click " + TUTORIAL + "/Right");
 		Assert.Contains("Page \"5/5\"", run.Do("show " + TUTORIAL));
 		Assert.Contains("Page \"4/5\"", run.Do("click " + TUTORIAL + "/Left", "show " + TUTORIAL));
@@ -215,21 +207,21 @@ public class OptionSaveSeasonTests
 		Assert.True(UserData.GameData.Tutorial);
 
 		// the story from the options pages through and closes
-		strShown = run.Do("click " + INGAME + "/UI/Menu", "wait 0.1", "click " + OPTION + "/Story", "wait 0.1", "show " + POPUP);
+		strShown = run.Do(TAP_INGAME + "UI/Menu", "wait 0.1", TAP_OPTION + "Story", "wait 0.1", "show " + POPUP);
 		Assert.Contains("MainStoryPopup", strShown);
-		strShown = run.Do("wait 2", "click " + POPUP + "/MainStoryPopup/Next", "wait 0.1", "show " + POPUP + "/MainStoryPopup/Story");
-		Assert.Contains("1", strShown);
-		Assert.DoesNotContain("MainStoryPopup", run.Do("click " + POPUP + "/MainStoryPopup/Exit", "wait 0.1", "show " + POPUP));
+		strShown = run.Do("wait 2", TAP_POPUP + "MainStoryPopup/Next", "wait 0.1", "show " + POPUP + "/MainStoryPopup/Story");
+		Assert.NotEqual("Story", strShown.Trim());     // a panel shows
+		Assert.DoesNotContain("MainStoryPopup", run.Do(TAP_POPUP + "MainStoryPopup/Exit", "wait 0.1", "show " + POPUP));
 
 		// hiring a pet tells its story
 		const string PET = INGAME + "/Lists/Pet";
 		UserData.GameData.UserJewel = 1000;
-		run.Do("click " + INGAME + "/UI/Tabs/Pet", "wait 1", "click " + PET + "/UserPetShopBtn", "wait 1");
+		run.Do(TAP_INGAME + "UI/Tabs/Pet", "wait 1", "click " + PET + "/UserPetShopBtn", "wait 1");
 		int iPet = UserData.GameData.PetShopID[0];
-		strShown = run.Do("click " + PET + "/ScrollEmploy/Center/Shop_" + ((iPet + 1) * 100 + 1) + "/Btn", "wait 0.1", "click " + POPUP + "/BasePopup/OK", "wait 0.1", "show " + POPUP);
+		strShown = run.Do("click " + PET + "/ScrollEmploy/Center/Shop_" + ((iPet + 1) * 100 + 1) + "/Btn", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 0.1", "show " + POPUP);
 		Assert.Contains("MercenaryStoryPopup", strShown);
-		run.Do("click " + POPUP + "/MercenaryStoryPopup", "wait 0.1");
+		run.Do(TAP_POPUP + "MercenaryStoryPopup", "wait 0.1");
 		Assert.Contains("MercenaryStoryPopup", run.Do("show " + POPUP));      // not before 3 s
-		Assert.DoesNotContain("MercenaryStoryPopup", run.Do("wait 3", "click " + POPUP + "/MercenaryStoryPopup", "wait 0.1", "show " + POPUP));
+		Assert.DoesNotContain("MercenaryStoryPopup", run.Do("wait 3", TAP_POPUP + "MercenaryStoryPopup", "wait 0.1", "show " + POPUP));
 	}
 }

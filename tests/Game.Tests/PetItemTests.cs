@@ -24,7 +24,7 @@ public class PetItemTests
 	[Fact]
 	public void PetIsBoughtLevelledEquippedExtendedAndCalledByShortKey()
 	{
-		GameRun run = ToPetShop(1000);
+		GameRun run = ToPetShop(5000);
 		UserData.GameData.SpecialCoin = GameManager.iPetSlotExtendCost;
 		var aShop = UserData.GameData.PetShopID;
 		string strShop = run.Do("show " + PET + "/ScrollEmploy");
@@ -39,7 +39,7 @@ public class PetItemTests
 		Assert.Contains("Buy " + LocaleManager.Instance.Text(DataReader.Instance.GetPetData(iPet, 1).iName), strBuy);
 		Assert.Contains("MercenaryStoryPopup", strBuy);
 		Assert.True(UserData.GameData.UserPetInfo[iPet].PetBuy);
-		Assert.Equal(1000 - iPrice, UserData.GameData.UserJewel);
+		Assert.Equal(5000 - iPrice, UserData.GameData.UserJewel);
 
 		// Paid resets until the pet is offered again, then its upgrade to level 2.
 		for (int i = 0; i < 40 && !aShop.Contains(iPet); ++i)
@@ -66,6 +66,15 @@ public class PetItemTests
 		Assert.True(UserData.GameData.rUserPetExtendLimitUtcTime.Ticks > 0);
 		Assert.Equal(0, UserData.GameData.SpecialCoin);
 		Assert.True(strExtend.Contains("days left"), strExtend);
+
+		// Equipped again, it is asked for a slot and takes extra slot 1, leaving the base slots.
+		string strSlot = run.Do("click " + HaveRow(iPet) + "/Btn", "wait 0.1", "click " + HaveRow(iPet) + "/Btn", "wait 0.1",
+			"show " + HaveRow(iPet) + "/m_lpAssignSlot", "click " + HaveRow(iPet) + "/m_lpAssignSlot/Slot1", "wait 0.1", "show " + HaveRow(iPet) + "/Btn");
+		Assert.Contains("Slot2", strSlot);
+		Assert.Contains("EquipLabel \"Release Slot 1\"", strSlot);
+		Assert.Equal(1, UserData.GameData.UserPetInfo[iPet].scExtend);
+		Assert.Equal(0, InGameScene.Instance.PetEquipCnt);
+		Assert.True(InGameScene.Instance.PetDic.ContainsKey(iPet + 1));
 
 		// Short key 1 gets the pet; unequipped, the bar's key 1 brings it back.
 		string strKey = run.Do("click " + HaveRow(iPet) + "/EquipBtn", "wait 0.1", "click " + HaveRow(iPet) + "/m_lpShortKeyPopup/Key1",

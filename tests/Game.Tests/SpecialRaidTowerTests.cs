@@ -120,7 +120,7 @@ public class SpecialRaidTowerTests
 		typeof(SoomlaStore).GetProperty("Initialized").SetValue(null, false);
 		GameRun run = GameRun.ToMainScreen();
 		string strShop = run.Do("click " + UI + "/Tabs/Weapon", "wait 1", "click " + LISTS + "/Weapon/CostumeBtn", "wait 1",
-			"click " + LISTS + "/Costume/RaidShop", "wait 2", "show " + POPUP);
+			"click " + UI + "/Lists/Costume/RaidShop", "wait 2", "show " + POPUP);
 		Assert.Contains("Price \"₩1,100\"", strShop);
 		Assert.Contains("Price \"₩3,300\"", strShop);
 		int iTicket = UserData.GameData.UserRaidTicket;
@@ -128,7 +128,7 @@ public class SpecialRaidTowerTests
 		run.Do("click " + POPUP + "/RaidShopPopup/Keys/402/Btn", "wait 2");
 		Assert.DoesNotContain("Purchase", Mailbox(run));
 
-		run.Do("click " + LISTS + "/Costume/RaidShop", "wait 2");
+		run.Do("click " + UI + "/Lists/Costume/RaidShop", "wait 2");
 		SoomlaStore.TestNextPurchaseSucceeds = true;
 		run.Do("click " + POPUP + "/RaidShopPopup/Keys/402/Btn", "wait 2");
 		Assert.Contains("Purchase raidpack02", Mailbox(run));
