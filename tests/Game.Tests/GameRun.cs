@@ -49,6 +49,15 @@ public class GameRun
 		return lpOut.ToString();
 	}
 
+	// The whole mailbox as the server lists it (M1), read through the game's own request.
+	public string Mailbox()
+	{
+		string strMail = null;
+		NetworkManager.Instance.RequestMailList(1, 1, r => strMail = r.lpJson.ToString());
+		Do("wait 0.1");
+		return strMail;
+	}
+
 	static void StartServer()
 	{
 		if (s_strServerURL != null)

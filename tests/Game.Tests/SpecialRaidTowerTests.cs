@@ -126,22 +126,15 @@ public class SpecialRaidTowerTests
 		int iTicket = UserData.GameData.UserRaidTicket;
 
 		run.Do("click " + POPUP + "/RaidShopPopup/Keys/402/Btn", "wait 2");
-		Assert.DoesNotContain("Purchase", Mailbox(run));
+		Assert.DoesNotContain("Purchase", run.Mailbox());
 
 		run.Do("click " + UI + "/Lists/Costume/RaidShop", "wait 2");
 		SoomlaStore.TestNextPurchaseSucceeds = true;
 		run.Do("click " + POPUP + "/RaidShopPopup/Keys/402/Btn", "wait 2");
-		Assert.Contains("Purchase raidpack02", Mailbox(run));
+		Assert.Contains("Purchase raidpack02", run.Mailbox());
 		Assert.Equal(iTicket, UserData.GameData.UserRaidTicket);	// the keys wait in the mailbox
 	}
 
-	static string Mailbox(GameRun run)
-	{
-		string strMail = null;
-		NetworkManager.Instance.RequestMailList(1, 1, r => strMail = r.lpJson.ToString());
-		run.Do("wait 0.1");
-		return strMail;
-	}
 
 	[Fact]
 	public void TowerStagesRunFromBeginToTheResultAndOnToTheNextStage()

@@ -29,15 +29,6 @@ public class StoreAdTests
 		return run;
 	}
 
-	// The account's mailbox, asked through the game's own request.
-	static string Mailbox(GameRun run)
-	{
-		string strMail = null;
-		NetworkManager.Instance.RequestMailList(1, 1, r => strMail = r.lpJson.ToString());
-		run.Do("wait 0.1");
-		return strMail;
-	}
-
 	[Fact]
 	public void StoreListsTheServersProductsAndAnUnpaidPurchaseGrantsNothing()
 	{
@@ -58,7 +49,7 @@ public class StoreAdTests
 		Assert.Equal(iJewel, UserData.GameData.UserJewel);
 		Assert.Empty(UserData.GameData.LimitedCashItem);
 		Assert.False(GameManager.ISPAUSE);
-		Assert.DoesNotContain("Purchase", Mailbox(run));
+		Assert.DoesNotContain("Purchase", run.Mailbox());
 	}
 
 	[Fact]
@@ -72,7 +63,7 @@ public class StoreAdTests
 		Assert.DoesNotContain("Growth package", strShown);
 		Assert.Contains("Starter package", strShown);
 		Assert.Equal(1, UserData.GameData.LimitedPackage[302].iCount);
-		string strMail = Mailbox(run);
+		string strMail = run.Mailbox();
 		Assert.Contains("Purchase package02", strMail);
 		Assert.Contains("300", strMail);
 		Assert.False(SoomlaStore.TestNextPurchaseSucceeds);
@@ -96,7 +87,7 @@ public class StoreAdTests
 		CashStoreScriptsOnline.Instance.OnMarketPurchase(StoreInfo.GetPurchasableItemWithProductId("150heart"), "token", aForged);
 		Assert.Contains("Message \"The purchase failed.\"", run.Do("wait 0.5", "show " + POPUP));
 		Assert.Empty(UserData.GameData.LimitedCashItem);
-		Assert.DoesNotContain("Purchase", Mailbox(run));
+		Assert.DoesNotContain("Purchase", run.Mailbox());
 	}
 
 	[Fact]
@@ -118,7 +109,7 @@ public class StoreAdTests
 		string strDone = run.Do("click " + STORE + "/GifticonShop", "wait 1", "click " + GIFTSHOP + "/202/Btn", "wait 1", "show " + POPUP);
 		Assert.Contains("Label \"Purchase complete!\"", strDone);
 		Assert.Equal(iCoin, UserData.GameData.SpecialCoin);
-		Assert.Contains("Purchase giftcon2", Mailbox(run));
+		Assert.Contains("Purchase giftcon2", run.Mailbox());
 	}
 
 	[Fact]
