@@ -37,6 +37,8 @@ public class BattleTests
 		// The hero walks up and hits: the enemy's HP label falls and damage numbers come from the pool.
 		string s = WaitFor(run, INGAME + "/Fonts/Damage", "DamageFont(Clone)", 5);
 		Has(s, "0 [1]");
+		Assert.Equal(GameState.Battle, InGameScene.Instance.NOWSTATE);
+		Assert.Equal(CharacterAnimator.AnimatorState.Attack, InGameScene.Instance.PlayerAni.AniState);
 		Assert.Equal(10, FontManager.Instance.DamageFontList.Count);
 		Assert.True(InGameScene.Instance.EnemyHp < InGameScene.Instance.EnemyMainMaxHP);
 
@@ -110,28 +112,35 @@ public class BattleTests
 		GameRun run = GameRun.ToMainScreen();
 		GameManager.ATKPOWER = 1000f;			// as the attack and move buffs give them
 		GameManager.MOVESPEED = 4f;
-		GameManager.ChangeAutoUpgradeTreasure(-1);	// the film is not spent on treasure 1 by itself
-		Assert.Equal(3000, DataReader.Instance.TreasureDataList[1].Probability);
+		GameManager.ChangeAutoUpgradeTreasure(-1);	// no film goes to the first treasure by itself
+		Assert.Equal(5000, DataReader.Instance.TreasureDataList[1].Probability);
 
 		string s = WaitFor(run, "World/TreasurePoint", "RareTreasure", 60);
 		Has(s, "RareTreasure");
 		BigDecimal mFilm = InGameScene.Instance.UserFilm;
 		int iJewel = UserData.GameData.UserJewel;
+		// A tap beside the box opens nothing.
+		Has(run.Do("click " + INGAME + "/Hud/Coin/Icon", "show World/TreasurePoint"), "RareTreasure");
+		Assert.Equal(iJewel, UserData.GameData.UserJewel);
+
 		s = run.Do("click World/TreasurePoint/RareTreasure", "wait 0.1", "show World/TreasurePoint", "show " + INGAME + "/Hud");
 		Assert.DoesNotContain("RareTreasure", s);
 		// 70 in 101 give the film (doubled while the film x2 buff runs), the rest the jewels.
-		bool bFilm = DataReader.Instance.TreasureIndex == 0;
-		int iFilm = UserData.GameData.rSlateX2LimitUtcTime.Ticks > 0 ? 10 : 5;
-		Assert.True(bFilm ? InGameScene.Instance.UserFilm == mFilm + iFilm : UserData.GameData.UserJewel == iJewel + 5,
-			mFilm + " " + InGameScene.Instance.UserFilm + " " + iJewel + " " + UserData.GameData.UserJewel + " " + DataReader.Instance.TreasureIndex + " " + InGameScene.Instance.EnemyIndex);
-		if (bFilm)
+		if (DataReader.Instance.TreasureIndex == 0)
+		{
+			Assert.Equal(mFilm + (UserData.GameData.rSlateX2LimitUtcTime.Ticks > 0 ? 10 : 5), InGameScene.Instance.UserFilm);
 			Has(s, "Film\n    Label \"" + GameManager.ChangeMoney(InGameScene.Instance.UserFilm.ToString()) + "\"");
+		}
 		else
+		{
+			Assert.Equal(iJewel + 5, UserData.GameData.UserJewel);
 			Has(s, "Jewel\n    Label \"" + UserData.GameData.UserJewel.ToString("N0") + "\"");
+		}
 	}
 
-	[Fact]
-	public void OfflineEarningsPayTheAutoQuestsForTheTimeAwayOnTheNextStart()
+	// A first start left with today's attendance taken and the advert ticked away (as the popups of an
+	// earlier start leave them), quest 1 in auto mode or not; then a start an hour later.
+	static GameRun StartAgainAfterAnHour(bool bAutoQuest, out BigDecimal mSaved, out BigDecimal mRate)
 	{
 		string strAccount = "away-" + Guid.NewGuid().ToString("N");
 		string strPrefs = Path.GetTempFileName() + ".json";
@@ -139,32 +148,50 @@ public class BattleTests
 		first.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3",
 			"click " + POPUP + "/TutorialPopup/Exit", "wait 0.1");
 		Assert.True(UserData.GameData.Tutorial);
-		// Quest 1 bought and in auto mode, as a save with auto quest proceed holds it.
-		UserData.GameData.bAutoQuestProceed = true;
-		InGameScene.Instance.UserCoin += 1000;
-		InGameScene.Instance.ReTextLabel();
-		Assert.True(UserData.GameData.UsetQuestInfo[0].QuestAble);
-		UserData.GameData.bAutoQuestProceed = false;
+		if (bAutoQuest)
+		{
+			// Quest 1 bought and in auto mode, as a save with auto quest proceed holds it.
+			UserData.GameData.bAutoQuestProceed = true;
+			InGameScene.Instance.UserCoin += 1000;
+			InGameScene.Instance.ReTextLabel();
+			Assert.True(UserData.GameData.UsetQuestInfo[0].QuestAble);
+			UserData.GameData.bAutoQuestProceed = false;
+		}
 		GameManager.ChangeAutoUpgradeTreasure(-1);	// no treasure changes the quest times on the next start
-		// Today's attendance taken and the advert ticked away, as the popups of an earlier start leave them.
-		string strToday = DateTime.Now.ToString("yyyyMMdd");
-		UserData.GameData.AttendanceDay = strToday;
-		UserData.GameData.Advertising = strToday;
-		BigDecimal mSaved = InGameScene.Instance.UserCoin;
+		UserData.GameData.AttendanceDay = UserData.GameData.Advertising = DateTime.Now.ToString("yyyyMMdd");
+		mSaved = InGameScene.Instance.UserCoin;
 		first.Do("key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 
 		GameRun second = new GameRun(strAccount, strPrefs);
 		second.Do("wait 10");
-		UserData.GameData.LogOutTime = UserData.GameData.LogOutTime.AddHours(-1);	// an hour away
-		BigDecimal mRate = DataReader.Instance.GetSecondCoin2();	// coin a second of the quests in auto mode
+		UserData.GameData.LogOutTime = UserData.GameData.LogOutTime.AddHours(-1);
+		mRate = DataReader.Instance.GetSecondCoin2();	// coin a second of the quests in auto mode
+		return second;
+	}
+
+	[Fact]
+	public void OfflineEarningsPayTheAutoQuestsForTheTimeAwayOnTheNextStart()
+	{
+		BigDecimal mSaved, mRate;
+		GameRun run = StartAgainAfterAnHour(true, out mSaved, out mRate);
 		Assert.True(mRate > 0);
-		string s = second.Do("click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3", "show " + POPUP);
-		Has(s, "GetCoinPopup");
+		string s = run.Do("click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3", "show " + POPUP);
 		BigDecimal mPaid = mRate * (BigDecimal)3600;
-		Has(s, "Label \"" + string.Format(LocaleManager.Instance.Text(81), GameManager.ChangeMoney(mPaid.ToString())) + "\"");
+		Has(s, "GetCoinPopup\n    Label \"" + string.Format(LocaleManager.Instance.Text(81), GameManager.ChangeMoney(mPaid.ToString())) + "\"");
 		Assert.True(InGameScene.Instance.UserCoin >= mSaved + mPaid);
-		s = second.Do("click " + POPUP + "/GetCoinPopup/OkBtn", "wait 0.1", "show " + POPUP, "show " + INGAME + "/Hud/Coin");
+		s = run.Do("click " + POPUP + "/GetCoinPopup/OkBtn", "wait 0.1", "show " + POPUP, "show " + INGAME + "/Hud/Coin");
 		Assert.DoesNotContain("GetCoinPopup", s);
 		Has(s, "Label \"" + GameManager.ChangeMoney(InGameScene.Instance.UserCoin.ToString()) + "\"");
+	}
+
+	[Fact]
+	public void OfflineEarningsWithoutAutoQuestsPayNothing()
+	{
+		BigDecimal mSaved, mRate;
+		GameRun run = StartAgainAfterAnHour(false, out mSaved, out mRate);
+		Assert.Equal((BigDecimal)0, mRate);
+		string s = run.Do("click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 0.5", "show " + POPUP);
+		Has(s, "GetCoinPopup\n    Label \"" + LocaleManager.Instance.Text(80) + "\"");
+		Assert.True(InGameScene.Instance.UserCoin < mSaved + 100);	// at most a kill's coin
 	}
 }
