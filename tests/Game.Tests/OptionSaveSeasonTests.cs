@@ -103,6 +103,7 @@ public class OptionSaveSeasonTests
 	[Fact]
 	public void SavesOnItsSchedule()
 	{
+		DataManager.ResetSaveTime();	// a timer left running by an earlier game in this process
 		GameRun run = Start();
 		// the timer of the 150 s term, run down to its last 8 s to keep the test short
 		typeof(DataManager).GetField("s_fSaveTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 8f);
