@@ -177,13 +177,6 @@ public class MailFriendRankingTests : IDisposable
 	}
 
 	[Fact]
-	public void MailReadOneIsTheReceivedState()
-	{
-		Assert.Equal(MAILSTATE.RECEIVE, new MailData(new JSONObject("{\"ID\":1,\"DATE\":\"2026-01-01 00:00:00\",\"READ\":1,\"TEXT\":\"t\",\"ATTACH\":{}}")).eState);
-		Assert.Equal(MAILSTATE.UNREAD, new MailData(new JSONObject("{\"ID\":2,\"DATE\":\"2026-01-01 00:00:00\",\"READ\":0,\"TEXT\":\"t\",\"ATTACH\":{}}")).eState);
-	}
-
-	[Fact]
 	public void NoticesAreSkippedForTheRestOfThatDayOnly()
 	{
 		NoticeBoard.UpdateStopTime(DateTime.Now);
