@@ -522,8 +522,8 @@ public static class GameManager
 
 		if (InGameScene.Instance)
 			InGameScene.Instance.ReTextLabel();
-		if (GameUIScene.Instance)
-			GameUIScene.Instance.BroadcastMessage("MsgAddHero", eHero, SendMessageOptions.DontRequireReceiver);
+		if (MenuControl.Instance)
+			MenuControl.Instance.BroadcastMessage("MsgAddHero", eHero, SendMessageOptions.DontRequireReceiver);
 
 		DataManager.SaveUserData(SAVEPOINT.MYHERO, false, true);
 	}
@@ -561,8 +561,8 @@ public static class GameManager
 		if (InGameScene.Instance)
 			InGameScene.Instance.SetPlayerDamage();
 
-		if (GameUIScene.Instance)
-			GameUIScene.Instance.BroadcastMessage("MsgChangeHero", eHero, SendMessageOptions.DontRequireReceiver);
+		if (MenuControl.Instance)
+			MenuControl.Instance.BroadcastMessage("MsgChangeHero", eHero, SendMessageOptions.DontRequireReceiver);
 
 		DataManager.SaveUserData(SAVEPOINT.MYHERO, false, true);
 	}
@@ -1336,8 +1336,8 @@ public static class GameManager
 			InGameScene.Instance.SetPlayerDamage();
 			InGameScene.Instance.ReTextLabel();
 		}
-		if (GameUIScene.Instance)
-			GameUIScene.Instance.BroadcastMessage("MsgChangeGameResource", SendMessageOptions.DontRequireReceiver);
+		if (MenuControl.Instance)
+			MenuControl.Instance.BroadcastMessage("MsgChangeGameResource", SendMessageOptions.DontRequireReceiver);
 
 		DataManager.SaveUserData(SAVEPOINT.SHOP, false, true);
 		return true;
