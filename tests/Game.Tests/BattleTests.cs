@@ -3,18 +3,13 @@ using System;
 using System.IO;
 using SharpBag.Math;
 using Xunit;
+using static GameRun;
 
 public class BattleTests
 {
 	const string SCENE = GameRun.SCENE;
 	const string POPUP = GameRun.POPUP;
 	const string INGAME = GameRun.INGAME;
-
-	static void Has(string s, string strPart)
-	{
-		if (!s.Contains(strPart)) Console.WriteLine("DUMP>>\n" + s + "<<DUMP");
-		Assert.Contains(strPart, s);
-	}
 
 	// Runs the battle until the shown object lists strWanted; returns what was shown then.
 	static string WaitFor(GameRun run, string strShow, string strWanted, float fMax)
@@ -28,8 +23,7 @@ public class BattleTests
 	[Fact]
 	public void RoundStartsWithReadyThenKillsRaiseCoinExpAndLevel()
 	{
-		GameRun run = new GameRun();
-		run.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit");
+		GameRun run = ToMainScreen(strThen: "wait 0");
 		Has(run.Do("wait 0.1", "show " + INGAME + "/Ready"), "Ready [ready]");
 		Has(run.Do("wait 0.8", "show " + INGAME + "/Ready"), "Start [start]");
 		Has(run.Do("wait 0.1", "show " + INGAME + "/UI/Time"), "Time \"Map 1 day 1\"");
@@ -144,9 +138,8 @@ public class BattleTests
 	{
 		string strAccount = "away-" + Guid.NewGuid().ToString("N");
 		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun first = new GameRun(strAccount, strPrefs);
-		first.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3",
-			"click " + POPUP + "/TutorialPopup/Exit", "wait 0.1");
+		GameRun first = ToMainScreen(strAccount, strPrefs);
+		first.Do("click " + POPUP + "/TutorialPopup/Exit", "wait 0.1");
 		Assert.True(UserData.GameData.Tutorial);
 		if (bAutoQuest)
 		{

@@ -1,5 +1,6 @@
 // Issue 15: costumes (J10), cloaks (J11), heroes and class (J12), PD skills (J13), as the player runs them.
 using Xunit;
+using static GameRun;
 
 public class CostumeHeroSkillTests
 {
@@ -7,12 +8,6 @@ public class CostumeHeroSkillTests
 	const string INGAME = GameRun.INGAME;
 	const string COSTUME = INGAME + "/UI/Lists/Costume";
 	const string HEROPOINT = "World/pStartPoint/HeroPoint";
-
-	static void Has(string s, string strPart)
-	{
-		if (!s.Contains(strPart)) System.Console.WriteLine("DUMP>>\n" + s + "<<DUMP");
-		Assert.Contains(strPart, s);
-	}
 
 	static GameRun ToCostumes()
 	{

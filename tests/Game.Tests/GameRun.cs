@@ -32,12 +32,25 @@ public class GameRun
 	public const string POPUP = "UI Root/Camera/Anchor/01_Popup";
 	public const string INGAME = SCENE + "/InGame";
 
-	// A first start taken through the title and the story popup to the main screen.
-	public static GameRun ToMainScreen()
+	// From the title through the story popup to the main screen.
+	public static readonly string[] TITLE_TO_MAIN = { "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit" };
+
+	// A start taken through the title and the story popup to the main screen (a first start unless the
+	// account and prefs of an earlier one are named), then strThen ("wait 3": the battle is running).
+	public static GameRun ToMainScreen(string strAccount = null, string strPrefs = null, string strThen = "wait 3")
 	{
-		GameRun run = new GameRun();
-		run.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3");
+		GameRun run = new GameRun(strAccount, strPrefs);
+		run.Do("wait 10");
+		run.Do(TITLE_TO_MAIN);
+		run.Do(strThen);
 		return run;
+	}
+
+	// What was shown holds every part.
+	public static void Has(string strShown, params string[] astrPart)
+	{
+		foreach (string strPart in astrPart)
+			Assert.Contains(strPart, strShown);
 	}
 
 	// Runs the commands and returns what they printed.

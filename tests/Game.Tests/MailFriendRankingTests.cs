@@ -17,13 +17,12 @@ public class MailFriendRankingTests : IDisposable
 	// The nicks named here are not left to the other test classes.
 	public void Dispose() => Environment.SetEnvironmentVariable("LOCAL_ACCOUNT_NAME", null);
 
-	static GameRun Start(string strNick, string strAccount = null, string strPrefs = null)
+	// A start under that nick, on the title or (bToMain) through it to the main screen.
+	static GameRun Start(string strNick, string strAccount = null, string strPrefs = null, bool bToMain = true)
 	{
 		Environment.SetEnvironmentVariable("LOCAL_ACCOUNT_NAME", strNick);
-		return new GameRun(strAccount, strPrefs);
+		return bToMain ? GameRun.ToMainScreen(strAccount, strPrefs) : new GameRun(strAccount, strPrefs);
 	}
-
-	static string[] ToMainScreen = { "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3" };
 	static string[] OpenMail = { "click " + INGAME + "/UI/Mail", "wait 1", "click " + POPUP + "/BulletinPopup/Tabs/Mail", "wait 1", "show " + MAIL };
 
 	static int Count(string strText, string strPart)
@@ -37,7 +36,7 @@ public class MailFriendRankingTests : IDisposable
 	[Fact]
 	public void NoticePresentOnTheTitleIsGivenOnce()
 	{
-		GameRun run = Start("Nora");
+		GameRun run = Start("Nora", bToMain: false);
 		string strFirst = run.Do("wait 10", "show " + BOARD);
 		Assert.Contains("Title \"Welcome\"", strFirst);
 		Assert.Contains("Label \"Next\"", strFirst);
@@ -50,7 +49,8 @@ public class MailFriendRankingTests : IDisposable
 		Assert.Contains("Already received.", run.Do("click " + BOARD + "/MessageDlg/OK", "click " + BOARD + "/NoticeView(Clone)/Present", "wait 1", "show " + BOARD + "/MessageDlg"));
 
 		run.Do("click " + BOARD + "/MessageDlg/OK", "click " + BOARD + "/NoticeView(Clone)/OK");
-		run.Do(ToMainScreen);
+		run.Do(GameRun.TITLE_TO_MAIN);
+		run.Do("wait 3");
 		string strMail = run.Do(OpenMail);
 		Assert.Equal(1, Count(strMail, "Info \"Notice present\""));
 		int iJewel = UserData.GameData.UserJewel;
@@ -61,9 +61,10 @@ public class MailFriendRankingTests : IDisposable
 	[Fact]
 	public void MailboxPagesOpensReceivesOnceAndEmpties()
 	{
-		GameRun run = Start("Mia");
+		GameRun run = Start("Mia", bToMain: false);
 		run.Do("wait 10", "click " + BOARD + "/NoticeView(Clone)/OK", "click " + BOARD + "/NoticeView(Clone)/Present", "wait 1");
-		run.Do(ToMainScreen);
+		run.Do(GameRun.TITLE_TO_MAIN);
+		run.Do("wait 3");
 		NetworkManager.Instance.RequestUsingCoupon("WELCOME", r => { });
 		Assert.Contains("New [new_icon]", run.Do("wait 1", "show " + INGAME + "/UI/Mail"));
 
@@ -107,10 +108,9 @@ public class MailFriendRankingTests : IDisposable
 	public void FriendsListGiftInviteAndUnlink()
 	{
 		string strAnna = "anna-" + Guid.NewGuid().ToString("N"), strPrefs = Path.GetTempFileName() + ".json";
-		Start("Anna", strAnna, strPrefs).Do("wait 10");
+		Start("Carl", null, null, false).Do("wait 10");
+		Start("Anna", strAnna, strPrefs, false).Do("wait 10");
 		GameRun ben = Start("Ben");
-		ben.Do("wait 10");
-		ben.Do(ToMainScreen);
 		// GameUIScene hides the friends button at once (Awake); this is what its FriendsClick opens.
 		PopupControl.Instance.FriendsPopup();
 		string strList = ben.Do("wait 1", "show " + FRIENDS);
@@ -139,8 +139,6 @@ public class MailFriendRankingTests : IDisposable
 
 		// Anna gets Ben's gift in her mailbox, once.
 		GameRun anna = Start("Anna", strAnna, strPrefs);
-		anna.Do("wait 10");
-		anna.Do(ToMainScreen);
 		string strMail = anna.Do(OpenMail);
 		Assert.Equal(1, Count(strMail, "Info \"Gift from Ben\""));
 		Assert.Matches("1\n\\s+Info \"Gift from Ben\"", strMail);
@@ -153,13 +151,9 @@ public class MailFriendRankingTests : IDisposable
 	public void RankingListsEveryoneWithTheOwnRowMarked()
 	{
 		GameRun other = Start("Olga");
-		other.Do("wait 10");
-		other.Do(ToMainScreen);
 		other.Do(OpenMail);
 		other.Do("click " + MAIL + "/ReceiveAll", "wait 1");
 		GameRun run = Start("Rita");
-		run.Do("wait 10");
-		run.Do(ToMainScreen);
 		run.Do(OpenMail);
 		run.Do("click " + MAIL + "/ReceiveAll", "wait 1", "click " + POPUP + "/BulletinPopup/Close", "wait 1");
 		string strAll = run.Do("click " + INGAME + "/UI/Menu", "wait 1", "click " + POPUP + "/OptionPopup/Rank", "wait 1", "show " + RANKING);

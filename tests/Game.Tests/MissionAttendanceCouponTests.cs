@@ -30,13 +30,6 @@ public class MissionAttendanceCouponTests
 		return Regex.Replace(s, @"\n +", "\n");
 	}
 
-	static GameRun Start(string strAccount, string strPrefs)
-	{
-		GameRun run = new GameRun(strAccount, strPrefs);
-		run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3");
-		return run;
-	}
-
 	// Leaves the game through the back key and starts it again on the same device.
 	static GameRun Restart(GameRun run, string strAccount, string strPrefs)
 	{
@@ -80,7 +73,7 @@ public class MissionAttendanceCouponTests
 	{
 		string strAccount = "mission-" + Guid.NewGuid().ToString("N");
 		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun run = Start(strAccount, strPrefs);
+		GameRun run = GameRun.ToMainScreen(strAccount, strPrefs);
 		string s = OpenMissions(run, "WeekMissionBtn");
 		Assert.Contains("Top \"Weekly missions\"", s);
 		Assert.Contains("Log in on 1 days this week. (1/1)\"\nResult \"Claim\"", s);
@@ -101,7 +94,7 @@ public class MissionAttendanceCouponTests
 	{
 		string strAccount = "mission-" + Guid.NewGuid().ToString("N");
 		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun run = Start(strAccount, strPrefs);
+		GameRun run = GameRun.ToMainScreen(strAccount, strPrefs);
 		OpenMissions(run, "WeekMissionBtn");
 		run.Do("click " + ROW + "/OkBtn", "wait 0.1", "click " + MISSION + "/Close", "wait 0.1");
 		UserData.GameData.UserMissionDay[0].Complete = true;
@@ -169,7 +162,7 @@ public class MissionAttendanceCouponTests
 	{
 		string strAccount = "attend-" + Guid.NewGuid().ToString("N");
 		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun run = Start(strAccount, strPrefs);
+		GameRun run = GameRun.ToMainScreen(strAccount, strPrefs);
 		run.Do("key Escape", "wait 0.1", "click " + ATTEND + "/Exit", "wait 0.1", "click " + POPUP + "/AdvertisingPopup/Exit", "wait 0.1");
 		// Yesterday's check-in, as time passing leaves it in the save.
 		UserData.GameData.AttendanceDay = Day(1);

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using SharpBag.Math;
 using Xunit;
+using static GameRun;
 using EngineHost = UnityEngine.EngineHost;
 
 public class OptionSaveSeasonTests
@@ -16,17 +17,11 @@ public class OptionSaveSeasonTests
 	const string OPTION = POPUP + "/OptionPopup";
 	const string TAP_POPUP = "click " + POPUP + "/", TAP_OPTION = "click " + OPTION + "/", TAP_INGAME = "click " + INGAME + "/";
 
-	static void Has(string strShown, params string[] astrPart)
-	{
-		foreach (string strPart in astrPart) Assert.Contains(strPart, strShown);
-	}
-
 	// A first start to the main screen; the tutorial opens there and is closed with its Exit.
 	static GameRun Start(string strAccount = null, string strPrefs = null)
 	{
-		GameRun run = new GameRun(strAccount, strPrefs);
-		run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", TAP_POPUP + "MainStoryPopup/Exit", "wait 3",
-			TAP_POPUP + "TutorialPopup/Exit", "wait 0.1", TAP_INGAME + "UI/Menu", "wait 0.1");
+		GameRun run = ToMainScreen(strAccount, strPrefs);
+		run.Do(TAP_POPUP + "TutorialPopup/Exit", "wait 0.1", TAP_INGAME + "UI/Menu", "wait 0.1");
 		return run;
 	}
 
@@ -194,9 +189,9 @@ public class OptionSaveSeasonTests
 	[Fact]
 	public void TutorialOpensOnFirstStartPagesAndClosesAndStoriesOpenWhenTheCodeOpensThem()
 	{
-		GameRun run = new GameRun();
+		GameRun run = ToMainScreen();
 		const string TUTORIAL = POPUP + "/TutorialPopup";
-		string strShown = run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", TAP_POPUP + "MainStoryPopup/Exit", "wait 3", "show " + POPUP);
+		string strShown = run.Do("show " + POPUP);
 		Assert.Contains("Page \"1/5\"", strShown);
 		strShown = run.Do("click " + TUTORIAL + "/Right", "click " + TUTORIAL + "/Right", "show " + TUTORIAL);
 		Has(strShown, "Page \"3/5\"", "[tutorial_03]");

@@ -29,8 +29,7 @@ public class StartTests
 	{
 		string strAccount = "restart-" + System.Guid.NewGuid().ToString("N");
 		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun first = new GameRun(strAccount, strPrefs);
-		first.Do("wait 10", "click " + SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3");
+		GameRun first = GameRun.ToMainScreen(strAccount, strPrefs);
 		// Back closes the first day's popups (tutorial, calendar, ads) one by one, then asks to quit.
 		for (int i = 0; i < 6 && !first.Do("show " + POPUP).Contains("SystemConfirmPopup"); ++i)
 			first.Do("key Escape", "wait 0.5");

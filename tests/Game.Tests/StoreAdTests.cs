@@ -147,8 +147,7 @@ public class StoreAdTests
 	{
 		string strPrefs = Path.GetTempFileName() + ".json";
 		File.WriteAllText(strPrefs, "{\"ints\":{\"LocalData_Tutorial\":1},\"floats\":{},\"strings\":{}}");
-		GameRun run = new GameRun(null, strPrefs);
-		run.Do("wait 10", "click " + GameRun.SCENE + "/Title/Touch", "wait 1", "click " + POPUP + "/MainStoryPopup/Exit", "wait 3");
+		GameRun run = GameRun.ToMainScreen(null, strPrefs);
 		Assert.Contains("AdvertisingPopup", run.Do("click " + POPUP + "/AttendancePopup/Exit", "wait 0.5", "show " + POPUP));
 		int iJewel = UserData.GameData.UserJewel;
 
