@@ -109,7 +109,6 @@ public class Player
 
 		UIInput lpInput = lpObj.GetComponent<UIInput>();
 		lpInput.value = astrWords.Length > 1 ? astrWords[1] : string.Empty;
-		lpInput.Submit();
 		EngineHost.Frame();
 	}
 

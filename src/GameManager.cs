@@ -94,15 +94,6 @@ public static class GameManager
 	{
 		NONE,
 		FREE,
-		BUY_PET_1,
-		BUY_PET_2,
-		BUY_PET_3,
-		BUY_PET_4,
-		BUY_PET_5,
-		BUY_PET_6,
-		BUY_PET_7,
-		BUY_PET_8,
-		BUY_PET_9,
 	}
 
 	/// <summary>
@@ -162,8 +153,6 @@ public static class GameManager
 		public static implicit operator decimal(ACRate rRate) { return rRate.m_mValue; }
 		public static implicit operator BigDecimal(ACRate rRate) { return (BigDecimal)rRate.m_mValue; }
 		public static float operator *(float fValue, ACRate rRate) { return fValue * (float)rRate.m_mValue; }
-
-		public override string ToString() { return m_mValue.ToString(); }
 	}
 
 	#endregion	// # 중첩 타입
@@ -196,11 +185,11 @@ public static class GameManager
 	public static float				MOVESPEED		= 1.0f;
 
 	/// <summary>
-	/// Speed divisor of the move tweens: the player's move speed, never 0.
+	/// Speed divisor of the move tweens: the player's move speed.
 	/// </summary>
 	public static float CurrentMoveSpeed
 	{
-		get { return (MOVESPEED > 0f) ? MOVESPEED : 1.0f; }
+		get { return MOVESPEED; }
 	}
 
 	// 유물(보물) 스탯, 인덱스는 USERSTAT / Artifact
@@ -385,7 +374,7 @@ public static class GameManager
 	/// </summary>
 	public static void DetermineMinSeasonDays()
 	{
-		iMinSeasonDays = MINSEASONDAYS + Math.Max(0, UserData.GameData.iSeasonSkillJumpDays);
+		iMinSeasonDays = MINSEASONDAYS + UserData.GameData.iSeasonSkillJumpDays;
 	}
 
 	#endregion	// # 시간
@@ -397,13 +386,7 @@ public static class GameManager
 	/// </summary>
 	public static Hero lpCurrentHero
 	{
-		get
-		{
-			Hero lpHero = FindHero(UserData.GameData.eCurrentHero);
-			if (lpHero == null && m_aHeroList.Count > 0)
-				lpHero = m_aHeroList[0];
-			return lpHero;
-		}
+		get { return FindHero(UserData.GameData.eCurrentHero); }
 	}
 
 	/// <summary>
@@ -582,23 +565,11 @@ public static class GameManager
 	static readonly string[] s_astrCostumeSlot = { string.Empty, "Head", "Body", "Pants" };
 
 	/// <summary>
-	/// The first object of that name under (or at) pRoot, searched depth first; null if none.
+	/// The first object of that name under pRoot, searched depth first; null if none.
 	/// </summary>
 	public static GameObject GetChildObject(GameObject pRoot, string strName)
 	{
-		if (!pRoot)
-			return null;
-		if (pRoot.name == strName)
-			return pRoot;
-
-		Transform lpRoot = pRoot.transform;
-		for (int i = 0; i < lpRoot.childCount; ++i)
-		{
-			GameObject lpFound = GetChildObject(lpRoot.GetChild(i).gameObject, strName);
-			if (lpFound)
-				return lpFound;
-		}
-		return null;
+		return pRoot.FindChildByName(strName);
 	}
 
 	/// <summary>
@@ -772,13 +743,13 @@ public static class GameManager
 			return 1.0m + (decimal)aData[iIndex].LevelUpIncrease * aInfo[iIndex].TreasureLevel * 0.01m;
 		case (int)USERSTAT.BUY_WEAPON:
 		case (int)USERSTAT.QUEST_TIME:
-			return Math.Max(0.01m, 1.0m - mPercent * 0.01m);
+			return 1.0m - mPercent * 0.01m;
 		case (int)USERSTAT.CDMG:
 		case (int)USERSTAT.CRITICAL:
 		case (int)USERSTAT.TREASURE_TIME:
 			return mPercent * 0.01m;
 		case (int)USERSTAT.GOLD_TIME:
-			return -Math.Min(mPercent, SPECIALTIME - 1);
+			return -mPercent;
 		}
 		return 1.0m + mPercent * 0.01m;
 	}
@@ -995,8 +966,6 @@ public static class GameManager
 				iMax = lpData.UpValue;
 		}
 
-		if (mValue < 0m)
-			return 0m;
 		return (iMax == int.MinValue) ? mValue : Math.Min(mValue, iMax);
 	}
 
@@ -1124,7 +1093,7 @@ public static class GameManager
 	public static decimal CostumeSetCompleteBonusVal(int iClass)
 	{
 		decimal[] amBonus = { 0m, 0.05m, 0.1m, 0.2m };
-		return amBonus[Math.Max(0, Math.Min(iClass, amBonus.Length - 1))];
+		return amBonus[iClass];
 	}
 
 	/// <summary>
@@ -1296,8 +1265,8 @@ public static class GameManager
 		switch (m_aiACCategory[iSlot])
 		{
 		case 0:	g_aACInfluence[iSlot].mValue = 1.0m;									break;
-		case 3:	g_aACInfluence[iSlot].mValue = Math.Max(0m, 1.0m - mPercent);			break;
-		case 4:	g_aACInfluence[iSlot].mValue = Math.Min(1.0m, mPercent);				break;
+		case 3:	g_aACInfluence[iSlot].mValue = 1.0m - mPercent;						break;
+		case 4:	g_aACInfluence[iSlot].mValue = mPercent;								break;
 		case 7:	g_aACInfluence[iSlot].mValue = 1.0m + mPercent * m_aiAC7Count[iSlot];	break;
 		default: g_aACInfluence[iSlot].mValue = 1.0m + mPercent;						break;
 		}

@@ -25,8 +25,6 @@ public class KakaoFriendsData
 	public enum APPREGISTER
 	{
 		NONE			= 0,
-		REGISTERED		= 1,
-		NOTREGISTERED	= 2,
 	};
 
 	public string		strUUID		= string.Empty;

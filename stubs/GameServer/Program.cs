@@ -67,7 +67,7 @@ class Mail
     public bool Read { get; set; }      // READ 1: the attachment was received
 }
 
-class GameServer
+public class GameServer
 {
     const int SAVE_KEEP = 10, MAIL_PER_PAGE = 2, RANK_LIST = 50, FRIENDS_PER_PAGE = 50;   // two mails a page: a few mails already page
 
@@ -224,7 +224,6 @@ class GameServer
 
         switch (strCmd)
         {
-            case "A2": return Result(1);
             case "A3": return SaveManaged(lpAcc, lpData);
             case "G2": return SaveGlobal(lpAcc, aForm.GetValueOrDefault("SAVEFILE"), lpData);
             case "G3": return Load(lpAcc);
@@ -402,14 +401,14 @@ class GameServer
         return Result(1, new JsonObject { ["VERSION"] = 1, ["PRODUCT_LIST"] = aList });
     }
 
-    // P3: no market pays here, so the only receipt taken is the billing stand-in's test purchase
-    // (signature "test-signature"), and only for a payload this account got from P2.
-    const string TEST_SIGNATURE = "test-signature";
+    // P3: no market pays here, so every receipt is refused; only tests that start this server in their
+    // own process may let a test purchase through (s_bTestReceipts), for a payload this account got from P2.
+    public static bool s_bTestReceipts;
     static JsonObject VerifyReceipt(Account lpAcc, string strSig, string strReceipt)
     {
         if (string.IsNullOrEmpty(strReceipt)) return Result(4001);
         if (string.IsNullOrEmpty(strSig)) return Result(4000);
-        if (strSig != TEST_SIGNATURE) return Result(4002);
+        if (!s_bTestReceipts) return Result(4002);
         JsonObject lpReceipt;
         try { lpReceipt = Obj(strReceipt); } catch (JsonException) { return Result(4009); }
         string strPayload = Str(lpReceipt, "developerPayload") ?? "", strOrder = Str(lpReceipt, "orderId");

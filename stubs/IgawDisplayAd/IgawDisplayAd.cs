@@ -7,16 +7,12 @@ namespace IgawDisplayAd
 {
 	public static class IgawDisplayAdPlugin
 	{
-		public static bool Initialized { get; private set; }
-
 		public static void init()
 		{
-			Initialized = true;
 		}
 
 		public static void destroy()
 		{
-			Initialized = false;
 		}
 	}
 }
@@ -36,15 +32,12 @@ namespace IgawDisplayAd.Interstitial
 
 	public class Interstitial
 	{
-		public readonly string SpotKey;
-
 		public event Action<object, EventArgs> OnInterstitialReceiveSuccess;
 		public event Action<object, ErrorResult> OnInterstitialReceiveFailed;
 		public event Action<object, EventArgs> OnInterstitialClosed;
 
 		public Interstitial(string strSpotKey)
 		{
-			SpotKey = strSpotKey;
 		}
 
 		public void showInterstitialAd()
@@ -53,11 +46,6 @@ namespace IgawDisplayAd.Interstitial
 				OnInterstitialReceiveSuccess(this, EventArgs.Empty);
 			if (OnInterstitialClosed != null)
 				OnInterstitialClosed(this, EventArgs.Empty);
-		}
-
-		public override string ToString()
-		{
-			return "Interstitial(" + SpotKey + ")";
 		}
 	}
 }

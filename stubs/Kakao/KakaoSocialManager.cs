@@ -1,7 +1,7 @@
 // Stand-in for the game's Kakao sign-in manager KakaoSocialManager (the Kakao SDK is not here):
 // the player is signed in to a local account (LOCAL_ACCOUNT_ID, else "local-player") whose token
 // is a fixed local string; friends lists are fetched by the game itself from the game server, so
-// nothing of them is here. The message-block dialog only flips a kept flag.
+// nothing of them is here. The message-block dialog shows nothing.
 using System;
 
 public class KakaoSocialManager
@@ -21,7 +21,6 @@ public class KakaoSocialManager
 	}
 
 	public string strToken { get; private set; }
-	public bool bMessageBlocked { get; private set; }
 
 	KakaoSocialManager()
 	{
@@ -31,7 +30,6 @@ public class KakaoSocialManager
 
 	public void OpenMessageBlockDialog()
 	{
-		bMessageBlocked = !bMessageBlocked;
 	}
 
 	public static implicit operator bool(KakaoSocialManager lpManager)

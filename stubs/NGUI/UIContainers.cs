@@ -11,14 +11,10 @@ public class UIWidgetContainer : MonoBehaviour
 public class UIGrid : UIWidgetContainer
 {
 	public enum Arrangement { Horizontal, Vertical }
-	public enum Sorting { None, Alphabetic }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public Sorting sorting = Sorting.None;
-	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool hideInactive = true;
 	public bool repositionNow;
 
 	void Update()
@@ -26,8 +22,7 @@ public class UIGrid : UIWidgetContainer
 		if (repositionNow) Reposition();
 	}
 
-	// Places the children (the active ones when hideInactive) one a cell, in hierarchy order or by
-	// name; rows go right then down, columns down then right.
+	// Places the active children one a cell, in hierarchy order, in a row or a column.
 	public void Reposition()
 	{
 		repositionNow = false;
@@ -35,16 +30,13 @@ public class UIGrid : UIWidgetContainer
 		for (int i = 0; i < transform.childCount; ++i)
 		{
 			Transform child = transform.GetChild(i);
-			if (!hideInactive || child.gameObject.activeSelf) children.Add(child);
+			if (child.gameObject.activeSelf) children.Add(child);
 		}
-		if (sorting == Sorting.Alphabetic) children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		for (int i = 0; i < children.Count; ++i)
 		{
-			int line = maxPerLine > 0 ? i / maxPerLine : 0;
-			int cell = maxPerLine > 0 ? i % maxPerLine : i;
 			Vector3 pos = children[i].localPosition;
-			if (arrangement == Arrangement.Horizontal) { pos.x = cellWidth * cell; pos.y = -cellHeight * line; }
-			else { pos.x = cellWidth * line; pos.y = -cellHeight * cell; }
+			if (arrangement == Arrangement.Horizontal) { pos.x = cellWidth * i; pos.y = 0f; }
+			else { pos.x = 0f; pos.y = -cellHeight * i; }
 			children[i].localPosition = pos;
 		}
 	}

@@ -5,23 +5,15 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-// A call to make later: a plain callback, or a method (any access, none or one parameter) found by name on a target.
+// A call to make later: a method (any access, none or one parameter) found by name on a target.
 [System.Serializable]
 public class EventDelegate
 {
-	public delegate void Callback();
-
 	public MonoBehaviour target;
 	public string methodName;
-	Callback m_Callback;
-
-	public EventDelegate() { }
-	public EventDelegate(Callback call) { m_Callback = call; }
-	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
 	public void Execute()
 	{
-		if (m_Callback != null) { m_Callback(); return; }
 		if (target == null || string.IsNullOrEmpty(methodName)) return;
 		MethodInfo method = null;
 		for (System.Type t = target.GetType(); t != null && method == null; t = t.BaseType)
@@ -62,18 +54,12 @@ public class UIEventListener : MonoBehaviour
 // A button whose onClick list (wired in a view) runs when it is tapped while enabled.
 public class UIButton : MonoBehaviour
 {
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	public bool isEnabled = true;
 
 	void OnClick()
 	{
-		if (!isEnabled || !enabled) return;
-		UIButton previous = current;
-		current = this;
+		if (!enabled) return;
 		EventDelegate.Execute(onClick);
-		current = previous;
 	}
 }
 
@@ -98,19 +84,8 @@ public class UICamera : MonoBehaviour
 	}
 }
 
-// A text field: keeps its value; the host's typing sets value and calls Submit.
+// A text field: keeps its value; the host's typing sets it.
 public class UIInput : MonoBehaviour
 {
-	public static UIInput current;
-
 	public string value = "";
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
-
-	public void Submit()
-	{
-		UIInput previous = current;
-		current = this;
-		EventDelegate.Execute(onSubmit);
-		current = previous;
-	}
 }

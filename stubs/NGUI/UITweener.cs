@@ -7,8 +7,6 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public static UITweener current;
-
 	public float delay;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -39,10 +37,7 @@ public abstract class UITweener : MonoBehaviour
 		if (bDone)
 		{
 			enabled = false;
-			UITweener previous = current;
-			current = this;
 			EventDelegate.Execute(onFinished);
-			current = previous;
 		}
 	}
 

@@ -46,7 +46,6 @@ namespace Soomla.Store
 	public static class SoomlaStore
 	{
 		public static bool Initialized { get; private set; }
-		public static bool IabServiceStarted { get; private set; }
 
 		// TEST ONLY: a test sets this to let the next purchase succeed; it is used once and reset.
 		// Nothing else lets a purchase through.
@@ -77,12 +76,10 @@ namespace Soomla.Store
 
 		public static void StartIabServiceInBg()
 		{
-			IabServiceStarted = true;
 		}
 
 		public static void StopIabServiceInBg()
 		{
-			IabServiceStarted = false;
 		}
 
 		internal static void BuyMarketItem(PurchasableVirtualItem lpItem, string strPayload)

@@ -14,13 +14,11 @@ namespace Soomla.Store
 	public abstract class VirtualItem
 	{
 		public string Name;
-		public string Description;
 		public string ItemId;
 
 		protected VirtualItem(string strName, string strDescription, string strItemId)
 		{
 			Name = strName;
-			Description = strDescription;
 			ItemId = strItemId;
 		}
 	}

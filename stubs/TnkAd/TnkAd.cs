@@ -40,10 +40,6 @@ namespace TnkAd
 			}
 		}
 
-		public bool Initialized { get; private set; }
-		public bool VideoCloseButton { get; private set; }
-		public string UserName { get; private set; }
-
 		// Loaded video ads: logic name -> name of the handler object that asked for it.
 		readonly Dictionary<string, string> m_aLoaded = new Dictionary<string, string>();
 		string m_strLastHandler;
@@ -58,17 +54,14 @@ namespace TnkAd
 
 		public void initInstance()
 		{
-			Initialized = true;
 		}
 
 		public void showVideoCloseButton(bool bShow)
 		{
-			VideoCloseButton = bShow;
 		}
 
 		public void setUserName(string strName)
 		{
-			UserName = strName;
 		}
 
 		public bool hasVideoAd(string strLogicName)

@@ -44,7 +44,6 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name, false);
 			dst.m_activeSelf = src.m_activeSelf;
 			dst.layer = src.layer;
-			dst.tag = src.tag;
 			map[src] = dst;
 			if (parent != null)
 			{

@@ -17,8 +17,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
@@ -56,7 +54,6 @@ namespace UnityEngine
 		static readonly List<Object> s_destroyQueue = new List<Object>();
 		internal static readonly List<AsyncOperation> s_asyncLoads = new List<AsyncOperation>();
 		internal static int s_pendingLevel = -1;
-		static bool s_endOfFrame;
 
 		internal static void RemoveRef<T>(List<T> list, T item) where T : class
 		{
@@ -263,7 +260,7 @@ namespace UnityEngine
 			}
 			object y = co.m_routine.Current;
 			co.m_wait = y;
-			co.m_readyFrame = Time.s_frameCount + (y is WaitForEndOfFrame && !s_endOfFrame ? 0 : 1);
+			co.m_readyFrame = Time.s_frameCount + 1;
 			if (y is WaitForSeconds w) co.m_until = Time.s_time + w.m_seconds;
 		}
 
@@ -280,16 +277,14 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
-			s_endOfFrame = endOfFrame;
 			foreach (Coroutine co in s_coroutines.ToArray())
 			{
 				if (co.m_done) continue;
 				if (!Object.Alive(co.m_owner) || !co.m_owner.m_gameObject.m_notifiedActive) { co.m_done = true; continue; }
-				if ((co.m_wait is WaitForEndOfFrame) == endOfFrame && Ready(co)) Step(co);
+				if (Ready(co)) Step(co);
 			}
-			s_endOfFrame = false;
 		}
 
 		internal static void StopCoroutines(MonoBehaviour mb, Predicate<Coroutine> which)
@@ -351,10 +346,9 @@ namespace UnityEngine
 			Input.BeginFrame();
 			RunStarts();
 			Tick("Update");
-			RunCoroutines(false);
+			RunCoroutines();
 			RunInvokes();
 			Tick("LateUpdate");
-			RunCoroutines(true);
 			ProcessDestroys();
 			foreach (AsyncOperation op in s_asyncLoads.ToArray())
 			{
@@ -466,6 +460,5 @@ namespace UnityEngine
 			Input.s_pendingMouse = true;
 		}
 		public static bool QuitRequested => Application.s_quitRequested;
-		public static string ResourcesRoot { get { return Resources.Root; } set { Resources.Root = value; } }
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal bool m_notifiedActive; // what the scripts were last told (OnEnable/OnDisable)
 		internal bool m_keep;           // DontDestroyOnLoad
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -129,10 +128,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, SendMessageOptions options) => Broadcast(methodName, null, false, options);
 		public void BroadcastMessage(string methodName, object value) => Broadcast(methodName, value, true, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => Broadcast(methodName, value, true, options);
-		public void SendMessageUpwards(string methodName) => Upwards(methodName, null, false, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => Upwards(methodName, null, false, options);
-		public void SendMessageUpwards(string methodName, object value) => Upwards(methodName, value, true, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Upwards(methodName, value, true, options);
 
 		bool SendHere(string methodName, object value, bool hasArg)
 		{
@@ -156,13 +151,6 @@ namespace UnityEngine
 			foreach (Transform child in go.m_transform.m_children.ToArray())
 				if (BroadcastTree(child.m_gameObject, methodName, value, hasArg)) found = true;
 			return found;
-		}
-		void Upwards(string methodName, object value, bool hasArg, SendMessageOptions options)
-		{
-			bool found = false;
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				if (t.m_gameObject.SendHere(methodName, value, hasArg)) found = true;
-			if (!found) NoReceiver("SendMessageUpwards", methodName, options);
 		}
 		void NoReceiver(string what, string methodName, SendMessageOptions options)
 		{

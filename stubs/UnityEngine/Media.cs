@@ -58,10 +58,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		[SerializeField] bool m_playing;
-		public bool isPlaying => m_playing;
-		public void Play() => m_playing = true;
-		public void Stop() => m_playing = false;
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { }
 	}
 
@@ -92,21 +90,18 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
 		public AnimatorClip[] clips = new AnimatorClip[0];
-		readonly HashSet<string> m_triggers = new HashSet<string>();
 		AnimatorClip m_clip;
 		float m_time;
 
 		public void SetTrigger(string name)
 		{
-			m_triggers.Add(name);
 			AnimatorClip clip = System.Array.Find(clips, c => string.Equals(c.state, name, System.StringComparison.OrdinalIgnoreCase));
 			if (clip == m_clip) return;
 			m_clip = clip;
 			m_time = 0f;
 			if (clip != null) Fire(-1f, 0f);
 		}
-		public void ResetTrigger(string name) => m_triggers.Remove(name);
-		public bool IsTriggerSet(string name) => m_triggers.Contains(name);
+		public void ResetTrigger(string name) { }
 
 		void Update()
 		{
@@ -150,9 +145,7 @@ namespace UnityEngine
 		public bool loop;
 		public bool playOnAwake = true;
 		public float volume = 1f;
-		[SerializeField] bool m_playing;
-		public bool isPlaying => m_playing;
-		public void Play() => m_playing = true;
+		public void Play() { }
 	}
 
 	public class Camera : Behaviour

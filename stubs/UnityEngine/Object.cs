@@ -55,6 +55,5 @@ namespace UnityEngine
 			foreach (Object o in Engine.Running(type)) return o;
 			return null;
 		}
-		public static Object[] FindObjectsOfType(Type type) => new List<Object>(Engine.Running(type)).ToArray();
 	}
 }

@@ -70,10 +70,7 @@ namespace UnityEngine
 		public static float deltaTime => kFrame * timeScale;
 		public static float unscaledDeltaTime => kFrame;
 		public static float time => (float)s_time;
-		public static float unscaledTime => (float)s_unscaledTime;
-		public static float realtimeSinceStartup => (float)s_unscaledTime;
 		public static float timeSinceLevelLoad => (float)(s_time - s_levelLoadTime);
-		public static int frameCount => s_frameCount;
 
 		internal static void Advance()
 		{

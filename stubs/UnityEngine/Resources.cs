@@ -41,7 +41,6 @@ namespace UnityEngine
 				}
 				return s_root;
 			}
-			set { s_root = value; ClearCache(); }
 		}
 
 		internal static void ClearCache() => s_cache.Clear();

@@ -15,12 +15,8 @@ public static class Vungle
 	public static event Action onAdStartedEvent;
 	public static event Action<AdFinishedEventArgs> onAdFinishedEvent;
 
-	public static string AppId { get; private set; }
-	public static bool Paused { get; private set; }
-
 	public static void init(string strAndroidAppId, string strIosAppId, string strWindowsAppId)
 	{
-		AppId = strAndroidAppId;
 	}
 
 	public static bool isAdvertAvailable()
@@ -41,11 +37,9 @@ public static class Vungle
 
 	public static void onPause()
 	{
-		Paused = true;
 	}
 
 	public static void onResume()
 	{
-		Paused = false;
 	}
 }

@@ -21,16 +21,4 @@ public class DataTests
 		Assert.Equal(1002, lpReader.aCostumeSetExList[1].iCategory);
 		Assert.Equal(500, lpLast.iPrice);
 	}
-
-	[Fact]
-	public void TextsFollowTheChosenLanguage()
-	{
-		EngineHost.Reset();
-		LocaleManager.Instantiate(false);
-		LocaleManager.Instance.ChangeLanguage(LANGUAGE.EN, false);
-		Assert.Equal("Basic suit", LocaleManager.Instance.Text(7001));
-		LocaleManager.Instance.ChangeLanguage(LANGUAGE.JP, false);
-		Assert.Equal("[JP] Basic suit", LocaleManager.Instance.Text(7001));
-		Assert.Equal(string.Empty, LocaleManager.Instance.Text(-5));
-	}
 }

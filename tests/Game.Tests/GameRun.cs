@@ -85,6 +85,7 @@ public class GameRun
 		Thread lpThread = new Thread(() => lpMain.Invoke(null, new object[] { new string[] { "--port", iPort.ToString() } }));
 		lpThread.IsBackground = true;
 		lpThread.Start();
+		GameServer.s_bTestReceipts = true;	// the billing stand-in's test purchases pass its receipt check
 		s_strServerURL = "http://127.0.0.1:" + iPort;
 		Thread.Sleep(500);
 	}

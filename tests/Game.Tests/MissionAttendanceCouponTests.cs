@@ -123,15 +123,21 @@ public class MissionAttendanceCouponTests
 		Assert.False(UserData.GameData.UserMissionContinue[3].Receive);
 	}
 
+	// A class-up reports the class reached to Google Play's achievements, as a share of each goal.
 	[Fact]
-	public void J18_TheMissionTabListsEveryAchievement()
+	public void J18_AClassUpIsReportedAsAchievementProgress()
 	{
 		GameRun run = GameRun.ToMainScreen();
-		string s = run.Do("click " + INGAME + "/UI/Tabs/Mission", "wait 1", "show " + INGAME + "/Lists/Mission/Achievements");
-		Assert.Contains("Name \"First steps\"", s);
-		Assert.Contains("Progress \"0/10\"", s);
-		Assert.Contains("Name \"Long road\"", s);
-		Assert.Contains("Progress \"0/50\"", s);
+		GPSManager.Instance.Achievements.Clear();
+		for (int i = 0; i < 60 && UserData.GameData.Level < 5; ++i)
+			run.Do("wait 1");	// the battle takes the hero to the level of class 1
+		UserData.GameData.UserJewel = 550;
+		UserData.GameData.Gifticon = 1;
+		run.Do("click " + INGAME + "/UI/Tabs/Pet", "wait 0.1", "click " + INGAME + "/Lists/Pet/m_lpHeroClassView/m_lpUpgradeBtn", "wait 0.1",
+			"click " + POPUP + "/BasePopup/OK", "wait 0.1");
+		Assert.Equal(1, UserData.GameData.Class);
+		Assert.Equal(0.1, GPSManager.Instance.Achievements[GPSManager.ACHIEVEMENT.ACTOR10]);
+		Assert.Equal(0.02, GPSManager.Instance.Achievements[GPSManager.ACHIEVEMENT.ACTOR50]);
 	}
 
 	const string ATTEND = POPUP + "/AttendancePopup";

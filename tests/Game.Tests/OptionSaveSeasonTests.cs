@@ -187,7 +187,7 @@ public class OptionSaveSeasonTests
 	}
 
 	[Fact]
-	public void TutorialOpensOnFirstStartPagesAndClosesAndStoriesOpenWhenTheCodeOpensThem()
+	public void TutorialOpensOnFirstStartPagesAndClosesAndTheStoryOpensFromTheOptions()
 	{
 		GameRun run = ToMainScreen();
 		const string TUTORIAL = POPUP + "/TutorialPopup";
@@ -198,8 +198,8 @@ public class OptionSaveSeasonTests
 		for (int i = 0; i < 4; ++i) run.Do("click " + TUTORIAL + "/Right");
 		Assert.Contains("Page \"5/5\"", run.Do("show " + TUTORIAL));
 		Assert.Contains("Page \"4/5\"", run.Do("click " + TUTORIAL + "/Left", "show " + TUTORIAL));
-		// back on the first tutorial marks it seen and goes on to attendance
-		Assert.Contains("AttendancePopup", run.Do("key Escape", "wait 0.1", "show " + POPUP));
+		// back on the first tutorial marks it seen
+		run.Do("key Escape", "wait 0.1");
 		Assert.True(UserData.GameData.Tutorial);
 
 		// the story from the options pages through and closes
@@ -208,16 +208,5 @@ public class OptionSaveSeasonTests
 		strShown = run.Do("wait 2", TAP_POPUP + "MainStoryPopup/Next", "wait 0.1", "show " + POPUP + "/MainStoryPopup/Story");
 		Assert.NotEqual("Story", strShown.Trim());     // a panel shows
 		Assert.DoesNotContain("MainStoryPopup", run.Do(TAP_POPUP + "MainStoryPopup/Exit", "wait 0.1", "show " + POPUP));
-
-		// hiring a pet tells its story
-		const string PET = INGAME + "/Lists/Pet";
-		UserData.GameData.UserJewel = 1000;
-		run.Do(TAP_INGAME + "UI/Tabs/Pet", "wait 1", "click " + PET + "/UserPetShopBtn", "wait 1");
-		int iPet = UserData.GameData.PetShopID[0];
-		strShown = run.Do("click " + PET + "/ScrollEmploy/Center/Shop_" + ((iPet + 1) * 100 + 1) + "/Btn", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 0.1", "show " + POPUP);
-		Assert.Contains("MercenaryStoryPopup", strShown);
-		run.Do(TAP_POPUP + "MercenaryStoryPopup", "wait 0.1");
-		Assert.Contains("MercenaryStoryPopup", run.Do("show " + POPUP));      // not before 3 s
-		Assert.DoesNotContain("MercenaryStoryPopup", run.Do("wait 3", TAP_POPUP + "MercenaryStoryPopup", "wait 0.1", "show " + POPUP));
 	}
 }

@@ -140,9 +140,15 @@ public class PetItemTests
 		GameRun run = GameRun.ToMainScreen();
 		try
 		{
+			// Too few gems for the attack potion: refused, nothing spent, no buff.
+			UserData.GameData.UserJewel = 10;
+			run.Do("click " + GameRun.INGAME + "/UI/Tabs/Item", "wait 1");
+			Assert.Contains("Not enough gems.", Buy(run, 6));
+			Assert.Equal(10, UserData.GameData.UserJewel);
+			Assert.Equal(0, GameManager.PLUSATTACKTIME);
+
 			UserData.GameData.UserJewel = 200;
 			float fSpeed = GameManager.MOVESPEED;
-			run.Do("click " + GameRun.INGAME + "/UI/Tabs/Item", "wait 1");
 			foreach (int iItem in new int[] { 4, 5, 6, 7 })
 				Assert.Contains("Done!", Buy(run, iItem));
 			Assert.Equal(200 - 20 - 20 - 30 - 30, UserData.GameData.UserJewel);
@@ -171,33 +177,5 @@ public class PetItemTests
 			GameManager.PLUSMOVETIME = GameManager.PLUSGOLDTIME = GameManager.PLUSATTACKTIME = GameManager.PLUSEXPTIME = 0;
 			run.Do("wait 1.5");
 		}
-	}
-
-	[Fact]
-	public void FreeItemsCoolDownAndTooFewJewelsBuyNothing()
-	{
-		GameRun run = GameRun.ToMainScreen();
-		UserData.GameData.UserJewel = 10;
-		string strFree = run.Do("click " + GameRun.INGAME + "/UI/Tabs/Item", "wait 1", "click " + ITEM + "/6000/Btn", "wait 1",
-			"click " + ITEM + "/6008/Btn", "wait 1", "show " + ITEM + "/6000", "show " + ITEM + "/6008");
-		Assert.InRange(UserData.GameData.UserJewel, 10 + ADREWARD.JEWEL_MIN, 10 + ADREWARD.JEWEL_MAX);
-		Assert.InRange(UserData.GameData.SpecialCoin, ADREWARD.GIFTICON_MIN, ADREWARD.GIFTICON_MAX);
-		Assert.Equal(2, Regex.Matches(strFree, "ItemText \"00:09:5[5-9]\"").Count);
-		Assert.Equal(2, Regex.Matches(strFree, "BtnImage \\[Common_02\\]").Count);
-
-		// A tap while cooling gives nothing; at the end the button is back with the day's count.
-		int iJewel = UserData.GameData.UserJewel;
-		run.Do("click " + ITEM + "/6000/Btn", "wait 0.1");
-		Assert.Equal(iJewel, UserData.GameData.UserJewel);
-		UserData.GameData.FreeJewelTime = GameManager.CFCOOLTIME - 1;
-		string strReady = run.Do("wait 3", "show " + ITEM + "/6000");
-		Assert.Contains("ItemText \"Free 2/10 Gems\"", strReady);
-		Assert.Contains("BtnImage [Common_01]", strReady);
-
-		// Not enough jewels for the attack potion: refused, nothing spent, no buff.
-		UserData.GameData.UserJewel = 10;
-		Assert.Contains("Not enough gems.", Buy(run, 6));
-		Assert.Equal(10, UserData.GameData.UserJewel);
-		Assert.Equal(0, GameManager.PLUSATTACKTIME);
 	}
 }

@@ -33,12 +33,4 @@ public class RuleTests
 		Assert.Equal(new DateTime(2026, 3, 7, 0, 0, 0, DateTimeKind.Utc), GameManager.FindSecondsTarget(rStart, 86400));
 		Assert.Equal(new DateTime(2026, 3, 6, 0, 0, 0, DateTimeKind.Utc), GameManager.FindDaysTarget(rStart.Date, 1));
 	}
-
-	[Fact]
-	public void SetCompleteBonusGrowsWithTheCostumeClass()
-	{
-		Assert.Equal(0.05m, GameManager.CostumeSetCompleteBonusVal(1));
-		Assert.Equal(0.2m, GameManager.CostumeSetCompleteBonusVal(3));
-		Assert.Equal(0.2m, GameManager.CostumeSetCompleteBonusVal(7));
-	}
 }

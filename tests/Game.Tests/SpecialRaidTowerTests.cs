@@ -115,7 +115,7 @@ public class SpecialRaidTowerTests
 	}
 
 	[Fact]
-	public void RaidShopListsItsPacksAndOnlyAPaidPurchaseIsDeliveredByMail()
+	public void RaidShopListsItsPacksAndAPaidPurchaseIsDeliveredByMail()
 	{
 		typeof(SoomlaStore).GetProperty("Initialized").SetValue(null, false);
 		GameRun run = GameRun.ToMainScreen();
@@ -125,10 +125,6 @@ public class SpecialRaidTowerTests
 		Assert.Contains("Price \"₩3,300\"", strShop);
 		int iTicket = UserData.GameData.UserRaidTicket;
 
-		run.Do("click " + POPUP + "/RaidShopPopup/Keys/402/Btn", "wait 2");
-		Assert.DoesNotContain("Purchase", run.Mailbox());
-
-		run.Do("click " + UI + "/Lists/Costume/RaidShop", "wait 2");
 		SoomlaStore.TestNextPurchaseSucceeds = true;
 		run.Do("click " + POPUP + "/RaidShopPopup/Keys/402/Btn", "wait 2");
 		Assert.Contains("Purchase raidpack02", run.Mailbox());

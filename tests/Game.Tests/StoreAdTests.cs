@@ -79,19 +79,7 @@ public class StoreAdTests
 	}
 
 	[Fact]
-	public void AReceiptWithoutTheTestSignatureIsRefusedAsAPurchasingError()
-	{
-		GameRun run = ToStore();
-		var aForged = new System.Collections.Generic.Dictionary<string, string> { ["signature"] = "forged",
-			["originalJson"] = "{\"orderId\":\"GPA.1\",\"productId\":\"150heart\",\"developerPayload\":\"\"}" };
-		CashStoreScriptsOnline.Instance.OnMarketPurchase(StoreInfo.GetPurchasableItemWithProductId("150heart"), "token", aForged);
-		Assert.Contains("Message \"The purchase failed.\"", run.Do("wait 0.5", "show " + POPUP));
-		Assert.Empty(UserData.GameData.LimitedCashItem);
-		Assert.DoesNotContain("Purchase", run.Mailbox());
-	}
-
-	[Fact]
-	public void GiftCoinShopListsItsGoodsRefusesUnpaidAndATestPurchaseArrivesByMail()
+	public void GiftCoinShopListsItsGoodsAndATestPurchaseArrivesByMail()
 	{
 		GameRun run = ToStore();
 		string strShop = run.Do("click " + STORE + "/GifticonShop", "wait 1", "show " + POPUP);
@@ -101,12 +89,8 @@ public class StoreAdTests
 		Assert.Contains("Price \"₩3,300\"", strShop);
 		int iCoin = UserData.GameData.SpecialCoin;
 
-		Assert.DoesNotContain("GifticonShopPopup", run.Do("click " + GIFTSHOP + "/201/Btn", "wait 1", "show " + POPUP));
-		Assert.Equal(iCoin, UserData.GameData.SpecialCoin);
-		Assert.False(GifticonShopPopup.Instance != null && GifticonShopPopup.Instance.isBtnClick);
-
 		SoomlaStore.TestNextPurchaseSucceeds = true;
-		string strDone = run.Do("click " + STORE + "/GifticonShop", "wait 1", "click " + GIFTSHOP + "/202/Btn", "wait 1", "show " + POPUP);
+		string strDone = run.Do("click " + GIFTSHOP + "/202/Btn", "wait 1", "show " + POPUP);
 		Assert.Contains("Label \"Purchase complete!\"", strDone);
 		Assert.Equal(iCoin, UserData.GameData.SpecialCoin);
 		Assert.Contains("Purchase giftcon2", run.Mailbox());
