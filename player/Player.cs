@@ -56,6 +56,15 @@ public class Player
 		case "type":
 			Type(strArg);
 			break;
+		case "pause":
+			// The app leaves the foreground and comes back, as the device tells every object.
+			EngineHost.SendToAll("OnApplicationFocus", false);
+			EngineHost.SendToAll("OnApplicationPause", true);
+			EngineHost.Frame();
+			EngineHost.SendToAll("OnApplicationPause", false);
+			EngineHost.SendToAll("OnApplicationFocus", true);
+			EngineHost.Frame();
+			break;
 		case "key":
 			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), strArg));
 			EngineHost.Frame();

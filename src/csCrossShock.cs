@@ -14,8 +14,8 @@ public class csCrossShock : MonoBehaviour {
   
 
 	private string WebResult = string.Empty;
-    private string BaseIconUrl = "http://crossshock.com/Icon";
-    private string BaseUrl = "http://crossshock.com:9696/Client/";
+    private string BaseIconUrl = (System.Environment.GetEnvironmentVariable("CROSSSHOCK_URL") ?? "http://crossshock.com") + "/Icon";
+    private string BaseUrl = (System.Environment.GetEnvironmentVariable("CROSSSHOCK_URL") ?? "http://crossshock.com:9696") + "/Client/";
     
     public List<adItem> AdList = new List<adItem>();
 	private static csCrossShock _Instance;

@@ -18,6 +18,7 @@ for (int i = 0; i + 1 < args.Length; i++)
     if (args[i] == "--port") iPort = int.Parse(args[++i]);
     else if (args[i] == "--data") strDataPath = args[++i];
 }
+new CrossShockServer(iPort).Start();
 new GameServer(iPort, strDataPath).Run();
 
 // Everything the server keeps; written as a whole to the --data file after each command.

@@ -425,6 +425,11 @@ namespace UnityEngine
 		public static void Reset() => Engine.Reset();
 		public static void LoadLevel(int level) => Engine.LoadLevelNow(level);
 		public static void Frame() => Engine.Frame();
+		// A message with its argument to every running script, as the device's OnApplicationPause.
+		public static void SendToAll(string name, object arg)
+		{
+			foreach (Object o in Engine.Running(typeof(MonoBehaviour))) Engine.Call((Component)o, name, arg, true, out _);
+		}
 
 		// Runs frames until that much unscaled game time has passed.
 		public static void Run(float seconds)

@@ -22,6 +22,7 @@ public class GameRun
 	{
 		StartServer();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", s_strServerURL);
+		Environment.SetEnvironmentVariable("CROSSSHOCK_URL", s_strServerURL);
 		Environment.SetEnvironmentVariable("LOCAL_ACCOUNT_ID", strAccount ?? Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", strPrefsPath ?? Path.GetTempFileName() + ".json");
 		lpPlayer.lpOut = lpOut;

@@ -109,6 +109,16 @@ public class OptionSaveSeasonTests
 	}
 
 	[Fact]
+	public void LeavingTheAppSaves()
+	{
+		DataManager.ResetSaveTime();	// a timer left running by an earlier game in this process
+		GameRun run = Start();
+		Assert.Contains("\"No backups.\"", run.Do(TAP_OPTION + "Recover", "wait 2", "show " + POPUP));
+		run.Do(TAP_POPUP + "SaveBackupListPopup/Close", "pause", "wait 1", TAP_INGAME + "UI/Menu", "wait 0.1", TAP_OPTION + "Recover", "wait 2");
+		Assert.Contains("SaveBackupListItem(Clone)", run.Do("show " + POPUP));
+	}
+
+	[Fact]
 	public void ASaveAfterAnotherDeviceSavedAsksWhichToKeep()
 	{
 		GameRun run = Start();

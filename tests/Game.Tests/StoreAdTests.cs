@@ -4,6 +4,7 @@
 using System.IO;
 using Soomla.Store;
 using Xunit;
+using static GameRun;
 
 public class StoreAdTests
 {
@@ -143,7 +144,7 @@ public class StoreAdTests
 	}
 
 	[Fact]
-	public void APartnerAdPaysItsGemsAndThePartnerOffersListNothingOffline()
+	public void APartnerAdPaysItsGems()
 	{
 		string strPrefs = Path.GetTempFileName() + ".json";
 		File.WriteAllText(strPrefs, "{\"ints\":{\"LocalData_Tutorial\":1},\"floats\":{},\"strings\":{}}");
@@ -154,10 +155,23 @@ public class StoreAdTests
 		Assert.Contains("Label \"Thank you!\"", run.Do("click " + POPUP + "/AdvertisingPopup/Go", "wait 0.5", "show " + POPUP));
 		Assert.Equal(iJewel + DataReader.Instance.AdDataList[0].Reward, UserData.GameData.UserJewel);
 		Assert.True(DataReader.Instance.AdListCheck(DataReader.Instance.AdDataList[0].ID));
+	}
 
-		string strOffers = run.Do("click " + POPUP + "/ResultPopup/OK", "wait 0.5", "click UI Root/Camera/Anchor/CrossShock", "wait 0.5", "show " + POPUP);
-		Assert.Contains("CrossShockPopup", strOffers);
-		Assert.Empty(csCrossShock.Instance.AdList);
-		Assert.DoesNotContain("CrossShockPopup", run.Do("click " + POPUP + "/CrossShockPopup/Exit", "wait 0.5", "show " + POPUP));
+	[Fact]
+	public void PartnerOffersListTheirGamesAndOneTappedPaysItsGemsOnceOnComingBack()
+	{
+		GameRun run = ToMainScreen();
+		const string OFFERS = "click UI Root/Camera/Anchor/CrossShock";
+		Has(run.Do(OFFERS, "wait 0.5", "show " + POPUP), "Title \"Partner Game A\"", "Reward \"x15\"", "Title \"Partner Game B\"");
+		int iJewel = UserData.GameData.UserJewel;
+
+		// the tap opens the partner's store page: the app leaves and comes back to the reward check
+		string strBack = run.Do("click " + POPUP + "/CrossShockPopup/ScrollView/Center/CrossShockObject(Clone)/RewardBtn", "wait 0.5",
+			"pause", "wait 1", "show " + POPUP, "show " + INGAME + "/Hud/Jewel");
+		Assert.DoesNotContain("CrossShockPopup", strBack);
+		Assert.Contains("Label \"" + (iJewel + 15) + "\"", strBack);
+
+		run.Do(OFFERS, "wait 0.5", "pause", "wait 1");
+		Assert.Equal(iJewel + 15, UserData.GameData.UserJewel);
 	}
 }
