@@ -137,6 +137,9 @@ public class Player
 		UILabel lpLabel = lpTrans.GetComponent<UILabel>();
 		if (lpLabel != null)
 			sb.Append(" \"").Append(lpLabel.text).Append('"');
+		UIInput lpInput = lpTrans.GetComponent<UIInput>();
+		if (lpInput != null)
+			sb.Append(" \"").Append(lpInput.value).Append('"');
 		UISprite lpSprite = lpTrans.GetComponent<UISprite>();
 		if (lpSprite != null)
 			sb.Append(" [").Append(lpSprite.spriteName).Append(']');

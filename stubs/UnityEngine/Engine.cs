@@ -449,10 +449,14 @@ namespace UnityEngine
 		static GameObject Search(Transform t, string[] parts, int i)
 		{
 			GameObject go = t.m_gameObject;
-			if (go.name != parts[i] || !go.Running) return null;
+			if (go.name != parts[i].Split('#')[0] || !go.Running) return null;
 			if (i == parts.Length - 1) return go;
+			// a step "Name#N" goes on only under the Nth active child of that name
+			string[] step = parts[i + 1].Split('#');
+			int nth = step.Length > 1 ? int.Parse(step[1]) : 0;
 			foreach (Transform c in t.m_children)
 			{
+				if (step.Length > 1 && c.m_gameObject.name == step[0] && c.m_gameObject.Running && --nth != 0) continue;
 				GameObject found = Search(c, parts, i + 1);
 				if (found != null) return found;
 			}

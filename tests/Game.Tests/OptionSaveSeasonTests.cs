@@ -32,14 +32,14 @@ public class OptionSaveSeasonTests
 		GameRun run = Start(strAccount, strPrefs);
 		string strShown = run.Do(TAP_OPTION + "BgSound", TAP_OPTION + "EffectSound", TAP_OPTION + "Graphic",
 			TAP_OPTION + "Push", "show " + OPTION);
-		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: High\"");
+		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: Low\"");
 		run.Do(TAP_OPTION + "Exit", "wait 0.1", "key Escape", "wait 0.1", TAP_POPUP + "SystemConfirmPopup/OK", "wait 1");
 		Assert.True(EngineHost.QuitRequested);
 
 		GameRun second = new GameRun(strAccount, strPrefs);
 		strShown = second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3",
 			TAP_INGAME + "UI/Menu", "wait 0.1", "show " + OPTION);
-		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: High\"");
+		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: Low\"");
 		Assert.Equal(0f, UserData.GameData.BG_SOUND);
 	}
 
@@ -96,6 +96,20 @@ public class OptionSaveSeasonTests
 	}
 
 	[Fact]
+	public void RestoringTheSecondOfTwoBackupsBringsTheOlderGameBack()
+	{
+		GameRun run = Start();
+		const string ROW = POPUP + "/SaveBackupListPopup/List/SaveBackupListItem(Clone)#2";
+		run.Do(TAP_OPTION + "Save", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 2");
+		UserData.GameData.Level = 7;
+		run.Do(TAP_OPTION + "Save", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 2");
+		Assert.Contains("Lv1)\"", run.Do(TAP_OPTION + "Recover", "wait 2", "show " + ROW));
+		run.Do("click " + ROW + "/Load", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 10",
+			"click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 1");
+		Assert.Contains("Level \"Lv.1\"", run.Do("show " + INGAME + "/Hud/Char/Level"));
+	}
+
+	[Fact]
 	public void SavesOnItsSchedule()
 	{
 		DataManager.ResetSaveTime();	// a timer left running by an earlier game in this process
@@ -137,7 +151,8 @@ public class OptionSaveSeasonTests
 	{
 		GameRun run = Start();
 		const string RESTART = OPTION + "/SeasonRestartOptionPopupObj(Clone)";
-		run.Do(TAP_OPTION + "AutoSeason", "wait 0.1", "type " + RESTART + "/Days 150", "click " + RESTART + "/Auto", "click " + RESTART + "/OK", "wait 0.1");
+		Assert.Contains("Days \"150\"", run.Do(TAP_OPTION + "AutoSeason", "wait 0.1", "type " + RESTART + "/Days 150", "show " + RESTART));
+		run.Do("click " + RESTART + "/Auto", "click " + RESTART + "/OK", "wait 0.1");
 		Assert.True(UserData.GameData.bAutoSeasonRestart);
 		Assert.Equal(Math.Max(GameManager.iMinSeasonDays, Math.Min(150, DataReader.Instance.EnemyDataList.Count + 1)), UserData.GameData.iAutoSeasonDays);
 		Assert.Contains("State \"On\"", run.Do(TAP_OPTION + "AutoSeason", "wait 0.1", "show " + RESTART + "/Auto"));
@@ -154,7 +169,7 @@ public class OptionSaveSeasonTests
 		SetDays(120);
 		UserData.GameData.UserJewel = 100;
 		strShown = run.Do(TAP_INGAME + "Lists/Treasure/SeasonObject", "wait 0.1", "show " + POPUP);
-		Has(strShown, "EndJewel", "Film \"Film reward");
+		Has(strShown, "EndJewel", "Film \"Film reward: ");
 		Assert.Contains("ResultPopup", run.Do(TAP_POPUP + "SeasonPopup/EndJewel", "wait 0.1", "show " + POPUP));
 		Assert.Equal(120, InGameScene.Instance.TotalDays);
 		Assert.Equal(100, UserData.GameData.UserJewel);
