@@ -43,8 +43,8 @@ public static class GameManager
 	public const int		RAIDTIME				= 60;	// seconds of a raid fight
 	public const int		RAIDGETTICKET			= 10;	// a ticket may drop every 10th day
 	public const int		RAIDTICKETPER			= 30;	// chance in percent of that drop
-	public const int		OPEN_RAID_NORMAL_CLASS	= 5;	// class needed for the raids
-	public const int		OPEN_RAID_SPECIAL_CLASS	= 10;
+	public const int		OPEN_RAID_NORMAL_CLASS	= 1;	// class needed for the raids (grade 1 is classes 0-2: DataReader.RaidOpenLevel)
+	public const int		OPEN_RAID_SPECIAL_CLASS	= 2;	// class needed for the special raids, also within grade 1
 	public const int		OPEN_TOWER_MODE_CLASS	= 8;	// class needed for the tower mode
 	public const int		iTowerModeSeason		= 1;	// a newer number clears the saved tower progress
 	public const int		iDefaultTowerWeapon		= 1;	// weapon shown in the tower before any upgrade image

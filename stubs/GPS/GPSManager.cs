@@ -1,7 +1,8 @@
 // Stand-in for the game's Google Play games services wrapper GPSManager (Google Play is not here):
 // signs the player in to a local account (id and nickname from the LOCAL_ACCOUNT_ID /
 // LOCAL_ACCOUNT_NAME environment variables, else "local-player" / "Player") and reports success to
-// the Init callback at once; achievements, leaderboards and the cloud save keep what is sent.
+// the Init callback at once; achievements and leaderboards keep what is sent, and their screens
+// print it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,11 +34,9 @@ public class GPSManager
 	bool m_bLogIn;
 
 	// What the game sent: best progress per achievement (1.0 = unlocked), best score per
-	// leaderboard, the boards it set up and the last cloud save.
+	// leaderboard.
 	public readonly Dictionary<ACHIEVEMENT, double> Achievements = new Dictionary<ACHIEVEMENT, double>();
 	public readonly Dictionary<LEADERBOARD, long> Scores = new Dictionary<LEADERBOARD, long>();
-	public readonly HashSet<BOARDTYPE> Boards = new HashSet<BOARDTYPE>();
-	public byte[] SaveData { get; private set; }
 
 	static string Setting(string strName, string strDefault)
 	{
@@ -99,21 +98,22 @@ public class GPSManager
 
 	public void SetLeaderBoard(BOARDTYPE eType)
 	{
-		Boards.Add(eType);
 	}
 
 	public void SetSaveData(byte[] aData)
 	{
-		SaveData = aData == null ? null : (byte[])aData.Clone();
 	}
 
+	// The screens list what the game reported, one line each.
 	public void ShowAchievementsUI()
 	{
-		Debug.Log("GPSManager: achievements " + Achievements.Count);
+		foreach (KeyValuePair<ACHIEVEMENT, double> lpPair in Achievements)
+			Debug.Log("GPSManager: achievement " + lpPair.Key + " " + (lpPair.Value * 100).ToString("0.##") + "%");
 	}
 
 	public void ShowLeaderboardUI()
 	{
-		Debug.Log("GPSManager: leaderboards " + Scores.Count);
+		foreach (KeyValuePair<LEADERBOARD, long> lpPair in Scores)
+			Debug.Log("GPSManager: leaderboard " + lpPair.Key + " " + lpPair.Value);
 	}
 }

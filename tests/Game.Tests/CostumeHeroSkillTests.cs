@@ -78,10 +78,11 @@ public class CostumeHeroSkillTests
 		s = run.Do("click " + Row("Foot", 9004) + "/ShortKey", "wait 0.1", "click " + Row("Foot", 9004) + "/AssignShortKey/1", "wait 0.1", "show " + Row("Foot", 9004));
 		Has(s, "No [Arm_Set_02]");
 		Assert.Equal(1, GameManager.lpCurrentHero.aCostumeShortKey[0].aEquipID[0]);
-		s = run.Do("click " + COSTUME + "/Back", "wait 0.1", "show " + HEROPOINT);
-		Has(s, "Head02");
-		s = run.Do("click " + INGAME + "/UI/ShortKeyCostume/1", "wait 0.1", "show " + HEROPOINT);
-		Has(s, "Head01");
+		// The bar shows key 1 set but not worn, then worn.
+		s = run.Do("click " + COSTUME + "/Back", "wait 0.1", "show " + HEROPOINT, "show " + INGAME + "/UI/ShortKeyCostume/1");
+		Has(s, "Head02", "Key [costumekey_1]", "Set [costumekey_set]");
+		s = run.Do("click " + INGAME + "/UI/ShortKeyCostume/1", "wait 0.1", "show " + HEROPOINT, "show " + INGAME + "/UI/ShortKeyCostume/1");
+		Has(s, "Head01", "Key [costumekey_1_on]");
 		Assert.DoesNotContain("Head02", s);
 	}
 

@@ -60,43 +60,54 @@ public class SpecialRaidTowerTests
 	}
 
 	[Fact]
-	public void RaidGradeWithATicketFightsTheBossInTimeAndShowsTheRewards()
+	public void TheFirstClassUpOpensRaidGradeOneWhoseStonesBuyAPDSkillLevel()
 	{
 		GameRun run = GameRun.ToMainScreen();
-		UserData.GameData.Class = GameManager.OPEN_RAID_NORMAL_CLASS;
-		UserData.GameData.UserRaidTicket = 3;
-		UserData.GameData.aUserRaidLevel[0] = 2;
-		UserData.GameData.UserRaidInfo[1].RaidGauge = "19990";	// an earlier try on grade 2 nearly filled it
-		string strOpen = run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Grades/Grade_2", "click " + RAIDPOPUP + "/Token",
-			"wait 0.5", "show " + RAIDPOPUP + "/Confirm");
+		UserData.GameData.Level = 5;
+		UserData.GameData.UserJewel = 50;
+		UserData.GameData.Gifticon = 1;
+		run.Do("click " + UI + "/Tabs/Pet", "wait 0.1", "click " + LISTS + "/Pet/m_lpHeroClassView/m_lpUpgradeBtn", "wait 0.1",
+			"click " + POPUP + "/BasePopup/OK", "wait 0.1", "click " + POPUP + "/ResultPopup/OK", "wait 0.1");
+		Assert.Equal(1, UserData.GameData.Class);
+		UserData.GameData.UserRaidInfo[0].RaidGauge = "4990";	// earlier tries today nearly filled grade 1
+		string strOpen = run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Token", "wait 0.5", "show " + RAIDPOPUP);
 		Assert.Contains("Text \"Enter with 1 keys\"", strOpen);
+		Assert.DoesNotContain("Rock2", strOpen.Split("Grade_2")[0]);
 
 		string strRaid = run.Do("click " + RAIDPOPUP + "/Confirm/OK", "wait 1", "show " + LISTS + "/Raid");
 		Assert.Equal(TvState.RaidTv, GameManager.TVSCENE);
-		Assert.Equal(2, UserData.GameData.UserRaidTicket);
-		Assert.Contains("Level \"Lv.2\"", strRaid);
+		Assert.Equal(0, UserData.GameData.UserRaidTicket);
+		Assert.Contains("Level \"Lv.1\"", strRaid);
 
 		string strResult = run.Do("wait 4", "show " + POPUP);
-		Assert.True(UserData.GameData.UserRaidInfo[1].isClear);
-		Assert.Contains("RaidResultPopup", strResult);
-		Assert.True(UserData.GameData.UserAtkStone >= 2 && UserData.GameData.UserHonor >= 10 && UserData.GameData.UserJewel >= 2);
+		Assert.True(UserData.GameData.UserRaidInfo[0].isClear);
 		Assert.Contains("Honor \"" + UserData.GameData.UserHonor + "\"", strResult);
+		int iStone = UserData.GameData.UserAtkStone;
+		Assert.True(iStone >= 1);
 
-		run.Do("click " + POPUP + "/RaidResultPopup/Close", "wait 2");
-		Assert.Equal(TvState.MainTv, GameManager.TVSCENE);
+		// The stone paid buys the first level of a PD skill.
+		InGameScene.Instance.UserCoin = new SharpBag.Math.BigDecimal(1000);
+		string strRow = LISTS + "/PDSkill/ScrollView/Center/AWAKEN";
+		string strSkill = run.Do("click " + POPUP + "/RaidResultPopup/Close", "wait 2", "click " + UI + "/Tabs/PDSkill", "wait 0.1",
+			"click " + strRow + "/Btn", "wait 0.1", "show " + strRow);
+		Assert.Contains("m_lpLevel \"Lv.1\"", strSkill);
+		Assert.Equal(iStone - 1, UserData.GameData.UserAtkStone);
 	}
 
 	[Fact]
 	public void RaidIsRefusedBelowItsClassAndWithoutTicketsAndResetsCostGems()
 	{
 		GameRun run = GameRun.ToMainScreen();
-		Assert.Contains("Label \"Needs class 5\"", run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "show " + POPUP));
+		Assert.Contains("Label \"Needs class 1\"", run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "show " + POPUP));
 		Assert.DoesNotContain("RaidOpenPopup", run.Do("show " + POPUP));
 
 		UserData.GameData.Class = GameManager.OPEN_RAID_NORMAL_CLASS;
 		UserData.GameData.UserRaidTicket = 0;
 		UserData.GameData.UserJewel = 100;
-		string strNoKey = run.Do("click " + POPUP + "/ResultPopup/OK", "click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Token",
+		string strSpecial = run.Do("click " + POPUP + "/ResultPopup/OK", "click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Tabs/Special",
+			"wait 0.5", "show " + POPUP);
+		Assert.Contains("Label \"Needs class 2\"", strSpecial);
+		string strNoKey = run.Do("click " + POPUP + "/ResultPopup/OK", "click " + RAIDPOPUP + "/Token",
 			"show " + RAIDPOPUP + "/Confirm", "click " + RAIDPOPUP + "/Confirm/OK", "wait 1");
 		Assert.Contains("Text \"Not enough keys.\"", strNoKey);
 		Assert.Equal(TvState.MainTv, GameManager.TVSCENE);
