@@ -129,9 +129,8 @@ public class MissionAttendanceCouponTests
 	{
 		GameRun run = GameRun.ToMainScreen();
 		GPSManager.Instance.Achievements.Clear();
-		for (int i = 0; i < 60 && UserData.GameData.Level < 5; ++i)
-			run.Do("wait 1");	// the battle takes the hero to the level of class 1
-		UserData.GameData.UserJewel = 550;
+		UserData.GameData.Level = 5;
+		UserData.GameData.UserJewel = 50;
 		UserData.GameData.Gifticon = 1;
 		run.Do("click " + INGAME + "/UI/Tabs/Pet", "wait 0.1", "click " + INGAME + "/Lists/Pet/m_lpHeroClassView/m_lpUpgradeBtn", "wait 0.1",
 			"click " + POPUP + "/BasePopup/OK", "wait 0.1");
