@@ -1584,16 +1584,16 @@ public class DataReader : MonoBehaviour
 				}
 				if(i == 13)	//스피릿 쉴드
 				{
-					// The price grows geometrically, base * 1.5^L. For example, base 100 at L 2
-					// gives 225. This also multiplies the current BuyPrice, so it relies on the
-					// price still being the base value.
-					ArtifactDataList[i].BuyPrice = ArtifactDataList[i].BuyPrice * BigDecimal.Pow(new BigDecimal((decimal)1.5), TData.TreasureLevel);
+					// The price grows geometrically from level 2 on, base * 1.5^(L-1). For example,
+					// base 100 at L 2 gives 150. This also multiplies the current BuyPrice, so it
+					// relies on the price still being the base value.
+					ArtifactDataList[i].BuyPrice = ArtifactDataList[i].BuyPrice * BigDecimal.Pow(new BigDecimal((decimal)1.5), TData.TreasureLevel - 1);
 				}
 				else
 				{
-					// The price grows linearly, by 2*BuyPriceIncrease per level. For example, base
-					// 100, increase 5, L 3 gives 130.
-					ArtifactDataList[i].BuyPrice += (decimal)ArtifactDataList[i].BuyPriceIncrease * 2 * TData.TreasureLevel;
+					// The price grows linearly, by 2*BuyPriceIncrease per level from level 2 on.
+					// For example, base 100, increase 5, L 3 gives 120.
+					ArtifactDataList[i].BuyPrice += (decimal)ArtifactDataList[i].BuyPriceIncrease * 2 * (TData.TreasureLevel - 1);
 				}
 			}
 		}

@@ -86,6 +86,7 @@ public class InGameScene : MonoBehaviour
     int m_iDateChange = 0;
     int m_iLevelChange = 0;
     float m_fPrevSaveTime = 0.0f;
+    bool m_bBroadcastStart = false;    // the next special enemy is the first of a broadcast
 
     [SerializeField]
     float m_fCheckDateChangeInterval = 600.0f;
@@ -763,15 +764,16 @@ public class InGameScene : MonoBehaviour
 			SpecialEnemyHp = SpecialEnemyData.HP;
 			EnemySpecialMaxHP = SpecialEnemyHp;
 
-			// A saved HP of "0" means no partly beaten enemy. Any other value restores it once and
-			// then clears the string, so the restore does not happen again.
-			if(UserData.GameData.UserSpecialHP != "0")
+			// A saved HP of "0" means no partly beaten enemy. Only the first enemy of a broadcast
+			// takes any other value, once; every save rewrites it, so later spawns leave it.
+			if(m_bBroadcastStart && UserData.GameData.UserSpecialHP != "0")
 			{
 				BigDecimal iCalcSpecialEnemyHP = new BigDecimal(BigDecimal.ParseExponent(UserData.GameData.UserSpecialHP));
 				SpecialEnemyHp = iCalcSpecialEnemyHP;
 
 				UserData.GameData.UserSpecialHP = "0";
 			}
+			m_bBroadcastStart = false;
 			
 			// The last slot is the box, which is not animated, so only real monsters get an
 			// animator.
@@ -786,6 +788,7 @@ public class InGameScene : MonoBehaviour
 			return;
 		}
 		
+		bool bLoadSpawn = false;
 		if (EnemyList.Count == 0)
 		{
 			if (SpecialEnemyList.Count != 0)
@@ -884,10 +887,11 @@ public class InGameScene : MonoBehaviour
 			}
 			
 			// isEnemyIndex is false only on the first round after loading. The saved mid-stage
-			// index is used once and then cleared; every later round starts from enemy 0.
+			// index and HP are used once and then cleared; every later round starts from enemy 0.
 			if (!GameManager.isEnemyIndex)
 			{
 				GameManager.isEnemyIndex = true;
+				bLoadSpawn = true;
 				
 				if (UserData.GameData.UserDaysIndex != 0)
 				{
@@ -950,9 +954,10 @@ public class InGameScene : MonoBehaviour
                 EnemyHp *= (BigDecimal)GameManager.g_aACInfluence[cAC3].mValue;
         }
 
-		// A saved partial HP replaces the computed HP. EnemyMainMaxHP was already recorded above,
-		// so the bar still measures against the full value.
-		if(UserData.GameData.UserIndexHP != "0")
+		// On the first spawn after a load, a saved partial HP replaces the computed HP; every save
+		// rewrites it, so later spawns leave it. EnemyMainMaxHP was already recorded above, so the
+		// bar still measures against the full value.
+		if(bLoadSpawn && UserData.GameData.UserIndexHP != "0")
 		{
             EnemyHp = BigDecimal.ParseExponent(UserData.GameData.UserIndexHP);
 			UserData.GameData.UserIndexHP = "0";
@@ -4196,6 +4201,7 @@ public class InGameScene : MonoBehaviour
 	
 	public void SpecialStart()
 	{
+		m_bBroadcastStart = true;
 		SetPlayerDamage();
 		
 		PlayerAni.Move();

@@ -27,7 +27,11 @@ def weapon_rows():
         n = lv - 1
         row = [1999 + lv, lv, 5001 + n % 10, 'weapon_%02d' % (n % 10 + 1), 'Weapon01']
         for tier in range(5):
-            row += [grow(10 * (1 + 0.25 * tier), 1.16, n), grow(50 * (1 + 0.5 * tier), 1.18, n)]
+            # One sequence over the weapons and their levels (step s): the first weapon's +2.5
+            # damage and +25 cost a level go on, and both grow x1.16 and x1.18 a weapon, so every
+            # purchase, the next weapon's first level too, is stronger than the one before.
+            s = 5 * n + tier
+            row += [str(round(10 * 1.16 ** (s / 5) + 2.5 * s)), str(round(50 * 1.18 ** (s / 5) + 25 * s))]
         yield row + [n // 10]
 
 

@@ -63,6 +63,33 @@ public class BattleTests
 		Assert.Equal(11, UserData.GameData.UserHighDays);
 	}
 
+	// Runs the battle for fMax seconds; each enemy that comes meanwhile first shows its full HP.
+	static void NewEnemiesShowFullHp(GameRun run, float fMax)
+	{
+		UnityEngine.GameObject lpEnemy = InGameScene.Instance.EnemyObject;
+		for (float f = 0; f < fMax; f += 0.25f)
+		{
+			string s = run.Do("wait 0.25", "show " + INGAME + "/Hud/EnemyHp/Label");
+			if (InGameScene.Instance.EnemyObject != lpEnemy)
+				Assert.Matches("Label \"([0-9,]+)/\\1\"", s);
+			lpEnemy = InGameScene.Instance.EnemyObject;
+		}
+	}
+
+	[Fact]
+	public void EnemiesAfterTheTimedSaveComeAtTheirOwnFullHp()
+	{
+		// 200 s of play take in the save made every 150 s.
+		GameRun run = ToMainScreen();
+		NewEnemiesShowFullHp(run, 200);
+
+		// The same save during a special TV broadcast.
+		run.Do("click " + INGAME + "/UI/Tabs/Treasure", "wait 1", "click " + INGAME + "/Lists/Treasure/SpecialTVObject", "wait 1",
+			"click " + INGAME + "/Lists/Special/FreeEntrance", "wait 1.5");
+		DataManager.SaveUserData(SAVEPOINT.TIME, false, true);
+		NewEnemiesShowFullHp(run, 10);
+	}
+
 	[Fact]
 	public void HeroDeathSendsTheRoundBackADayWithFullHp()
 	{

@@ -1,6 +1,9 @@
 // J4, J5, J6 (issue 13): quests, weapons and treasures, as the player runs them from the main screen.
+using System;
+using System.IO;
 using SharpBag.Math;
 using Xunit;
+using static GameRun;
 
 public class QuestWeaponTreasureTests
 {
@@ -36,7 +39,10 @@ public class QuestWeaponTreasureTests
 		for (int i = 0; i < 5; i++)
 		{
 			mSpent += lpFirst.info[i].BigCost;
+			BigDecimal mAttack = InGameScene.Instance.PlayerDamage;
 			strShown = run.Do("click " + strRow + "/Btn", "show " + strRow);
+			// Each level, and the next weapon that the fifth buys, raises the hero's attack.
+			Assert.True(InGameScene.Instance.PlayerDamage > mAttack);
 			if (i < 4)
 			{
 				Assert.Contains("Level \"Lv. " + (i + 1) + "\"", strShown);
@@ -97,9 +103,9 @@ public class QuestWeaponTreasureTests
 		string strHp = run.Do("show " + INGAME + "/Hud/Char/HpLabel");
 		strShown = run.Do("click " + TREASURE + "312/Btn", "click " + TREASURE + "312/Btn", "show " + TREASURE + "312");
 		Assert.Contains("Level \"Lv. 2\"", strShown);
-		Assert.Contains("Stat \"12%\"", strShown);
+		Assert.Contains("Stat \"4%\"", strShown);
 		Assert.Equal((BigDecimal)(100 - 30 - 30), InGameScene.Instance.UserFilm);
-		Assert.Equal(1.12m, GameManager.UserStat[12]);
+		Assert.Equal(1.04m, GameManager.UserStat[12]);
 		Assert.NotEqual(strHp, run.Do("show " + INGAME + "/Hud/Char/HpLabel"));
 
 		// Gem treasures ask first; OK takes the gems.
@@ -120,6 +126,32 @@ public class QuestWeaponTreasureTests
 		Assert.True(UserData.GameData.UserTreasureInfo[1].TreasureLevel >= 3);
 		Assert.Contains("Level \"Lv. " + UserData.GameData.UserTreasureInfo[1].TreasureLevel + "\"", strShown);
 		Assert.True(InGameScene.Instance.UserFilm < DataReader.Instance.ArtifactDataList[1].BuyPrice);
+	}
+
+	[Fact]
+	public void BoughtTreasuresKeepTheirStatPriceAndTheAttackOverARestart()
+	{
+		string strAccount = "treasure-" + Guid.NewGuid().ToString("N"), strPrefs = Path.GetTempFileName() + ".json";
+		GameRun run = GameRun.ToMainScreen(strAccount, strPrefs);
+		run.Do("click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1", "click " + TREASURE + "300/AutoUpgrade");
+		// Film and gems for two levels of 303 and 315, as the battle and the mail bring them.
+		InGameScene.Instance.UserFilm = 20;
+		UserData.GameData.UserJewel = 100;
+		InGameScene.Instance.ReTextLabel();
+		for (int i = 0; i < 2; i++)
+			run.Do("click " + TREASURE + "303/Btn", "click " + TREASURE + "315/Btn", "wait 0.1", "click " + POPUP + "/BasePopup/OK", "wait 0.1");
+		string[] astrShow = { "show " + TREASURE + "303/Stat", "show " + TREASURE + "303/Btn/Money", "show " + TREASURE + "315/Stat",
+			"show " + TREASURE + "315/Btn/Money", "click " + INGAME + "/UI/Tabs/Weapon", "wait 0.1", "click " + WEAPON + "/CostumeBtn", "wait 0.1",
+			"show " + INGAME + "/UI/Lists/Costume/CharInfo/Stats/Attack" };
+		string strBefore = run.Do(astrShow);
+		Has(strBefore, "Stat \"10%\"\nMoney \"20\"\nStat \"15%\"\nMoney \"70\"");
+		for (int i = 0; i < 6 && !run.Do("show " + POPUP).Contains("SystemConfirmPopup"); ++i)
+			run.Do("key Escape", "wait 0.5");
+		run.Do("click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
+
+		GameRun second = new GameRun(strAccount, strPrefs);
+		second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3", "click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1");
+		Assert.Equal(strBefore, second.Do(astrShow));
 	}
 
 	// The quest tab, its rows and the auto-quest button of the options are switched off by the
