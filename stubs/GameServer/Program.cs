@@ -178,7 +178,7 @@ public class GameServer
         return lpReply.ToJsonString(s_Json);
     }
 
-    static Dictionary<string, string> SplitPairs(string strText, bool bDecode)
+    internal static Dictionary<string, string> SplitPairs(string strText, bool bDecode)
     {
         Dictionary<string, string> aResult = new();
         foreach (string strPair in strText.Split('&'))

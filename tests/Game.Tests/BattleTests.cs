@@ -1,6 +1,5 @@
 // Issue 12: the battle (J3), the treasure box (J3) and the offline earnings (J27), as the player runs them.
 using System;
-using System.IO;
 using SharpBag.Math;
 using Xunit;
 using static GameRun;
@@ -163,9 +162,7 @@ public class BattleTests
 	// earlier start leave them), quest 1 in auto mode or not; then a start an hour later.
 	static GameRun StartAgainAfterAnHour(bool bAutoQuest, out BigDecimal mSaved, out BigDecimal mRate)
 	{
-		string strAccount = "away-" + Guid.NewGuid().ToString("N");
-		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun first = ToMainScreen(strAccount, strPrefs);
+		GameRun first = ToMainScreen();
 		first.Do("click " + POPUP + "/TutorialPopup/Exit", "wait 0.1");
 		Assert.True(UserData.GameData.Tutorial);
 		if (bAutoQuest)
@@ -182,7 +179,7 @@ public class BattleTests
 		mSaved = InGameScene.Instance.UserCoin;
 		first.Do("key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 
-		GameRun second = new GameRun(strAccount, strPrefs);
+		GameRun second = first.StartAgain();
 		second.Do("wait 10");
 		UserData.GameData.LogOutTime = UserData.GameData.LogOutTime.AddHours(-1);
 		mRate = DataReader.Instance.GetSecondCoin2();	// coin a second of the quests in auto mode

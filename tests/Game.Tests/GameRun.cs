@@ -16,17 +16,26 @@ public class GameRun
 
 	public Player lpPlayer = new Player();
 	public StringWriter lpOut = new StringWriter();
+	string m_strAccount, m_strPrefsPath;
 
 	// A fresh game: new PlayerPrefs and a new local account unless they are named.
 	public GameRun(string strAccount = null, string strPrefsPath = null)
 	{
+		m_strAccount = strAccount ?? Guid.NewGuid().ToString("N");
+		m_strPrefsPath = strPrefsPath ?? Path.GetTempFileName() + ".json";
 		StartServer();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", s_strServerURL);
 		Environment.SetEnvironmentVariable("CROSSSHOCK_URL", s_strServerURL);
-		Environment.SetEnvironmentVariable("LOCAL_ACCOUNT_ID", strAccount ?? Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", strPrefsPath ?? Path.GetTempFileName() + ".json");
+		Environment.SetEnvironmentVariable("LOCAL_ACCOUNT_ID", m_strAccount);
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", m_strPrefsPath);
 		lpPlayer.lpOut = lpOut;
 		lpPlayer.Start();
+	}
+
+	// The same account started again on the same device (after the game quit), on the title.
+	public GameRun StartAgain()
+	{
+		return new GameRun(m_strAccount, m_strPrefsPath);
 	}
 
 	public const string SCENE = "UI Root/Camera/Anchor/00_Scene";

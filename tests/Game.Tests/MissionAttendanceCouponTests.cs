@@ -1,6 +1,5 @@
 // J17-J20: missions, achievements, attendance and coupons, run as the player does from the start.
 using System;
-using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -31,10 +30,10 @@ public class MissionAttendanceCouponTests
 	}
 
 	// Leaves the game through the back key and starts it again on the same device.
-	static GameRun Restart(GameRun run, string strAccount, string strPrefs)
+	static GameRun Restart(GameRun run)
 	{
 		run.Do("key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 0.1");
-		GameRun second = new GameRun(strAccount, strPrefs);
+		GameRun second = run.StartAgain();
 		second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3");
 		return second;
 	}
@@ -69,40 +68,30 @@ public class MissionAttendanceCouponTests
 	}
 
 	[Fact]
-	public void J17_ANewWeekResetsDailyAndWeeklyMissions()
+	public void J17_ANewDayResetsTheDailyMissionsAndANewWeekTheWeeklyOnesToo()
 	{
-		string strAccount = "mission-" + Guid.NewGuid().ToString("N");
-		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun run = GameRun.ToMainScreen(strAccount, strPrefs);
+		GameRun run = GameRun.ToMainScreen();
 		string s = OpenMissions(run, "WeekMissionBtn");
 		Assert.Contains("Top \"Weekly missions\"", s);
 		Assert.Contains("Log in on 1 days this week. (1/1)\"\nResult \"Claim\"", s);
 		run.Do("click " + ROW + "/OkBtn", "wait 0.1", "click " + MISSION + "/Close", "wait 0.1");
 		Assert.True(UserData.GameData.UserMissionWeek[0].Receive);
 		UserData.GameData.UserMissionDay[0].Complete = true;
+		MoveCheckDateBack(1);
+		run = Restart(run);
+		Assert.False(UserData.GameData.UserMissionDay[0].Complete);
+		// The weekly one stays paid unless yesterday was in the last week.
+		Assert.Equal(!DateTime.Now.CheckChangeWeekFrom(DateTime.Today.AddDays(-1)), UserData.GameData.UserMissionWeek[0].Receive);
+
+		UserData.GameData.UserMissionWeek[0].Receive = true;
+		UserData.GameData.UserMissionDay[0].Complete = true;
 		MoveCheckDateBack(8);
-		run = Restart(run, strAccount, strPrefs);
+		run = Restart(run);
 		Assert.False(UserData.GameData.UserMissionDay[0].Complete);
 		// This week's log-in is counted anew, so the weekly mission can be claimed again.
 		s = OpenMissions(run, "WeekMissionBtn");
 		Assert.Contains("Log in on 1 days this week. (1/1)\"\nResult \"Claim\"", s);
 		Assert.False(UserData.GameData.UserMissionWeek[0].Receive);
-	}
-
-	[Fact]
-	public void J17_ANewDayResetsTheDailyMissionsOnly()
-	{
-		string strAccount = "mission-" + Guid.NewGuid().ToString("N");
-		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun run = GameRun.ToMainScreen(strAccount, strPrefs);
-		OpenMissions(run, "WeekMissionBtn");
-		run.Do("click " + ROW + "/OkBtn", "wait 0.1", "click " + MISSION + "/Close", "wait 0.1");
-		UserData.GameData.UserMissionDay[0].Complete = true;
-		MoveCheckDateBack(1);
-		run = Restart(run, strAccount, strPrefs);
-		Assert.False(UserData.GameData.UserMissionDay[0].Complete);
-		// The weekly one stays paid unless yesterday was in the last week.
-		Assert.Equal(!DateTime.Now.CheckChangeWeekFrom(DateTime.Today.AddDays(-1)), UserData.GameData.UserMissionWeek[0].Receive);
 	}
 
 	[Fact]
@@ -165,13 +154,11 @@ public class MissionAttendanceCouponTests
 	[Fact]
 	public void J19_ANewDayOpensTheCalendarAtTheStartAndGivesTheNextDay()
 	{
-		string strAccount = "attend-" + Guid.NewGuid().ToString("N");
-		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun run = GameRun.ToMainScreen(strAccount, strPrefs);
+		GameRun run = GameRun.ToMainScreen();
 		run.Do("key Escape", "wait 0.1", "click " + ATTEND + "/Exit", "wait 0.1", "click " + POPUP + "/AdvertisingPopup/Exit", "wait 0.1");
 		// Yesterday's check-in, as time passing leaves it in the save.
 		UserData.GameData.AttendanceDay = Day(1);
-		run = Restart(run, strAccount, strPrefs);
+		run = Restart(run);
 		string s = Flat(run.Do("show " + ATTEND));
 		Assert.Contains("01\nLabel \"1\"\nCount \"10\"\nIcon [jewel_icon]\ncheck [check]\n02\nLabel \"2\"\nCount \"1\"\nIcon [fanletter_icon]\ncheck [check]\n03", s);
 		Assert.Equal(1, UserData.GameData.SpecialCoin);

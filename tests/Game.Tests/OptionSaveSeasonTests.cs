@@ -1,7 +1,6 @@
 // J24 options, J25 save and backups, J26 season, J30 quit, J31 review, tutorial and stories:
 // each driven from the player's start as the player taps it.
 using System;
-using System.IO;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
@@ -18,9 +17,9 @@ public class OptionSaveSeasonTests
 	const string TAP_POPUP = "click " + POPUP + "/", TAP_OPTION = "click " + OPTION + "/", TAP_INGAME = "click " + INGAME + "/";
 
 	// A first start to the main screen; the tutorial opens there and is closed with its Exit.
-	static GameRun Start(string strAccount = null, string strPrefs = null)
+	static GameRun Start()
 	{
-		GameRun run = ToMainScreen(strAccount, strPrefs);
+		GameRun run = ToMainScreen();
 		run.Do(TAP_POPUP + "TutorialPopup/Exit", "wait 0.1", TAP_INGAME + "UI/Menu", "wait 0.1");
 		return run;
 	}
@@ -28,15 +27,14 @@ public class OptionSaveSeasonTests
 	[Fact]
 	public void OptionsChangeAndAreKeptAcrossARestart()
 	{
-		string strAccount = "options-" + Guid.NewGuid().ToString("N"), strPrefs = Path.GetTempFileName() + ".json";
-		GameRun run = Start(strAccount, strPrefs);
+		GameRun run = Start();
 		string strShown = run.Do(TAP_OPTION + "BgSound", TAP_OPTION + "EffectSound", TAP_OPTION + "Graphic",
 			TAP_OPTION + "Push", "show " + OPTION);
 		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: Low\"");
 		run.Do(TAP_OPTION + "Exit", "wait 0.1", "key Escape", "wait 0.1", TAP_POPUP + "SystemConfirmPopup/OK", "wait 1");
 		Assert.True(EngineHost.QuitRequested);
 
-		GameRun second = new GameRun(strAccount, strPrefs);
+		GameRun second = run.StartAgain();
 		strShown = second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3",
 			TAP_INGAME + "UI/Menu", "wait 0.1", "show " + OPTION);
 		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: Low\"");
@@ -73,7 +71,7 @@ public class OptionSaveSeasonTests
 	}
 
 	[Fact]
-	public void SavesOnDemandAndRestoringABackupBringsThatGameBack()
+	public void SavesOnDemandAndRestoringTheOlderOfTwoBackupsBringsThatGameBack()
 	{
 		GameRun run = Start();
 		BigDecimal rFirst = SetCoin("123456789012345678901234567890123.25");
@@ -82,31 +80,18 @@ public class OptionSaveSeasonTests
 		string strSaved = UserData.GameData.UserCoin;    // what went into the save (a kill may have added a little)
 		Assert.StartsWith(rFirst.ToString().Substring(0, 25), strSaved);
 
-		// play on without saving, then restore the newest backup (the first row): the saved game comes back
+		// play on and save again, then restore the older backup (the second row): the first saved game comes back
 		SetCoin("7");
+		run.Do(TAP_OPTION + "Save", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 2");
 		string strShown = run.Do(TAP_OPTION + "Recover", "wait 2", "show " + POPUP);
 		Assert.Contains("SaveBackupListItem(Clone)", strShown);
 		Assert.DoesNotContain("Loading...", strShown);
-		Assert.Contains("Label", run.Do(TAP_POPUP + "SaveBackupListPopup/List/SaveBackupListItem(Clone)/Load", "wait 0.1", "show " + POPUP + "/BasePopup"));
+		Assert.Contains("Label", run.Do(TAP_POPUP + "SaveBackupListPopup/List/SaveBackupListItem(Clone)#2/Load", "wait 0.1", "show " + POPUP + "/BasePopup"));
 		run.Do(TAP_POPUP + "BasePopup/OK", "wait 10");
 		Assert.Equal(strSaved, UserData.GameData.UserCoin);
 		Assert.Equal(strSaved, BigDecimal.ParseExponent(strSaved).ToString());
 		strShown = run.Do("click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 1", "show " + INGAME + "/Hud/Coin");
 		Assert.Contains("\"" + GameManager.ChangeMoney(strSaved) + "\"", strShown);
-	}
-
-	[Fact]
-	public void RestoringTheSecondOfTwoBackupsBringsTheOlderGameBack()
-	{
-		GameRun run = Start();
-		const string ROW = POPUP + "/SaveBackupListPopup/List/SaveBackupListItem(Clone)#2";
-		run.Do(TAP_OPTION + "Save", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 2");
-		UserData.GameData.Level = 7;
-		run.Do(TAP_OPTION + "Save", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 2");
-		Assert.Contains("Lv1)\"", run.Do(TAP_OPTION + "Recover", "wait 2", "show " + ROW));
-		run.Do("click " + ROW + "/Load", "wait 0.1", TAP_POPUP + "BasePopup/OK", "wait 10",
-			"click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 1");
-		Assert.Contains("Level \"Lv.1\"", run.Do("show " + INGAME + "/Hud/Char/Level"));
 	}
 
 	[Fact]

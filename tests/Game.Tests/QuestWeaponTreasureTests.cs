@@ -1,6 +1,4 @@
 // J4, J5, J6 (issue 13): quests, weapons and treasures, as the player runs them from the main screen.
-using System;
-using System.IO;
 using SharpBag.Math;
 using Xunit;
 using static GameRun;
@@ -131,8 +129,7 @@ public class QuestWeaponTreasureTests
 	[Fact]
 	public void BoughtTreasuresKeepTheirStatPriceAndTheAttackOverARestart()
 	{
-		string strAccount = "treasure-" + Guid.NewGuid().ToString("N"), strPrefs = Path.GetTempFileName() + ".json";
-		GameRun run = GameRun.ToMainScreen(strAccount, strPrefs);
+		GameRun run = GameRun.ToMainScreen();
 		run.Do("click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1", "click " + TREASURE + "300/AutoUpgrade");
 		// Film and gems for two levels of 303 and 315, as the battle and the mail bring them.
 		InGameScene.Instance.UserFilm = 20;
@@ -149,7 +146,7 @@ public class QuestWeaponTreasureTests
 			run.Do("key Escape", "wait 0.5");
 		run.Do("click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 
-		GameRun second = new GameRun(strAccount, strPrefs);
+		GameRun second = run.StartAgain();
 		second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3", "click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1");
 		Assert.Equal(strBefore, second.Do(astrShow));
 	}

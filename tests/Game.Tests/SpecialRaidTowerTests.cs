@@ -60,15 +60,10 @@ public class SpecialRaidTowerTests
 	}
 
 	[Fact]
-	public void TheFirstClassUpOpensRaidGradeOneWhoseStonesBuyAPDSkillLevel()
+	public void RaidGradeOneOpensAtTheFirstClassAndItsStonesBuyAPDSkillLevel()
 	{
 		GameRun run = GameRun.ToMainScreen();
-		UserData.GameData.Level = 5;
-		UserData.GameData.UserJewel = 50;
-		UserData.GameData.Gifticon = 1;
-		run.Do("click " + UI + "/Tabs/Pet", "wait 0.1", "click " + LISTS + "/Pet/m_lpHeroClassView/m_lpUpgradeBtn", "wait 0.1",
-			"click " + POPUP + "/BasePopup/OK", "wait 0.1", "click " + POPUP + "/ResultPopup/OK", "wait 0.1");
-		Assert.Equal(1, UserData.GameData.Class);
+		UserData.GameData.Class = 1;	// the first class-up (J12)
 		UserData.GameData.UserRaidInfo[0].RaidGauge = "4990";	// earlier tries today nearly filled grade 1
 		string strOpen = run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Token", "wait 0.5", "show " + RAIDPOPUP);
 		Assert.Contains("Text \"Enter with 1 keys\"", strOpen);

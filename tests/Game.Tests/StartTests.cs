@@ -1,5 +1,4 @@
 // J1, J2: the start, as the player runs it from scene 0 against the game-server stand-in.
-using System.IO;
 using Xunit;
 
 public class StartTests
@@ -27,16 +26,14 @@ public class StartTests
 	[Fact]
 	public void SecondStartLoadsTheSaveAndGoesStraightIn()
 	{
-		string strAccount = "restart-" + System.Guid.NewGuid().ToString("N");
-		string strPrefs = Path.GetTempFileName() + ".json";
-		GameRun first = GameRun.ToMainScreen(strAccount, strPrefs);
+		GameRun first = GameRun.ToMainScreen();
 		// Back closes the first day's popups (tutorial, calendar, ads) one by one, then asks to quit.
 		for (int i = 0; i < 6 && !first.Do("show " + POPUP).Contains("SystemConfirmPopup"); ++i)
 			first.Do("key Escape", "wait 0.5");
 		first.Do("click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 		Assert.True(UnityEngine.EngineHost.QuitRequested);
 
-		GameRun second = new GameRun(strAccount, strPrefs);
+		GameRun second = first.StartAgain();
 		string strMain = second.Do("wait 10", "click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3",
 			"show " + POPUP, "show " + SCENE);
 		Assert.DoesNotContain("MainStoryPopup", strMain);
