@@ -179,7 +179,7 @@ public class BattleTests
 		mSaved = InGameScene.Instance.UserCoin;
 		first.Do("key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 
-		GameRun second = first.StartAgain();
+		GameRun second = first.StartAgain(false);
 		second.Do("wait 10");
 		UserData.GameData.LogOutTime = UserData.GameData.LogOutTime.AddHours(-1);
 		mRate = DataReader.Instance.GetSecondCoin2();	// coin a second of the quests in auto mode

@@ -32,10 +32,14 @@ public class GameRun
 		lpPlayer.Start();
 	}
 
-	// The same account started again on the same device (after the game quit), on the title.
-	public GameRun StartAgain()
+	// The same account started again on the same device (after the game quit): on the title, or
+	// (bToMain) past the day's notice to the main screen.
+	public GameRun StartAgain(bool bToMain = true)
 	{
-		return new GameRun(m_strAccount, m_strPrefsPath);
+		GameRun run = new GameRun(m_strAccount, m_strPrefsPath);
+		if (bToMain)
+			run.Do("wait 10", "click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3");
+		return run;
 	}
 
 	public const string SCENE = "UI Root/Camera/Anchor/00_Scene";

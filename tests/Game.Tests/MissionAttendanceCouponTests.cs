@@ -33,9 +33,7 @@ public class MissionAttendanceCouponTests
 	static GameRun Restart(GameRun run)
 	{
 		run.Do("key Escape", "wait 0.1", "click " + POPUP + "/SystemConfirmPopup/OK", "wait 0.1");
-		GameRun second = run.StartAgain();
-		second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3");
-		return second;
+		return run.StartAgain();
 	}
 
 	static string OpenMissions(GameRun run, string strButton)

@@ -35,8 +35,7 @@ public class OptionSaveSeasonTests
 		Assert.True(EngineHost.QuitRequested);
 
 		GameRun second = run.StartAgain();
-		strShown = second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3",
-			TAP_INGAME + "UI/Menu", "wait 0.1", "show " + OPTION);
+		strShown = second.Do(TAP_INGAME + "UI/Menu", "wait 0.1", "show " + OPTION);
 		Has(strShown, "[bg_sound_off]", "[effect_sound_off]", "[push_icon_off]", "\"Graphics: Low\"");
 		Assert.Equal(0f, UserData.GameData.BG_SOUND);
 	}

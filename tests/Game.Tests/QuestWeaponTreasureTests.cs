@@ -147,7 +147,7 @@ public class QuestWeaponTreasureTests
 		run.Do("click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 
 		GameRun second = run.StartAgain();
-		second.Do("wait 10", "click " + GameRun.SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3", "click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1");
+		second.Do("click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1");
 		Assert.Equal(strBefore, second.Do(astrShow));
 	}
 

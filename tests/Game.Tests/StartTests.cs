@@ -33,7 +33,7 @@ public class StartTests
 		first.Do("click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
 		Assert.True(UnityEngine.EngineHost.QuitRequested);
 
-		GameRun second = first.StartAgain();
+		GameRun second = first.StartAgain(false);
 		string strMain = second.Do("wait 10", "click " + SCENE + "/Title/NoticeBoard(Clone)/NoticeView(Clone)/Stop", "wait 3",
 			"show " + POPUP, "show " + SCENE);
 		Assert.DoesNotContain("MainStoryPopup", strMain);
