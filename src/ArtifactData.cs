@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text;
 using SharpBag.Math;
 ////////////////////////////////////////////////////////////////////////////////////////////////////
@@ -92,11 +93,11 @@ public class ArtifactData
             _data.UI_Image = rReader.ReadString();
             _data.iExplain = Convert.ToInt32(rReader.ReadString());
             // Stat and LevelUpIncrease are parsed as float and LevelStat as double; Convert uses
-            // the current culture, so a decimal separator that culture does not use fails or
-            // misreads.
-            _data.Stat = Convert.ToSingle(rReader.ReadString());
-            _data.LevelStat = Convert.ToDouble(rReader.ReadString());
-            _data.LevelUpIncrease = Convert.ToSingle(rReader.ReadString());
+            // the invariant culture, so the sheet's decimal separator is read the same on every
+            // device.
+            _data.Stat = Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);
+            _data.LevelStat = Convert.ToDouble(rReader.ReadString(), CultureInfo.InvariantCulture);
+            _data.LevelUpIncrease = Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);
             _data.MaxLevel = Convert.ToInt32(rReader.ReadString());
             _data.BuyType = Convert.ToInt32(rReader.ReadString());
 			// The cell is parsed as Int32 before it is widened to BigDecimal, so the sheet price
