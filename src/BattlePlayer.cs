@@ -59,7 +59,7 @@ public class BattlePlayer
                 int tmpResetLevel = 0;
 
                 // Artifacts 3 and 4 add 50 per level for each full 100 levels reached. Example:
-                // level 250 gives increase×250 + (0+5000) + 50×2×50 = increase×250 + 10000.
+                // level 250 gives increase×250 + (0+5000) + 50×2×51 = increase×250 + 10100.
                 if (i == 3)
                 {
                     m_aArtifaceLevel[i].dStat = 0;
@@ -70,7 +70,7 @@ public class BattlePlayer
                     {
                         m_aArtifaceLevel[i].dStat += (100 * j) * 50;
                     }
-                    int tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 100);
+                    int tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 100) + 1;
                     m_aArtifaceLevel[i].dStat += tmplevel * tmpResetLevel * 50;
                 }
                 else if(i == 7)
@@ -84,7 +84,7 @@ public class BattlePlayer
                     {
                         m_aArtifaceLevel[i].dStat += (100 * j) * 100;
                     }
-                    int tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 100);
+                    int tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 100) + 1;
                     m_aArtifaceLevel[i].dStat += tmplevel * tmpResetLevel * 100;
 
 
@@ -93,7 +93,7 @@ public class BattlePlayer
                     {
                         m_aArtifaceLevel[i].dStat += (1000 * j) * 1000;
                     }
-                    tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 1000);
+                    tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 1000) + 1;
                     m_aArtifaceLevel[i].dStat += tmplevel * tmpResetLevel * 1000;
                 }
                 else if(i == 4)
@@ -106,7 +106,7 @@ public class BattlePlayer
                     {
                         m_aArtifaceLevel[i].dStat += (100 * j) * 50;
                     }
-                    int tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 100);
+                    int tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 100) + 1;
                     m_aArtifaceLevel[i].dStat += tmplevel * tmpResetLevel * 50;
                 }
                 else if(i == 12)
@@ -119,7 +119,7 @@ public class BattlePlayer
                     {
                         m_aArtifaceLevel[i].dStat += (25 * j) * 5;
                     }
-                    int tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 25);
+                    int tmplevel = Treasure.TreasureLevel - (tmpResetLevel * 25) + 1;
                     m_aArtifaceLevel[i].dStat += tmplevel * tmpResetLevel * 5;
                 }
                 else
