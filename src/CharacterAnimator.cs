@@ -49,7 +49,7 @@ public class CharacterAnimator : MonoBehaviour
 
 	void Awake()
 	{
-		// The Animator may be missing. Idle, Move and Attack check for null, but Die and the
+		// The Animator may be missing. Idle, Move, Attack and Die check for null, but the
 		// controller accessors do not.
 		if(ani == null)
 		{
@@ -166,14 +166,17 @@ public class CharacterAnimator : MonoBehaviour
 	public void Die()
 	{
 		AniState = AnimatorState.Die;
-		ani.ResetTrigger("Idle");
-		ani.ResetTrigger("attack");
-		ani.ResetTrigger("move");
-		ani.ResetTrigger("die");
+		if (ani != null)
+		{
+			ani.ResetTrigger("Idle");
+			ani.ResetTrigger("attack");
+			ani.ResetTrigger("move");
+			ani.ResetTrigger("die");
 
-		ani.SetTrigger("die");
-        // Death plays at normal speed, whatever speed the previous state set.
-        ani.speed = 1;
+			ani.SetTrigger("die");
+			// Death plays at normal speed, whatever speed the previous state set.
+			ani.speed = 1;
+		}
 	}
 
 	public void MoveAni(string name)
