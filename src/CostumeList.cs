@@ -513,7 +513,7 @@ public class CostumeList : MonoBehaviour
 
 		GameManager.SetStartCostume(heroObject, eHero);
 
-		if(PlayerWeaponObject != null)
+		if(PlayerWeaponObject != null && eHero == m_ePreviewHero)
 			PlayerWeaponObject.SetActive(false);
 
 		if(eHero == m_ePreviewHero)
