@@ -146,7 +146,7 @@ public class CostumeShortKeyListPopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the working copy in place. The item labels are not refreshed here.
+    /// Resets the working copy in place and rebuilds the item labels from it.
     /// </summary>
     private void OnRestoreClick(GameObject obj)
     {
@@ -155,6 +155,7 @@ public class CostumeShortKeyListPopup : MonoBehaviour
         {
             m_rNewShortKey[i].CloneFrom(GameManager.lpCurrentHero.aCostumeShortKey[i]);
         }
+        MakeList();
     }
 
     /// <summary>
