@@ -276,6 +276,7 @@ public class CostumeUpgradePopup : MonoBehaviour {
 		{
 			for(int i = 0; i < star.Length; i++)
 			{
+				star[i].SetActive(true);
 				if(i < Class)
 					star[i].GetComponent<UISprite>().spriteName = "star_icon_01";
 				else		
