@@ -1304,8 +1304,8 @@ public class DataReader : MonoBehaviour
 			// i+1. A missing key throws KeyNotFoundException.
 			QwestDataDic[i + 1].FirstGold += (GoldUp * QwestDataDic[i + 1].GoldUpgrade);
 			QwestDataDic[i + 1].FirstGold = (QwestDataDic[i + 1].FirstGold * GameManager.UserStat[5]);
-			// The buy cost is compounded here from the current BuyCost, which is not restored from
-			// QwestOriginDic anywhere in this class.
+			// The buy cost is compounded here from the current BuyCost, so it must also start from
+			// the value restored from QwestOriginDic. ReSetQuestStat does that restore first.
 			SetQuestUpCost(i + 1);
 		}
 	}
@@ -1362,6 +1362,7 @@ public class DataReader : MonoBehaviour
 		for (int i = 0; i < QwestDataDic.Count; i++) 
 		{
 			QwestDataDic[i + 1].FirstGold = QwestOriginDic[i + 1].FirstGold;
+			QwestDataDic[i + 1].BuyCost = QwestOriginDic[i + 1].BuyCost;
 		}
 		SetQuestData();
 	}
@@ -1461,13 +1462,14 @@ public class DataReader : MonoBehaviour
 	public void SetWeaponList()
 	{
 		if (OldStat != GameManager.UserStat[10]) {
+			decimal factor = OldStat != 0 ? GameManager.UserStat[10] / OldStat : GameManager.UserStat[10];
 			for (int i = 0; i < WeaponDataDic.Count; i++) 
 			{
 				for (int j = 0; j < WeaponDataDic[i + 1].info.Count; j++) 
 				{
-					// This multiplies the already scaled cost by the new stat, not by the ratio to
+					// This multiplies the already scaled cost by the ratio of the new stat to
 					// OldStat.
-					WeaponDataDic[i + 1].info[j].BigCost = WeaponDataDic[i + 1].info[j].BigCost * GameManager.UserStat[10];
+					WeaponDataDic[i + 1].info[j].BigCost = WeaponDataDic[i + 1].info[j].BigCost * factor;
 				}
 			}
 			OldStat = GameManager.UserStat[10];
