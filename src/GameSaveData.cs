@@ -282,7 +282,7 @@ public class GameSaveData
 			
 			TotalLevel			= pUserData.TotalLevel;
 			Hp					= pUserData.Hp;
-			SpecialHp			= pUserData.Hp;
+			SpecialHp			= pUserData.SpecialHp;
 			Exp					= pUserData.Exp;
 			AccumulateExp		= pUserData.AccumulateExp;
 			
@@ -433,7 +433,7 @@ public class GameSaveData
 			
 			pUserData.TotalLevel		= TotalLevel;
 			pUserData.Hp				= Hp;
-			pUserData.SpecialHp			= Hp;
+			pUserData.SpecialHp			= SpecialHp;
 			pUserData.Exp				= Exp;
 			pUserData.AccumulateExp		= AccumulateExp;
 			
