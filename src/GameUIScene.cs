@@ -427,15 +427,23 @@ public class GameUIScene : MonoBehaviour {
 					// 충전 주기 미만은 따로 계산하여 남아있는 시간만 계산해 준다.
 					UserData.GameData.FreeSpecialCharging -= (int)SpendTime % GameManager.SPECIALCHARGE;
 					
-					if(UserData.GameData.FreeSpecialCharging < 0)
+					if(UserData.GameData.FreeSpecialCharging <= 0)
                     {
-						UserData.GameData.FreeSpecialCharging = 0;
+						UserData.GameData.SpecialOpen++;
+						UserData.GameData.FreeSpecialCharging += GameManager.SPECIALCHARGE;
                     }
 				}
 				
 				// Resumes the countdown with whatever partial charge is left. When that is 0, the
 				// coroutine starts a full period.
-				StartSpecialCharging();
+				if(UserData.GameData.SpecialOpen < GameManager.SPECIALMAXCOUNT)
+				{
+					StartSpecialCharging();
+				}
+				else
+				{
+					UserData.GameData.FreeSpecialCharging = 0;
+				}
 			}
 		}
 
