@@ -72,6 +72,7 @@ public class HeroClassDlg : MonoBehaviour
 			m_lpUpgradeBtn.GetComponent<UIButtonScale>().enabled = false;
 			// At max class neither the lock nor the enable marker needs to show the next class.
 			m_lpUpgradeLock.SetActive(false);
+			m_lpUpgradeEnable.SetActive(false);
 		}
 	}
 
