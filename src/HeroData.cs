@@ -60,7 +60,7 @@ public class HeroData {
         this.eID            = pData.eID;
         this.iName          = pData.iName;
         this.iShortName     = pData.iShortName;
-                this.rafStatFactor = new float[4];
+                this.rafStatFactor = new float[5];
                 for( int i = 0; i < this.rafStatFactor.Length; ++i ) {
 
                     if( i >= pData.rafStatFactor.Length ) continue;
