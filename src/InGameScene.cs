@@ -1227,14 +1227,6 @@ public class InGameScene : MonoBehaviour
 					}
 				}
 				
-				// Going past the last enemy data row forces a season restart. The return skips
-				// InitRound, because there is no data row for this day.
-				if (TotalDays > (DataReader.Instance.EnemyDataList.Count + 1))
-				{
-					ReSeasonPlay();
-					return;
-				}
-
                 // Auto restart needs all of these: the option is on, TotalDays is past the chosen
                 // day, no option popup is open, a ticket is left, and TotalDays is at least the
                 // minimum. One ticket is used each time.
@@ -1267,6 +1259,14 @@ public class InGameScene : MonoBehaviour
 
                     return;
                 }
+
+				// Going past the last enemy data row forces a season restart. The return skips
+				// InitRound, because there is no data row for this day.
+				if (TotalDays > DataReader.Instance.EnemyDataList.Count)
+				{
+					ReSeasonPlay();
+					return;
+				}
 
 				if (GameManager.TVSCENE == TvState.MainTv)
 				{
@@ -3268,8 +3268,8 @@ public class InGameScene : MonoBehaviour
         }
         else
         {
-            // Past the table end, the last row is used, with the treasure offset added.
-            FilmCount = (int)(DataReader.Instance.ReincarnationDataDic[DataReader.Instance.ReincarnationDataList.Count + iMoreTreasureEnchant].Key * 
+            // Past the table end, the last row is used.
+            FilmCount = (int)(DataReader.Instance.ReincarnationDataDic[DataReader.Instance.ReincarnationDataList.Count].Key * 
                               (BigDecimal)GameManager.UserStat[0] * 
                               (BigDecimal)GameManager.UserStat[1]);
         }
@@ -4336,12 +4336,12 @@ public class InGameScene : MonoBehaviour
 
     private bool TreasureBoxShow()
     {
-        if (TreasureBox)
+        if (BoxState == ResultBox.Normal && TreasureBox)
         {
             TreasureBox.SetActive(true);
             return true;
         }
-        else if (RareTreasureBox)
+        else if (BoxState == ResultBox.Rare && RareTreasureBox)
         {
             RareTreasureBox.SetActive(true);
             return true;
@@ -4601,7 +4601,7 @@ public class InGameScene : MonoBehaviour
 
             for (int i = 0; i < ResultIndexList.Count; i++)
             {
-                int iType = ResultIndexList[i];
+                int iType = RaidRewardType(ResultIndexList[i]);
                 Random2 = UnityEngine.Random.Range(ResultItemList[ResultIndexList[i]].MIN_COUNT, ResultItemList[ResultIndexList[i]].MAX_COUNT + 1);
                 ResultCount[iType] += Random2;
 
@@ -4642,6 +4642,16 @@ public class InGameScene : MonoBehaviour
         {
             RaidPopupSet();
         }
+    }
+
+    private int RaidRewardType(int iFiltered)
+    {
+        for (int i = 0; i < 6; i++)
+        {
+            if (RaidInfo.aReward[i].MAX_COUNT != 0 && iFiltered-- == 0)
+                return i;
+        }
+        return -1;
     }
 
     public void RaidPopupSet()
