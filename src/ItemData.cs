@@ -47,11 +47,11 @@ public class ItemData {
             data.iName       = System.Convert.ToInt32( rReader.ReadString() );
             data.iContent    = System.Convert.ToInt32( rReader.ReadString() );
             data.UI_Image    = rReader.ReadString();
-            // Convert.ToSingle parses with the current culture, so a decimal point must match that
-            // culture's separator.
-            data.Value0      = Convert.ToSingle( rReader.ReadString() );
-            data.Value1      = Convert.ToSingle( rReader.ReadString() );
-            data.Value2      = Convert.ToSingle( rReader.ReadString() );
+            // Convert.ToSingle parses with the invariant culture here, so a decimal point is read
+            // the same on every device.
+            data.Value0      = Convert.ToSingle( rReader.ReadString(), System.Globalization.CultureInfo.InvariantCulture );
+            data.Value1      = Convert.ToSingle( rReader.ReadString(), System.Globalization.CultureInfo.InvariantCulture );
+            data.Value2      = Convert.ToSingle( rReader.ReadString(), System.Globalization.CultureInfo.InvariantCulture );
             data.PriceType   = Convert.ToInt32( rReader.ReadString() );
             data.Price       = Convert.ToInt32( rReader.ReadString() );
             lpCallBack.Invoke( data );
