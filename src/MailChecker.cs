@@ -25,6 +25,7 @@ public class MailChecker : MonoBehaviour {
 	void OnAcquireMailList(WEBRESULT pResult)
 	{
 		OnReciveMailList(pResult);
+		CancelInvoke("RequestMailList");
 		// After the first reply the next request waits m_fRequestDelay; m_bFirstCall is never
 		// cleared here, so later rounds use the same delay.
 		Invoke("RequestMailList",m_bFirstCall? m_fRequestDelay:m_fRequestTerm);
@@ -82,8 +83,8 @@ public class MailChecker : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Asks for the list now; the polling chain already scheduled by Invoke keeps running
-	/// alongside.
+	/// Asks for the list now; its reply replaces the polling request already scheduled by
+	/// Invoke.
 	/// </summary>
 	void MsgMailChanged()
 	{
