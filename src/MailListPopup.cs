@@ -300,8 +300,8 @@ public class MailListPopup : MonoBehaviour
 			{
 				m_lpMessage.gameObject.SetActive(false);
 				m_lpListParent.SetActive(true);
-				// Five or fewer rows fit without scrolling, so dragging is turned off. It is never
-				// turned back on for a longer page.
+				// Five or fewer rows fit without scrolling, so dragging is turned off. It is turned
+				// back on for a longer page.
 				if (num <= 5)
 				{
 					for (int i = 0; i < m_alpItem.Length; i++)
@@ -309,6 +309,16 @@ public class MailListPopup : MonoBehaviour
 						if ((bool)m_alpItem[i])
 						{
 							m_alpItem[i].GetComponent<UIDragScrollView>().enabled = false;
+						}
+					}
+				}
+				else
+				{
+					for (int i = 0; i < m_alpItem.Length; i++)
+					{
+						if ((bool)m_alpItem[i])
+						{
+							m_alpItem[i].GetComponent<UIDragScrollView>().enabled = true;
 						}
 					}
 				}
@@ -334,6 +344,7 @@ public class MailListPopup : MonoBehaviour
 			else
 			{
 				ClearList();
+				m_lpMessage.gameObject.SetActive(true);
 				// An empty first page means the mailbox is empty. An empty later page gets a
 				// different message.
 				if (m_iNextPage == 1)
@@ -376,6 +387,7 @@ public class MailListPopup : MonoBehaviour
 					m_iNumUnreadMail = 0;
 					m_iNumPage = 0;
 					ClearList();
+					m_lpMessage.gameObject.SetActive(true);
 					m_lpMessage.text = LocaleManager.Instance.Text(91);
 					UIButtonState.OnOffButton(m_lpPrevPageBtn, false, OnPrevClick);
 					UIButtonState.OnOffButton(m_lpNextPageBtn, false, OnNextClick);
