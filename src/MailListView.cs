@@ -116,12 +116,9 @@ public class MailListView : MonoBehaviour
 				m_lpListParent.SetActive(true);
 
 				// With five or fewer rows, the items stop forwarding drags to the scroll view.
-				if (iCount <= 5) 
+				for (int i = 0; i < m_alpItem.Length; ++i) 
 				{
-					for (int i = 0; i < m_alpItem.Length; ++i) 
-					{
-						if (m_alpItem[i]) m_alpItem[i].GetComponent<UIDragScrollView>().enabled = false;
-					}
+					if (m_alpItem[i]) m_alpItem[i].GetComponent<UIDragScrollView>().enabled = iCount > 5;
 				}
 
 				SpringPanel lpSpring = gameObject.GetComponent<SpringPanel>();
@@ -153,6 +150,8 @@ public class MailListView : MonoBehaviour
 			else 
 			{
 				ClearList();
+				m_lpListParent.SetActive(false);
+				m_lpMessage.gameObject.SetActive(true);
 
 				// An empty first page means there is no mail at all, so it gets a different text
 				// from an empty later page.
@@ -200,6 +199,7 @@ public class MailListView : MonoBehaviour
 					m_iNumUnreadMail = 0;
 					m_iNumPage = 0;
 					ClearList();
+					m_lpMessage.gameObject.SetActive(true);
 
 					// メール情報収集に失敗しました
 					m_lpMessage.text = LocaleManager.Instance.Text(91);
