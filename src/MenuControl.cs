@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class MenuControl : MonoBehaviour
@@ -280,14 +281,13 @@ public class MenuControl : MonoBehaviour
                 }
                 else
                 {
-                    int AddData = int.Parse(UserData.GameData.Advertising);
+                    int AddData = int.Parse(System.DateTime.ParseExact(UserData.GameData.Advertising, "yyyyMMdd", CultureInfo.InvariantCulture).AddDays(7).ToString("yyyyMMdd", CultureInfo.InvariantCulture));
                     int NowData = int.Parse(Now);
 
-                    // Dates are compared as yyyyMMdd integers, so "+ 7" adds to the day digits
-                    // rather than counting days. For example, 20240101 + 7 = 20240108, but across
-                    // a month end 20240128 + 7 = 20240135, which 20240201 already exceeds after
-                    // four days.
-                    if (AddData + 7 < NowData)
+                    // Dates are compared as yyyyMMdd integers. The stored date is moved forward
+                    // seven calendar days before the comparison, so month and year ends count
+                    // correctly.
+                    if (AddData < NowData)
                     {
                         PopupControl.Instance.AdvertisingPopup();
                     }
