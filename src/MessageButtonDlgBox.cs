@@ -42,7 +42,7 @@ public class MessageButtonDlgBox : MonoBehaviour {
 		for (int i = 0; i < m_alpMsgBtn.Length; ++i) {
 			// This only picks which button plays the click sound. With duplicate return codes, the
 			// first match wins.
-			if (iReturnCode == m_alpMsgBtn[i].iReturnCode) {
+			if (m_alpMsgBtn[i] && iReturnCode == m_alpMsgBtn[i].iReturnCode) {
 				SoundManagerSc.EffectPlaySound(m_alpMsgBtn[i].gameObject,SoundManagerSc.SoundType.BUTTON);
 				break;
 			}
