@@ -325,8 +325,7 @@ public class NetworkManager : MonoBehaviour
 				else
 				{
 					pResult.eResult = WEBRESULT.CODE.WRONG_DATA;
-					// On this path the failure is reported here and again as GPGFAIL by
-					// OnSocialLogInResult, so the callback fires twice.
+					// On this path the failure is reported here only, so the callback fires once.
 					DefaultWebFailedFunc(pResult);
 					bSuccess = false;
 				}
@@ -343,7 +342,8 @@ public class NetworkManager : MonoBehaviour
 			DefaultWebFailedFunc(pResult);
 		}
 
-		OnSocialLogInResult(bSuccess, lpPlayerLogIn);
+		if (bSuccess)
+			OnSocialLogInResult(bSuccess, lpPlayerLogIn);
 	}
 
 
@@ -390,11 +390,11 @@ public class NetworkManager : MonoBehaviour
 		if (pResult.eResult == WEBRESULT.CODE.SUCCESS)
 		{
 			m_eLogIn = STATE.ON;
-			// Here the branches are the reverse of login: local data leads to a server load, no
-			// local data reports success at once.
+			// As at login, local data is uploaded to the server; no local data reports success
+			// at once.
 			if (DataManager.LoadUserDataFromPlayerPrefs())
 			{
-				LogInLoadServerData();
+				LogInSaveDeviceData(false);
 			}
 			else
 			{
