@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Skill table row. It holds 18 columns: 6 header values, 2 stats of 2 columns each, 2 costs of 3
@@ -107,16 +108,16 @@ public class PDSkillData {
             // Changing VAL.MAXSTAT or VAL.MAXNUMCOST changes the row layout.
             for( int i = 0; i < data.raStat.Length; ++i ) {// 스탯 계산 관련 데이터
                 
-				data.raStat[i].fStart       = (float)Convert.ToDouble( rReader.ReadString() );  // 스탯 시작값
-                data.raStat[i].fIncrease    = (float)Convert.ToDouble( rReader.ReadString() );  // 단계당 증가값
+				data.raStat[i].fStart       = (float)Convert.ToDouble( rReader.ReadString(), CultureInfo.InvariantCulture );  // 스탯 시작값
+                data.raStat[i].fIncrease    = (float)Convert.ToDouble( rReader.ReadString(), CultureInfo.InvariantCulture );  // 단계당 증가값
             }
             for( int i = 0; i < data.raUpCost.Length; ++i ) {	// 업그레이드시 사용 비용( 0 : 코인, 1 : 영웅스톤 )
 
                 data.raUpCost[i].eType          = (GAMEATTACH)System.Convert.ToInt32( rReader.ReadString() );
-				data.raUpCost[i].fStart         = (float)Convert.ToDouble( rReader.ReadString() );
+				data.raUpCost[i].fStart         = (float)Convert.ToDouble( rReader.ReadString(), CultureInfo.InvariantCulture );
                 // The table stores the cost growth as a percent, so 10 becomes 0.1 here. Stat
                 // increases above are not scaled this way.
-                data.raUpCost[i].fIncrease      = (float)(Convert.ToDouble( rReader.ReadString() ) / 100);              
+                data.raUpCost[i].fIncrease      = (float)(Convert.ToDouble( rReader.ReadString(), CultureInfo.InvariantCulture ) / 100);
             }
             // Any non-zero column value sets the flag.
             data.bByHeroAbility = 0 != System.Convert.ToInt32( rReader.ReadString() );
