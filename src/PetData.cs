@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Pet table row of nineteen string columns, parsed in declaration order.
@@ -71,16 +72,16 @@ public class PetData {
             data.iAbility = System.Convert.ToInt32( rReader.ReadString() );
             data.iExplain = System.Convert.ToInt32( rReader.ReadString() );
             data.DamagePercent = Convert.ToInt32( rReader.ReadString() );
-            // The float columns use Convert.ToSingle, so they follow the current culture's number
-            // format.
-            data.SkillCoolTime = Convert.ToSingle( rReader.ReadString() );
+            // The float columns use Convert.ToSingle with the invariant culture, so they do not
+            // depend on the device's number format.
+            data.SkillCoolTime = Convert.ToSingle( rReader.ReadString(), CultureInfo.InvariantCulture );
             data.MinDamage = Convert.ToInt32( rReader.ReadString() );
             data.MaxDamage = Convert.ToInt32( rReader.ReadString() );
-            data.time = Convert.ToSingle( rReader.ReadString() );
+            data.time = Convert.ToSingle( rReader.ReadString(), CultureInfo.InvariantCulture );
             data.Damage = Convert.ToInt32( rReader.ReadString() );
-            data.MoveTime = Convert.ToSingle( rReader.ReadString() );
+            data.MoveTime = Convert.ToSingle( rReader.ReadString(), CultureInfo.InvariantCulture );
             data.Critical = Convert.ToInt32( rReader.ReadString() );
-            data.Key = Convert.ToSingle( rReader.ReadString() );
+            data.Key = Convert.ToSingle( rReader.ReadString(), CultureInfo.InvariantCulture );
             data.BuyPrice = Convert.ToInt32( rReader.ReadString() );
             // Convert.ToByte throws OverflowException for values outside 0 to 255. Any other
             // non-zero value means the pet is in use.
