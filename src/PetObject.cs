@@ -507,7 +507,8 @@ public class PetObject : MonoBehaviour
 
     private void OnAssignSlot(int iSlot)
     {
-        EquipSlot((sbyte)iSlot);
+        if (EquipSlot((sbyte)iSlot) && GameUIScene.Instance)
+            GameUIScene.Instance.BroadcastMessage("MsgChangeEquip", SHORTKEY.PET, SendMessageOptions.DontRequireReceiver);
     }
 
 }
