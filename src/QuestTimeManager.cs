@@ -139,12 +139,12 @@ public class QuestTimeManager : MonoBehaviour
 			
 			SharpBag.Math.BigDecimal fResult = new SharpBag.Math.BigDecimal( m_aTimer[i].fCoolTerm ) ;
 			// Each reset takes 5% of the base seconds off the current term, e.g. base 60 and term
-			// 60 give 57. It clamps at 0, not at the minimum of 1 used in Initialize.
+			// 60 give 57. It clamps at the same minimum of 1 used in Initialize.
 			fResult = fResult -  ( fQuestBindDeprecationPer * fQuestDeprecation ) ;
 
 			m_aTimer[i].fCoolTerm = (float)fResult ;
 
-			if( m_aTimer[i].fCoolTerm <= 0 ) m_aTimer[i].fCoolTerm = 0 ;
+			if( m_aTimer[i].fCoolTerm < 1 ) m_aTimer[i].fCoolTerm = 1 ;
 
 			// Unbought quests show and take the new term at once; bought, non-auto ones take it
 			// only when idle, which means no quest list or an empty cooldown bar.
