@@ -118,7 +118,10 @@ public class RALRITECTapjoyHandler : UnityEngine.MonoBehaviour
         {
             bool bShowOK = TapjoyManager.CallStatic<bool>("ShowVideoAd");
             if (!bShowOK)
-            { }
+            {
+                m_iVideoAward = 0;
+                return false;
+            }
         }
         #endif
         
