@@ -80,6 +80,8 @@ public class RALRITECTnkHandler : TnkAd.EventHandler
 
         if(!TnkAd.Plugin.Instance.hasVideoAd(m_strVideoAdLogicName))
             TnkAd.Plugin.Instance.prepareVideoAdOnce(m_strVideoAdLogicName, base.name);
+        else
+            TnkAd.Plugin.Instance.showVideoAd(m_strVideoAdLogicName);
 
         return true;
     }
