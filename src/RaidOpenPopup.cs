@@ -107,8 +107,8 @@ public class RaidOpenPopup : MonoBehaviour {
 			RaidRockImg [i].gameObject.SetActive(true);
 			RaidClearImg [i].gameObject.SetActive(false);
 
-            // This unlock check uses m_iMode, which is still 0 here, so grade locks follow the
-            // first mode's level even when another mode is opened later.
+            // This unlock check uses m_iMode, which is still 0 here; NowDataInfo refreshes the
+            // grade locks for the current mode later.
             if (i + 1 <= UserData.GameData.aUserRaidLevel[m_iMode])
 			{
 				RaidGradeObj[i].transform.FindChild("Rock2").gameObject.SetActive (false);
@@ -211,6 +211,17 @@ public class RaidOpenPopup : MonoBehaviour {
             else
             {
                 RaidClearImg[i].gameObject.SetActive(false);
+            }
+
+            if (i + 1 <= UserData.GameData.aUserRaidLevel[m_iMode])
+            {
+                RaidGradeObj[i].transform.FindChild("Rock2").gameObject.SetActive(false);
+                UIEventListener.Get(RaidGradeObj[i]).onClick = RaidSelectClick;
+            }
+            else
+            {
+                RaidGradeObj[i].transform.FindChild("Rock2").gameObject.SetActive(true);
+                UIEventListener.Get(RaidGradeObj[i]).onClick = null;
             }
         }
 
@@ -417,6 +428,11 @@ public class RaidOpenPopup : MonoBehaviour {
 				// Uses up one daily reset; ResetUI then shows the new count.
 				UserData.GameData.UserRaidReset--;
                 ResetUI();
+                for (int i = 0; i < RaidSelect.Length; ++i)
+                {
+                    RaidSelect[i] = (RaidGrade)UserData.GameData.aUserRaidLevel[i] - 1;
+                }
+                NowDataInfo();
 				DoubblePopup.SetActive(false);
 			} else {
 				DoubblePopup.SetActive(false);
