@@ -69,8 +69,9 @@ public class RaidResultPopup : MonoBehaviour {
 
 	public void SetUIInfo(int iMode){
 		m_iMode = iMode;
-		// Calling ApplyInfo again starts a second countdown coroutine alongside the one started in
-		// Awake.
+		// The countdown started in Awake is stopped before ApplyInfo starts the one for this mode.
+		StopCoroutine("AutoClose");
+		StopCoroutine("AutoStart");
 		ApplyInfo();
 		if (!isClear) {
 			CostText1.text = "x"+NowData.JewelCount.ToString();
