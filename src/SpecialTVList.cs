@@ -733,6 +733,8 @@ public class SpecialTVList : MonoBehaviour
         if (bEndBroadcast)
         {
             BroadcastEnd(false, false);
+            GameManager.STVSCENE = SpecialTvState.None;
+            AutoEnterStop();
         }
     }
 
