@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -75,13 +76,13 @@ public class TowerEnemyTypeData
 			TowerEnemyTypeData spData = new TowerEnemyTypeData();
 
 			spData.Type				= Convert.ToInt32(rReader.ReadString());	//	Type
-			spData.AttackRate		= Convert.ToSingle(rReader.ReadString());	//	공격력
-			spData.MaxHPRate		= Convert.ToSingle(rReader.ReadString());	//	최대 생명력
-			spData.AtkSpeedRate		= Convert.ToSingle(rReader.ReadString());	//	공격 속도
-			spData.MovSpeedRate		= Convert.ToSingle(rReader.ReadString());	//	이동 속도
-			spData.UnitGenInterval	= Convert.ToSingle(rReader.ReadString());	//	생성주기
-			spData.HPRegenRate		= Convert.ToSingle(rReader.ReadString());	//	초당 체력 회복 비율
-			spData.HPRegenInterval	= Convert.ToSingle(rReader.ReadString());	//	초당 체력 회복 주기
+			spData.AttackRate		= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);	//	공격력
+			spData.MaxHPRate		= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);	//	최대 생명력
+			spData.AtkSpeedRate		= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);	//	공격 속도
+			spData.MovSpeedRate		= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);	//	이동 속도
+			spData.UnitGenInterval	= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);	//	생성주기
+			spData.HPRegenRate		= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);	//	초당 체력 회복 비율
+			spData.HPRegenInterval	= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);	//	초당 체력 회복 주기
 			
 			
 			lpCallBack(spData);
