@@ -195,7 +195,7 @@ public class TowerMode : MonoBehaviour
         {
             if (lMaxStage < lStage)
             {
-                lStage = lMaxStage;
+                lStage = lMaxStage - 1;
             }
             else
             {
@@ -757,7 +757,7 @@ public class TowerMode : MonoBehaviour
 
             bool bHit = false;
 
-            for (int a = 0; a < m_alpEnemyUnit.Count; ++a)
+            for (int a = m_alpEnemyUnit.Count - 1; a >= 0; --a)
             {
                 RALRITECUnit lpEnemyUnit = m_alpEnemyUnit[a];
 
