@@ -41,8 +41,8 @@ public class VersionCheck : MonoBehaviour
 				ver = ver.Substring( 0, ver.IndexOf(end_token) ).Trim();
 				
 				// In both strings, only the text before the first "w" is compared.
-				string storever	= ver.Substring( 0, ver.IndexOf(webver_token) ).Trim();
-				string appver 	= Application.version.Substring( 0, Application.version.IndexOf(webver_token) ).Trim();
+				string storever	= (ver.IndexOf(webver_token) >= 0 ? ver.Substring( 0, ver.IndexOf(webver_token) ) : ver).Trim();
+				string appver 	= (Application.version.IndexOf(webver_token) >= 0 ? Application.version.Substring( 0, Application.version.IndexOf(webver_token) ) : Application.version).Trim();
 				
 				string[] storeverparse 	= storever.Split( new char[]{'.'} );
 				string[] appverparse	= appver.Split( new char[]{'.'} );
