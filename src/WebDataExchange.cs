@@ -337,6 +337,7 @@ public class WebDataExchange : MonoBehaviour
         ClearResult();
         LockData(false);
         m_iSaveCount = 0;
+        m_bWorking = false;
     }
 
     void ClearResult()
@@ -443,6 +444,8 @@ public class WebDataExchange : MonoBehaviour
         m_lpResultProc = lpResultProc;
         m_lpResultProcParam = pResultProcParam;
 
+        ClearResult();
+
         StartCoroutine(CoSaveGlobalData(2, eSavePoint, pSocialLogIn, pData));
 
         return true;
@@ -517,10 +520,10 @@ public class WebDataExchange : MonoBehaviour
 
     IEnumerator CoSaveManagedData(int iForce, PlayerLogIn pSocialLogIn, GameSaveData pSaveData)
     {
-        // An empty login ID ends the coroutine with no callback, leaving m_bWorking true until
-        // Reset.
+        // An empty login ID ends the coroutine and reports WRONG_ACCOUNT.
         if (string.IsNullOrEmpty(pSocialLogIn.strLoginID))
         {
+            OnFinishSave(DATA.MANAGE, WEBRESULT.CODE.WRONG_ACCOUNT, "A3", pSaveData.eSavePoint, iForce, pSocialLogIn, pSaveData);
             yield break;
         }
 
@@ -557,6 +560,8 @@ public class WebDataExchange : MonoBehaviour
     {
         if (string.IsNullOrEmpty(pSocialLogIn.strLoginID))
         {
+            m_eResult[(int)DATA.MANAGE] = WEBRESULT.CODE.WRONG_ACCOUNT;
+            OnFinishSave(DATA.GLOBAL, WEBRESULT.CODE.WRONG_ACCOUNT, "G2", eSavePoint, iForce, pSocialLogIn, pSaveData);
             yield break;
         }
 
@@ -679,6 +684,7 @@ public class WebDataExchange : MonoBehaviour
     {
         if (string.IsNullOrEmpty(pSocialLogIn.strLoginID))
         {
+            OnFinishLoad(WEBRESULT.CODE.WRONG_ACCOUNT, 0, "G3", null, null, pSocialLogIn);
             yield break;
         }
     
@@ -705,9 +711,8 @@ public class WebDataExchange : MonoBehaviour
             JSONObject lpJson = new JSONObject(lpServer.text);
             JSONObject lpDataJson;
             string strGloablData = string.Empty;
-            // Unlike the save path, a reply without RESULT throws here and the callback is never
-            // reached.
-            WEBRESULT.CODE eResult = (WEBRESULT.CODE)(int)lpJson["RESULT"].n;
+            // As in the save path, a reply without RESULT maps to UNKNOWN (-1).
+            WEBRESULT.CODE eResult = (WEBRESULT.CODE)((lpJson["RESULT"] != null) ? (int)lpJson["RESULT"].n : -1);
             if (eResult == WEBRESULT.CODE.SUCCESS)
             {
                 lpDataJson = lpJson["DATA"];
