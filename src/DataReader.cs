@@ -1505,8 +1505,8 @@ public class DataReader : MonoBehaviour
 				{
 					// This is rebuilt from zero. Each full 100 levels raises the per-level bonus
 					// by 50. LevelStat = inc*L + sum over z < L/100 of 5000*z + (L mod
-					// 100)*(L/100)*50. For example, inc 1 and L 250 gives 250 + 5000 + 5000 =
-					// 10250.
+					// 100 + 1)*(L/100)*50, as ReSetTeasureList adds it level by level. For example,
+					// inc 1 and L 250 gives 250 + 5000 + 5100 = 10350.
 					ArtifactDataList[i].LevelStat = 0;
 					ArtifactDataList[i].LevelStat += (double)ArtifactDataList[i].LevelUpIncrease * TData.TreasureLevel;
 					
@@ -1516,7 +1516,7 @@ public class DataReader : MonoBehaviour
 						ArtifactDataList[i].LevelStat += 100 * z * 50;
 					}
 					
-					int result2 = TData.TreasureLevel - result * 100;
+					int result2 = TData.TreasureLevel - result * 100 + 1;
 					ArtifactDataList[i].LevelStat += result2 * result * 50;
 					
 				}
@@ -1533,8 +1533,8 @@ public class DataReader : MonoBehaviour
 						ArtifactDataList[i].LevelStat += 100 * z * 100;
 					}
 					
-					int result2 = TData.TreasureLevel - result * 100;
-					ArtifactDataList[i].LevelStat += result2 * result * 100;
+					int result2 = TData.TreasureLevel - result * 100 + 1;
+					ArtifactDataList[i].LevelStat += result2 * result * 100 + 1;
 					
 					result = TData.TreasureLevel / 1000;
 					for (int z = 0; z < result; z++) 
@@ -1542,7 +1542,7 @@ public class DataReader : MonoBehaviour
 						ArtifactDataList[i].LevelStat += 1000 * z * 1000;
 					}
 					
-					result2 = TData.TreasureLevel - result * 1000;
+					result2 = TData.TreasureLevel - result * 1000 + 1;
 					ArtifactDataList[i].LevelStat += result2 * result * 1000;
 				}
 				else if( i == 4) //스피릿 지뢰
@@ -1558,13 +1558,13 @@ public class DataReader : MonoBehaviour
 						ArtifactDataList[i].LevelStat += 100 * z * 50;
 					}
 					
-					int result2 = TData.TreasureLevel - result * 100;
+					int result2 = TData.TreasureLevel - result * 100 + 1;
 					ArtifactDataList[i].LevelStat += result2 * result * 50;
 				}
 				else if( i == 12) //아포스톨 소드
 				{
 					// Tiers every 25 levels with a step of 5. For example, inc 1 and L 60 gives 60
-					// + (0 + 125) + 10*2*5 = 285.
+					// + (0 + 125) + 11*2*5 = 295.
 					ArtifactDataList[i].LevelStat = 0;
 					ArtifactDataList[i].LevelStat += (double)ArtifactDataList[i].LevelUpIncrease * TData.TreasureLevel;
 					
@@ -1574,7 +1574,7 @@ public class DataReader : MonoBehaviour
 						ArtifactDataList[i].LevelStat += 25 * z * 5;
 					}
 					
-					int result2 = TData.TreasureLevel - result * 25;
+					int result2 = TData.TreasureLevel - result * 25 + 1;
 					ArtifactDataList[i].LevelStat += result2 * result * 5;
 				}
 				else
