@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -252,30 +253,30 @@ public class CostumeSetExData : CostumeData
             data.iMovSpeed0 = Convert.ToInt32(rReader.ReadString());
 
             // The table holds percentages; e.g. "5" is stored as 0.05.
-            data.fAtkInc = (float)(Convert.ToDouble(rReader.ReadString()) / 100.0);
-            data.fHPInc = (float)(Convert.ToDouble(rReader.ReadString()) / 100.0);
+            data.fAtkInc = (float)(Convert.ToDouble(rReader.ReadString(), CultureInfo.InvariantCulture) / 100.0);
+            data.fHPInc = (float)(Convert.ToDouble(rReader.ReadString(), CultureInfo.InvariantCulture) / 100.0);
             data.iMaxLevel = Convert.ToInt32(rReader.ReadString());
             data.iSEComment = Convert.ToInt32(rReader.ReadString());
 
             // Packed as "rate,inc" in one string; a value without a comma throws
             // IndexOutOfRangeException on [1].
             string_ = rReader.ReadString().Split(chr);
-            data.fSEAtkRate = Convert.ToSingle(string_[0]);
-            data.fSEAtkInc = Convert.ToSingle(string_[1]);
+            data.fSEAtkRate = Convert.ToSingle(string_[0], CultureInfo.InvariantCulture);
+            data.fSEAtkInc = Convert.ToSingle(string_[1], CultureInfo.InvariantCulture);
 
             string_ = rReader.ReadString().Split(chr);
-            data.fSEMirrorRate = Convert.ToSingle(string_[0]);
-            data.fSEMirrorPow = Convert.ToSingle(string_[1]);
+            data.fSEMirrorRate = Convert.ToSingle(string_[0], CultureInfo.InvariantCulture);
+            data.fSEMirrorPow = Convert.ToSingle(string_[1], CultureInfo.InvariantCulture);
 
-            data.fSEHPPotionRate = Convert.ToSingle(rReader.ReadString());
+            data.fSEHPPotionRate = Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);
             data.iSEDeathCnt = Convert.ToInt32(rReader.ReadString());
 
             string_ = rReader.ReadString().Split(chr);
-            data.fSEMovRate = Convert.ToSingle(string_[0]);
-            data.fSEMoveInc = Convert.ToSingle(string_[1]);
+            data.fSEMovRate = Convert.ToSingle(string_[0], CultureInfo.InvariantCulture);
+            data.fSEMoveInc = Convert.ToSingle(string_[1], CultureInfo.InvariantCulture);
 
             data.rEffect.eType = (CostumeSet)Convert.ToInt32(rReader.ReadString());
-            data.rEffect.fValue = Convert.ToSingle(rReader.ReadString());
+            data.rEffect.fValue = Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);
             data.rEffect.iDesc = Convert.ToInt32(rReader.ReadString());
             
             // Maps slots 0..3 to currency types in COST order; it must keep NUM entries or the
@@ -284,9 +285,9 @@ public class CostumeSetExData : CostumeData
             for (int i = 0; i < (int)COST.NUM; ++i)
             {
                 data.raCost[i].eType = raType[i];
-                data.raCost[i].fStart = (float)Convert.ToDouble(rReader.ReadString());
+                data.raCost[i].fStart = (float)Convert.ToDouble(rReader.ReadString(), CultureInfo.InvariantCulture);
                 // Percent per step, e.g. "10" is stored as 0.1; fStart is taken unscaled.
-                data.raCost[i].fIncrease = (float)(Convert.ToDouble(rReader.ReadString()) / 100.0);
+                data.raCost[i].fIncrease = (float)(Convert.ToDouble(rReader.ReadString(), CultureInfo.InvariantCulture) / 100.0);
             }
 
             // The record is handed over before the counters advance, so the callback owns the new

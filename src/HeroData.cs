@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -95,12 +96,12 @@ public class HeroData {
             data.iShortName = System.Convert.ToInt32( rReader.ReadString() ); 	// 영웅 짧은 이름 텍스트 테이블 번호
             // The column count comes from the array lengths, so resizing any array here shifts
             // every later column of the row.
-            for( int i = 0; i < data.rafStatFactor.Length; ++i ) data.rafStatFactor[i] = (float)Convert.ToDouble( rReader.ReadString() ); // 스탯 가중치
-            for( int i = 0; i < data.rafSkillFactor.Length; ++i ) data.rafSkillFactor[i] = (float)Convert.ToDouble( rReader.ReadString() ); // 가중치( 골드, 럭키, 부심, 경험치 )
+            for( int i = 0; i < data.rafStatFactor.Length; ++i ) data.rafStatFactor[i] = (float)Convert.ToDouble( rReader.ReadString(), CultureInfo.InvariantCulture ); // 스탯 가중치
+            for( int i = 0; i < data.rafSkillFactor.Length; ++i ) data.rafSkillFactor[i] = (float)Convert.ToDouble( rReader.ReadString(), CultureInfo.InvariantCulture ); // 가중치( 골드, 럭키, 부심, 경험치 )
             for( int i = 0; i < data.raPurchaseCost.Length; ++i ) {	// 영웅 구매 비용( 0 : 코인 또는 영웅스톤, 1 : 영웅하트 또는 대명석 )
 
                 data.raPurchaseCost[i].eType    = (GAMEATTACH)System.Convert.ToInt32( rReader.ReadString() );
-				data.raPurchaseCost[i].fStart   = (float)Convert.ToDouble( rReader.ReadString() );
+				data.raPurchaseCost[i].fStart   = (float)Convert.ToDouble( rReader.ReadString(), CultureInfo.InvariantCulture );
                 // The table carries no growth column for hero purchase costs, so the increase is
                 // pinned to 0 and the price stays at fStart.
                 data.raPurchaseCost[i].fIncrease = 0f;

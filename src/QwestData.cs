@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text;
 using SharpBag.Math;
 
@@ -96,8 +97,8 @@ public class QwestData
 			// and float.
 			spData.FirstGold	= BigDecimal.ParseExponent(rReader.ReadString());	// 초기 금액
 			spData.GoldUpgrade	= BigDecimal.ParseExponent(rReader.ReadString());	// 금액 등급
-			spData.Second		= Convert.ToSingle(rReader.ReadString());					// 초 시간
-			spData.Minute		= Convert.ToSingle(rReader.ReadString());					// 분 시간
+			spData.Second		= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);					// 초 시간
+			spData.Minute		= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);					// 분 시간
 			spData.SecondGold	= BigDecimal.ParseExponent(rReader.ReadString());	// 시간 금액
 			spData.BuyCost		= BigDecimal.ParseExponent(rReader.ReadString());	// 초기 구매비용
 			spData.BuyCostIncrease	= BigDecimal.ParseExponent(rReader.ReadString());	// 구매비용 증가량

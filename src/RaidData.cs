@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text;
 using SharpBag.Math;
 
@@ -216,7 +217,7 @@ public class RaidData
 				spData.aReward[i].MAX_COUNT = int.Parse(data[1]);
 			}
 
-			spData.PlayTime		= Convert.ToSingle(rReader.ReadString());	//	제한시간
+			spData.PlayTime		= Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);	//	제한시간
 
 			// The class column uses the same "min,max" text layout as the rewards.
 			data = rReader.ReadString().Split(',');

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -99,7 +100,7 @@ public class TowerUpgradeData
 				m_tmpData.iTarget = Convert.ToInt32(rReader.ReadString());
 				m_tmpData.iNumPerLevel = Convert.ToInt32(rReader.ReadString());
 				// The table stores percentages; 5 becomes 0.05.
-				m_tmpData.fIncrease = Convert.ToSingle(rReader.ReadString()) * 0.01f;
+				m_tmpData.fIncrease = Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture) * 0.01f;
 				
 				// Order must match both COSTTYPE indices and the column order in the stream.
 				GAMEATTACH[] types = { GAMEATTACH.HEART, GAMEATTACH.GIFTICON, GAMEATTACH.ATKSTONE, GAMEATTACH.HPSTONE, GAMEATTACH.DEFSTONE, GAMEATTACH.HONOR };
@@ -107,14 +108,14 @@ public class TowerUpgradeData
 				{
 					Cost m_Info = new Cost ();
 					m_Info.eType = types [i];
-					m_Info.fStart = (float)Convert.ToSingle (rReader.ReadString ());
-					m_Info.fIncrease = Convert.ToSingle (rReader.ReadString ()) * 0.01f;
+					m_Info.fStart = (float)Convert.ToSingle (rReader.ReadString (), CultureInfo.InvariantCulture);
+					m_Info.fIncrease = Convert.ToSingle (rReader.ReadString (), CultureInfo.InvariantCulture) * 0.01f;
 					
 					m_tmpData.aCost.Add (m_Info);
 				}
 
                 // Goes through the setter, so a value of 1 or less in the table is clamped to 1.
-                m_tmpData.fProbabilityFacor = Convert.ToSingle(rReader.ReadString());
+                m_tmpData.fProbabilityFacor = Convert.ToSingle(rReader.ReadString(), CultureInfo.InvariantCulture);
 				
 				lpCallBack (m_tmpData);
 			}
