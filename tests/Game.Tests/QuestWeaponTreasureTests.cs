@@ -142,13 +142,27 @@ public class QuestWeaponTreasureTests
 			"show " + INGAME + "/UI/Lists/Costume/CharInfo/Stats/Attack" };
 		string strBefore = run.Do(astrShow);
 		Has(strBefore, "Stat \"10%\"\nMoney \"20\"\nStat \"15%\"\nMoney \"70\"");
+		// 304 as a save holds it at level 99: its next level crosses the first 100-level tier.
+		UserData.GameData.UserTreasureInfo[4].TreasureLevel = 99;
+		UserData.GameData.UserTreasureInfo[4].TreasureBuy = true;
+		GameRun second = QuitAndStartAgain(run);
+		second.Do("click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1");
+		Assert.Equal(strBefore, second.Do(astrShow));
+
+		InGameScene.Instance.UserFilm = 10000;
+		string strTier = second.Do("click " + INGAME + "/UI/Lists/Costume/Back", "wait 0.1", "click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1",
+			"click " + TREASURE + "304/Btn", "wait 0.1", "show " + TREASURE + "304/Stat");
+		Assert.Contains("Stat \"550%\"", strTier);
+		GameRun third = QuitAndStartAgain(second);
+		Assert.Equal(strTier, third.Do("click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1", "show " + TREASURE + "304/Stat"));
+	}
+
+	static GameRun QuitAndStartAgain(GameRun run)
+	{
 		for (int i = 0; i < 6 && !run.Do("show " + POPUP).Contains("SystemConfirmPopup"); ++i)
 			run.Do("key Escape", "wait 0.5");
 		run.Do("click " + POPUP + "/SystemConfirmPopup/OK", "wait 1");
-
-		GameRun second = run.StartAgain();
-		second.Do("click " + INGAME + "/UI/Tabs/Treasure", "wait 0.1");
-		Assert.Equal(strBefore, second.Do(astrShow));
+		return run.StartAgain();
 	}
 
 	// The quest tab, its rows and the auto-quest button of the options are switched off by the
