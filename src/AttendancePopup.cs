@@ -108,10 +108,9 @@ public class AttendancePopup : MonoBehaviour {
 		if (string.IsNullOrEmpty (UserData.GameData.Advertising)) {
 			PopupControl.Instance.AdvertisingPopup();
 		} else {
-			int advertisingTime = int.Parse (UserData.GameData.Advertising);
-			// Adds 7 to a yyyyMMdd number, so the gap is counted in date digits, not calendar
-			// days; across a month end, for example, the test passes on the next day.
-			if (advertisingTime + 7 < curTime) {
+			int advertisingTime = int.Parse (DateTime.ParseExact (UserData.GameData.Advertising, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).AddDays (7).ToString ("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
+			// The stored date is moved forward seven calendar days, so month and year ends count.
+			if (advertisingTime < curTime) {
 				PopupControl.Instance.AdvertisingPopup();
 			} else {
 				if (!GameManager.isGetCoin) {

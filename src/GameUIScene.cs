@@ -370,12 +370,12 @@ public class GameUIScene : MonoBehaviour {
 					}
 					else
 					{
-						// The +7 is added to the yyyyMMdd number itself, not to a calendar date.
-						int Advertising = int.Parse(UserData.GameData.Advertising);
+						// The stored date is moved forward seven calendar days before the comparison.
+						int Advertising = int.Parse(System.DateTime.ParseExact(UserData.GameData.Advertising, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).AddDays(7).ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
 						int TodayTimeInt = int.Parse(TodayTime);
 						
 						// 일주일지나면 다시
-						if(Advertising+7 < TodayTimeInt)
+						if(Advertising < TodayTimeInt)
 						{
 							PopupControl.Instance.AdvertisingPopup();
 						}
