@@ -354,6 +354,7 @@ public class CostumePartObject : CostumeObject
 		{
 			for (int i = 0; i < Star.Length; i++)
 			{
+				Star [i].SetActive (true);
 				if (i < GameManager.lpCurrentHero.aCostumeUpgrade [lpPartData.ID].Class)
 				{
 					Star [i].gameObject.GetComponent<UISprite> ().spriteName = "star_icon_01";
