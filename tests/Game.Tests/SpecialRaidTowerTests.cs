@@ -170,6 +170,20 @@ public class SpecialRaidTowerTests
 	}
 
 	[Fact]
+	public void TowerWithEveryStageClearedPlaysTheLastStageAgain()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		UserData.GameData.Class = GameManager.OPEN_TOWER_MODE_CLASS;
+		UserData.GameData.UserRaidTicket = 20;
+		UserData.GameData.rTowerClear.iStage = DataReader.Instance.FindLastTowerStage();	// every floor was cleared before
+
+		string strPlay = run.Do("click " + UI + "/Mode/Tower", "wait 1", "click " + TOWER + "/Begin", "wait 1", "show " + TOWER);
+		Assert.True(TowerMode.Instance.IsPlaying());
+		Assert.Equal(UserData.GameData.rTowerClear.iStage, TowerMode.Instance.iStage);	// the top floor plays again
+		Assert.Contains("Label \"Keys 20/0\"", strPlay);
+	}
+
+	[Fact]
 	public void TowerWeaponUpgradeSpendsItsCostAndIsRefusedWhenShort()
 	{
 		GameRun run = GameRun.ToMainScreen();
