@@ -121,6 +121,24 @@ public class SpecialRaidTowerTests
 	}
 
 	[Fact]
+	public void RaidRunOutOfTimeIsEnteredAgainOnceForOneKey()
+	{
+		GameRun run = GameRun.ToMainScreen();
+		UserData.GameData.Class = GameManager.OPEN_RAID_NORMAL_CLASS;
+		UserData.GameData.UserRaidTicket = 3;
+		run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Token", "click " + RAIDPOPUP + "/Confirm/OK", "wait 1");
+		Assert.Equal(TvState.RaidTv, GameManager.TVSCENE);
+		Assert.Equal(2, UserData.GameData.UserRaidTicket);
+
+		// time runs out with grade 1 not cleared, and the result counts down to enter again
+		Assert.Contains("RaidResultPopup", run.Do("wait 62", "show " + POPUP));
+		Assert.False(UserData.GameData.UserRaidInfo[0].isClear);
+		run.Do("wait 11");
+		Assert.Equal(TvState.RaidTv, GameManager.TVSCENE);
+		Assert.Equal(1, UserData.GameData.UserRaidTicket);
+	}
+
+	[Fact]
 	public void RaidShopListsItsPacksAndAPaidPurchaseIsDeliveredByMail()
 	{
 		typeof(SoomlaStore).GetProperty("Initialized").SetValue(null, false);
