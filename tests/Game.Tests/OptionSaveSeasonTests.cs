@@ -185,6 +185,20 @@ public class OptionSaveSeasonTests
 	}
 
 	[Fact]
+	public void PastTheLastEnemyDayWithoutAutoRestartTheSeasonRestarts()
+	{
+		GameRun run = Start();
+		GameManager.ATKPOWER = 1e30f;			// each enemy, the last day's too, falls at one hit
+		GameManager.MOVESPEED = 4f;
+		// a save one kill short of the last level (the level table ends first), the day before the
+		// last enemy day, auto restart off: the day after the last enemy day starts the next season
+		UserData.GameData.Level = DataReader.Instance.LevelDataList.Count - 1;
+		UserData.GameData.Exp = DataReader.Instance.LevelDataDic[UserData.GameData.Level].Exp;
+		SetDays(DataReader.Instance.EnemyDataList.Count - 1);
+		Has(run.Do("wait 5.5", "show " + INGAME + "/Hud/Season", "show " + INGAME + "/UI/Time"), "\"Season 2\"", "day 1\"");
+	}
+
+	[Fact]
 	public void BackAsksToQuitCancelReturnsAndOkSavesAndEnds()
 	{
 		GameRun run = Start();
