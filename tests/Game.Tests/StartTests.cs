@@ -21,6 +21,15 @@ public class StartTests
 		string strMain = run.Do("click " + POPUP + "/MainStoryPopup/Exit", "wait 3", "show " + SCENE);
 		Assert.Contains("InGame", strMain);
 		Assert.DoesNotContain("Title", strMain);
+
+		// The options' sign-out saves and logs out, and the sign-in that follows may start before
+		// that save is answered (here in the same frame): it is answered all the same.
+		NetworkManager.RESULT? eResult = null;
+		DataManager.SaveUserData(SAVEPOINT.QUIT, false, true, true, null);
+		NetworkManager.Instance.Logout(true);
+		NetworkManager.Instance.LogIn(r => eResult = r);
+		run.Do("wait 3");
+		Assert.Equal(NetworkManager.RESULT.SUCCESS, eResult);
 	}
 
 	[Fact]
