@@ -98,6 +98,8 @@ public class MailFriendRankingTests : IDisposable
 		Assert.DoesNotContain("New", run.Do("show " + INGAME + "/UI/Mail"));
 
 		Assert.Contains("Message \"3 mails deleted.\"", run.Do("click " + MAIL + "/DeleteAll", "wait 1", "show " + MAIL + "/MessageDlg"));
+		// The page reloads empty with the popup still open, and says so.
+		Assert.Contains("Message \"Your mailbox is empty.\"", run.Do("click " + MAIL + "/MessageDlg/OK", "wait 1", "show " + MAIL));
 		run.Do("click " + POPUP + "/BulletinPopup/Close", "wait 1");
 		string strEmpty = run.Do(OpenMail);
 		Assert.Contains("Message \"Your mailbox is empty.\"", strEmpty);
