@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using BELVOMEX.JSONAsset;
 using Prime31;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BELVOMEX.JSONAsset;
 
 public class CouponPopup : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BELVOMEX.JSONAsset;
 
 /// <summary>
 /// Static credits popup whose only action is closing.
