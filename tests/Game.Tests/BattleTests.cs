@@ -1,4 +1,4 @@
-// Issue 12: the battle (J3), the treasure box (J3) and the offline earnings (J27), as the player runs them.
+// The battle, the treasure box and the offline earnings, as the player runs them.
 using System;
 using SharpBag.Math;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 15: costumes (J10), cloaks (J11), heroes and class (J12), PD skills (J13), as the player runs them.
+// Costumes, cloaks, heroes and class, PD skills, as the player runs them.
 using Xunit;
 using static GameRun;
 
@@ -28,7 +28,7 @@ public class CostumeHeroSkillTests
 	}
 
 	[Fact]
-	public void J10_BuyEquipAndUpgradeACostumePart()
+	public void BuyEquipAndUpgradeACostumePart()
 	{
 		GameRun run = ToCostumes();
 		string s = run.Do("click " + Row("Head", 9010) + "/Btn", "wait 0.1", "show " + POPUP, "click " + POPUP + "/ResultPopup/OK", "wait 0.1");
@@ -59,7 +59,7 @@ public class CostumeHeroSkillTests
 	}
 
 	[Fact]
-	public void J10_CompleteASetSaveItOnAShortKeyAndSwitchWithIt()
+	public void CompleteASetSaveItOnAShortKeyAndSwitchWithIt()
 	{
 		GameRun run = ToCostumes();
 		UserData.GameData.SpecialCoin = 500;
@@ -87,7 +87,7 @@ public class CostumeHeroSkillTests
 	}
 
 	[Fact]
-	public void J10_ExtendAccessorySlotsAndWearASecondAccessory()
+	public void ExtendAccessorySlotsAndWearASecondAccessory()
 	{
 		GameRun run = ToCostumes();
 		string s = run.Do("click " + COSTUME + "/ExtendSlot/Buy", "wait 0.1", "show " + POPUP, "click " + POPUP + "/BasePopup/Cancel", "wait 0.1");
@@ -108,7 +108,7 @@ public class CostumeHeroSkillTests
 	}
 
 	[Fact]
-	public void J11_BuyEquipAndUpgradeACloak()
+	public void BuyEquipAndUpgradeACloak()
 	{
 		GameRun run = ToCostumes();
 		string strRow = Row("Cloak", 8001);
@@ -133,7 +133,7 @@ public class CostumeHeroSkillTests
 	}
 
 	[Fact]
-	public void J12_ClassUpThenBuyASecondHeroThatKeepsItsOwnCostume()
+	public void ClassUpThenBuyASecondHeroThatKeepsItsOwnCostume()
 	{
 		GameRun run = ToCostumes();
 		UserData.GameData.SpecialCoin = 100;
@@ -169,7 +169,7 @@ public class CostumeHeroSkillTests
 	}
 
 	[Fact]
-	public void J13_LearnAndUpgradeAPDSkillThatRaisesBattleDamage()
+	public void LearnAndUpgradeAPDSkillThatRaisesBattleDamage()
 	{
 		GameRun run = GameRun.ToMainScreen();
 		string strRow = INGAME + "/Lists/PDSkill/ScrollView/Center/AWAKEN";

@@ -1,4 +1,4 @@
-// Issue 9: the tables and texts load through DataReader and LocaleManager as the game calls them.
+// The tables and texts load through DataReader and LocaleManager as the game calls them.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 19: mail (J21), friends (J22), ranking (J23) and notices, as the player runs them against
+// Mail, friends, ranking and notices, as the player runs them against
 // the game-server stand-in.
 using System;
 using System.IO;

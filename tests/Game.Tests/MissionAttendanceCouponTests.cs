@@ -1,4 +1,4 @@
-// J17-J20: missions, achievements, attendance and coupons, run as the player does from the start.
+// Missions, achievements, attendance and coupons, run as the player does from the start.
 using System;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -42,7 +42,7 @@ public class MissionAttendanceCouponTests
 	}
 
 	[Fact]
-	public void J17_TheDailyMissionCountsTheMainPlaysAndPaysOnce()
+	public void TheDailyMissionCountsTheMainPlaysAndPaysOnce()
 	{
 		GameRun run = GameRun.ToMainScreen();
 		int iJewel = UserData.GameData.UserJewel;
@@ -66,7 +66,7 @@ public class MissionAttendanceCouponTests
 	}
 
 	[Fact]
-	public void J17_ANewDayResetsTheDailyMissionsAndANewWeekTheWeeklyOnesToo()
+	public void ANewDayResetsTheDailyMissionsAndANewWeekTheWeeklyOnesToo()
 	{
 		GameRun run = GameRun.ToMainScreen();
 		string s = OpenMissions(run, "WeekMissionBtn");
@@ -93,7 +93,7 @@ public class MissionAttendanceCouponTests
 	}
 
 	[Fact]
-	public void J17_OngoingMissionTabsListTheirOwnTypes()
+	public void OngoingMissionTabsListTheirOwnTypes()
 	{
 		GameRun run = GameRun.ToMainScreen();
 		string s = run.Do("click " + INGAME + "/UI/Tabs/Mission", "wait 1", "click " + INGAME + "/Lists/Mission/ConMissionBtn", "wait 1", "show " + MISSION);
@@ -112,7 +112,7 @@ public class MissionAttendanceCouponTests
 
 	// A class-up reports the class reached to Google Play's achievements, as a share of each goal.
 	[Fact]
-	public void J18_AClassUpIsReportedAsAchievementProgress()
+	public void AClassUpIsReportedAsAchievementProgress()
 	{
 		GameRun run = GameRun.ToMainScreen();
 		GPSManager.Instance.Achievements.Clear();
@@ -130,7 +130,7 @@ public class MissionAttendanceCouponTests
 
 	// The back key on the first start's tutorial marks it seen and opens the calendar.
 	[Fact]
-	public void J19_TheFirstCheckInGivesDayOneAndTheSameDayAgainGivesNothing()
+	public void TheFirstCheckInGivesDayOneAndTheSameDayAgainGivesNothing()
 	{
 		GameRun run = GameRun.ToMainScreen();
 		string s = Flat(run.Do("show " + POPUP, "key Escape", "wait 0.1", "show " + ATTEND));
@@ -150,7 +150,7 @@ public class MissionAttendanceCouponTests
 	}
 
 	[Fact]
-	public void J19_ANewDayOpensTheCalendarAtTheStartAndGivesTheNextDay()
+	public void ANewDayOpensTheCalendarAtTheStartAndGivesTheNextDay()
 	{
 		GameRun run = GameRun.ToMainScreen();
 		run.Do("key Escape", "wait 0.1", "click " + ATTEND + "/Exit", "wait 0.1", "click " + POPUP + "/AdvertisingPopup/Exit", "wait 0.1");
@@ -173,7 +173,7 @@ public class MissionAttendanceCouponTests
 	}
 
 	[Fact]
-	public void J20_AValidCouponIsAcceptedOnceAndItsRewardArrivesByMail()
+	public void AValidCouponIsAcceptedOnceAndItsRewardArrivesByMail()
 	{
 		GameRun run = GameRun.ToMainScreen();
 		run.Do("click " + INGAME + "/UI/Menu", "wait 0.1", "click " + POPUP + "/OptionPopup/Coupon", "wait 0.1");

@@ -1,4 +1,4 @@
-// J24 options, J25 save and backups, J26 season, J30 quit, J31 review, tutorial and stories:
+// Options, save and backups, season, quit, review, tutorial and stories:
 // each driven from the player's start as the player taps it.
 using System;
 using System.Net.Http;

@@ -1,4 +1,4 @@
-// J7 pets, J8 items and buffs: run from the main screen as the player taps them.
+// Pets, items and buffs: run from the main screen as the player taps them.
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;

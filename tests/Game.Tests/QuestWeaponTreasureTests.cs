@@ -1,4 +1,4 @@
-// J4, J5, J6 (issue 13): quests, weapons and treasures, as the player runs them from the main screen.
+// Quests, weapons and treasures, as the player runs them from the main screen.
 using SharpBag.Math;
 using Xunit;
 using static GameRun;

@@ -1,4 +1,4 @@
-// Issue 7: the rules of GameManager that the jobs rest on.
+// The rules of GameManager that the game's features rest on.
 using System;
 using Xunit;
 

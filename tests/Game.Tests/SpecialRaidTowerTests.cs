@@ -1,4 +1,4 @@
-// J14 special TV mode, J15 raids and the raid shop, J16 tower mode, as the player runs them from
+// Special TV mode, raids and the raid shop, tower mode, as the player runs them from
 // the main screen. A test may set the class, tickets or a saved progress through UserData first.
 using Soomla.Store;
 using Xunit;
@@ -63,7 +63,7 @@ public class SpecialRaidTowerTests
 	public void RaidGradeOneOpensAtTheFirstClassAndItsStonesBuyAPDSkillLevel()
 	{
 		GameRun run = GameRun.ToMainScreen();
-		UserData.GameData.Class = 1;	// the first class-up (J12)
+		UserData.GameData.Class = 1;	// the first class-up
 		UserData.GameData.UserRaidInfo[0].RaidGauge = "4990";	// earlier tries today nearly filled grade 1
 		string strOpen = run.Do("click " + UI + "/Mode/Raid", "wait 0.5", "click " + RAIDPOPUP + "/Token", "wait 0.5", "show " + RAIDPOPUP);
 		Assert.Contains("Text \"Enter with 1 keys\"", strOpen);

@@ -1,4 +1,4 @@
-// J1, J2: the start, as the player runs it from scene 0 against the game-server stand-in.
+// The start, as the player runs it from scene 0 against the game-server stand-in.
 using Xunit;
 
 public class StartTests

@@ -1,4 +1,4 @@
-// J9 cash store, J29 gift-coin shop, J28 video ads and partner offers, as the player runs them
+// Cash store, gift-coin shop, video ads and partner offers, as the player runs them
 // from the start against the game-server stand-in. Billing answers unpaid; only a test's own
 // SoomlaStore.TestNextPurchaseSucceeds lets one purchase through.
 using System.IO;
