@@ -73,8 +73,7 @@ public class GameAttach
 			// Only Hours, Minutes and Seconds are used, so days are dropped: 90061 seconds shows
 			// as 01:01:01.
 			string kString = string.Format("{0:D2}:{1:D2}:{2:D2}",mSpan.Hours, mSpan.Minutes, mSpan.Seconds); 
-			string kasd =  string.Format( LocaleManager.Instance.Text( m_aCountFormTID[ (int)eAttach ] ), kString);
-			return (kasd);
+			return string.Format( LocaleManager.Instance.Text( m_aCountFormTID[ (int)eAttach ] ), kString);
 		}
 		default:
 			return string.Format( LocaleManager.Instance.Text( m_aCountFormTID[ (int)eAttach ] ), mValue.ToString() );

@@ -2181,9 +2181,9 @@ public class InGameScene : MonoBehaviour
 				
 				// Cloak 7 boosts only the part of UserStat[7] above 1. For example, stat 1.5 with
 				// val2 20 gives 1.5 + 0.5 * 0.2 = 1.6.
-				decimal MulSalary = GameManager.UserStat[7] - 1.0M;
+				decimal DmgAddAboveOne = GameManager.UserStat[7] - 1.0M;
 				
-				decimal val3 = MulSalary * val2 * 0.01M;
+				decimal val3 = DmgAddAboveOne * val2 * 0.01M;
 				
 				TotalDamage = PlayerDamage * (BigDecimal)GameManager.UserStat[3] * (BigDecimal)ModeMultiple * (BigDecimal)(GameManager.UserStat[7] + val3) * (BigDecimal)AbilityMultiple * (BigDecimal)GameManager.ATKPOWER;
 			}
@@ -3167,9 +3167,9 @@ public class InGameScene : MonoBehaviour
 				decimal val = Cloak.Value;
 				decimal val2 = GameManager.SetClockValue(val, "4");
 				
-				float xxx = fValue * (float)(val2 * 0.01M);
+				float fBonus = fValue * (float)(val2 * 0.01M);
 				
-				fValue += xxx;
+				fValue += fBonus;
 			}
 
             return fValue;

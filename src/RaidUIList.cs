@@ -47,14 +47,14 @@ public class RaidUIList : MonoBehaviour {
 		}
 		// Health and gauge are parsed from their string forms so very large values can be divided
 		// as BigDecimal.
-		BigDecimal nnn =new BigDecimal(BigDecimal.ParseExponent(InGameScene.Instance.RaidHP.ToString()));
-		BigDecimal fff =new BigDecimal(BigDecimal.ParseExponent(InGameScene.Instance.RaidInfo.Gauge.ToString()));
-		NowValue = nnn / fff;
-		string bifValue = NowValue.ToString ();
+		BigDecimal raidHp =new BigDecimal(BigDecimal.ParseExponent(InGameScene.Instance.RaidHP.ToString()));
+		BigDecimal raidGauge =new BigDecimal(BigDecimal.ParseExponent(InGameScene.Instance.RaidInfo.Gauge.ToString()));
+		NowValue = raidHp / raidGauge;
+		string nowValueText = NowValue.ToString ();
 
 		// A ratio whose text contains a minus sign is shown as a full bar instead of a negative
 		// fill.
-		if (bifValue.Contains ("-")) {
+		if (nowValueText.Contains ("-")) {
 			GaugeBar.fillAmount =  1.0f;
 		} else {
 			GaugeBar.fillAmount = System.Convert.ToSingle (NowValue.ToString ());
@@ -152,12 +152,12 @@ public class RaidUIList : MonoBehaviour {
 			NowValue = (BigDecimal)0m;
 		}
 
-		string bifValue = NowValue.ToString ();
+		string nowValueText = NowValue.ToString ();
 
-		if (bifValue.Contains ("-")) {
+		if (nowValueText.Contains ("-")) {
 			GaugeBar.fillAmount =  1.0f;
 		} else {
-			GaugeBar.fillAmount = System.Convert.ToSingle (bifValue);
+			GaugeBar.fillAmount = System.Convert.ToSingle (nowValueText);
 		}	
 		GaugeText.text = GameManager.ChangeMoney(InGameScene.Instance.RaidHP.ToString())
 						+ " / " + GameManager.ChangeMoney(InGameScene.Instance.RaidInfo.Gauge.ToString());
