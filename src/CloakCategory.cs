@@ -1,5 +1,5 @@
 /// <summary>
-/// Cloak slot index (aCloakEquipInfo). A cloak's value goes through GameManager.SetClockValue with
+/// Cloak slot index (aCloakEquipInfo). A cloak's value goes through GameManager.GetCloakValue with
 /// its index plus one as the code ("7" for Spirit, "2" for Lranian, "10" for SpectacularSword).
 /// </summary>
 public enum CloakCategory
@@ -10,7 +10,7 @@ public enum CloakCategory
 };
 
 /// <summary>
-/// Cloak slot index of the ring that strengthens the key pet (SetClockValue code "4").
+/// Cloak slot index of the ring that strengthens the key pet (GetCloakValue code "4").
 /// </summary>
 public enum RingName
 {

@@ -953,7 +953,7 @@ public static class GameManager
 	/// Effect value (percent) of a worn cloak of that category ("1".."10"), held within the highest
 	/// value of that category's upgrade table.
 	/// </summary>
-	public static decimal SetClockValue(decimal mValue, string strCategory)
+	public static decimal GetCloakValue(decimal mValue, string strCategory)
 	{
 		int iCategory;
 		if (!int.TryParse(strCategory, out iCategory))

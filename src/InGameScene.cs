@@ -1507,7 +1507,7 @@ public class InGameScene : MonoBehaviour
                     {
                         decimal val = Cloak.Value;
 
-                        decimal val2 = GameManager.SetClockValue(val, "3");
+                        decimal val2 = GameManager.GetCloakValue(val, "3");
 
                         var effectExp = getExp * (BigDecimal)val2 * (BigDecimal)0.01M;
                         CharExp(getExp + effectExp);
@@ -1528,7 +1528,7 @@ public class InGameScene : MonoBehaviour
                     {
                         decimal val = Cloak.Value;
 
-                        BigDecimal val2 = GameManager.SetClockValue(val, "3");
+                        BigDecimal val2 = GameManager.GetCloakValue(val, "3");
 
                         var effectExp = getExp * val2 * (BigDecimal)0.01M;
                         CharExp(getExp + effectExp);
@@ -2142,7 +2142,7 @@ public class InGameScene : MonoBehaviour
 				{
 					decimal val = Cloak.Value;
 					
-					decimal val2 = GameManager.SetClockValue(val, "6");
+					decimal val2 = GameManager.GetCloakValue(val, "6");
 
 					Cloak5 = PlayerDamage * (BigDecimal)val2 * (BigDecimal)0.01M;
 				}
@@ -2177,7 +2177,7 @@ public class InGameScene : MonoBehaviour
 			{
 				decimal val = Cloak.Value;
 				
-				decimal val2 = GameManager.SetClockValue(val, "8");
+				decimal val2 = GameManager.GetCloakValue(val, "8");
 				
 				// Cloak 7 boosts only the part of UserStat[7] above 1. For example, stat 1.5 with
 				// val2 20 gives 1.5 + 0.5 * 0.2 = 1.6.
@@ -2202,7 +2202,7 @@ public class InGameScene : MonoBehaviour
         {
             decimal AddValue = Cloak.Value;
             
-            decimal val2 = GameManager.SetClockValue(AddValue, "1");
+            decimal val2 = GameManager.GetCloakValue(AddValue, "1");
             
             if (val2 > 0)
             {
@@ -2523,7 +2523,7 @@ public class InGameScene : MonoBehaviour
 						{
 							decimal AddValue = Cloak.Value;
 							
-							decimal val2 = GameManager.SetClockValue(AddValue, "1");
+							decimal val2 = GameManager.GetCloakValue(AddValue, "1");
 							
 							if (val2 > 0)
 							{
@@ -3165,7 +3165,7 @@ public class InGameScene : MonoBehaviour
 			if (Cloak.CloakEquip)
 			{
 				decimal val = Cloak.Value;
-				decimal val2 = GameManager.SetClockValue(val, "4");
+				decimal val2 = GameManager.GetCloakValue(val, "4");
 				
 				float fBonus = fValue * (float)(val2 * 0.01M);
 				
@@ -3183,7 +3183,7 @@ public class InGameScene : MonoBehaviour
         if (BonusCloak4.CloakEquip)
         {
             decimal val = BonusCloak4.Value;
-            decimal val2 = GameManager.SetClockValue(val, "5");
+            decimal val2 = GameManager.GetCloakValue(val, "5");
 							
             return mFilmCount * (BigDecimal)val2 * (BigDecimal)0.01M;
         }
@@ -3800,7 +3800,7 @@ public class InGameScene : MonoBehaviour
 						        {
 									decimal val = Cloak.Value;
                                 
-							        decimal val2 = GameManager.SetClockValue(val, "9");
+							        decimal val2 = GameManager.GetCloakValue(val, "9");
 						        		
 							        isCri = Pet_CriCheck((int)val2);
 							        
@@ -3896,7 +3896,7 @@ public class InGameScene : MonoBehaviour
                             {
                                 decimal val = Cloak.Value;
 
-                                decimal val2 = GameManager.SetClockValue(val, "9");
+                                decimal val2 = GameManager.GetCloakValue(val, "9");
 
                                 isCri = Pet_CriCheck((int)val2);
 

@@ -566,7 +566,7 @@ public class PetSc : MonoBehaviour
             if (Cloak.CloakEquip == true)
             {
                 decimal CValue = (decimal)UserData.GameData.UserCloakInfo[(int)RingName.RING_KEY].Value;
-                decimal CLevel = GameManager.SetClockValue(CValue, "4");
+                decimal CLevel = GameManager.GetCloakValue(CValue, "4");
                 PetData pet = null;
                 pet = DataReader.Instance.GetPetData(4, UserData.GameData.UserPetInfo[(int)PetType.PET_KEY].PetLevel);
                 double origin = pet.Key;

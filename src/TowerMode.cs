@@ -720,7 +720,7 @@ public class TowerMode : MonoBehaviour
             if (cloak.CloakEquip && cloak.Value > 0)
             {
                 var da9Count = (decimal)cloak.Value;
-                var proc = GameManager.SetClockValue(da9Count, "9");
+                var proc = GameManager.GetCloakValue(da9Count, "9");
                 bCri = InGameScene.Instance.Pet_CriCheck((int)proc);
                 // A cloak-driven critical replaces the pet-percent damage. It uses the full hero
                 // damage chain times the critical multiplier, without berserker.

@@ -497,11 +497,11 @@ public class UserData : MonoBehaviour {
                 if (_Cloak.Value > 0)
                 {
                     decimal temp1 = (decimal)_Cloak.Value;
-                    decimal max = GameManager.SetClockValue(temp1, "7");
+                    decimal max = GameManager.GetCloakValue(temp1, "7");
 
                     decimal temp2 = GameManager.UserStat[(int)Artifact.Nguyen] - (decimal)1;
                     // new decimal(1, 0, 0, false, 2) is 0.01. The cloak value, after
-                    // SetClockValue, therefore adds (stat - 1) * value percent on top of the
+                    // GetCloakValue, therefore adds (stat - 1) * value percent on top of the
                     // Nguyen stat.
                     decimal _TempFinal = temp2 * max * new decimal(1, 0, 0, false, 2);
 
@@ -542,7 +542,7 @@ public class UserData : MonoBehaviour {
         if (c.CloakEquip && c.Value > 0)
         {
             decimal temp1 = (decimal)c.Value;
-            decimal temp = GameManager.SetClockValue(temp1, "2");
+            decimal temp = GameManager.GetCloakValue(temp1, "2");
             // This bonus compounds on the ability total: value percent of the running AbilityBonus
             // is added. A value of 10 raises 120 to 132.
             BigDecimal LranianBonus = AbilityBonus * (BigDecimal)temp * (BigDecimal)new decimal(1, 0, 0, false, 2);
@@ -554,7 +554,7 @@ public class UserData : MonoBehaviour {
         if (d.CloakEquip && d.Value > 0)
         {
             decimal temp1 = (decimal)d.Value;
-            decimal tempvalue = GameManager.SetClockValue(temp1, "10");
+            decimal tempvalue = GameManager.GetCloakValue(temp1, "10");
             // This is applied after the Lranian bonus, so the two percentages multiply rather than
             // add. With 10 and 10, 120 becomes 132 and then 145.2.
             BigDecimal SpecBonus = AbilityBonus * (BigDecimal)tempvalue * (BigDecimal)new decimal(1, 0, 0, false, 2);
