@@ -226,10 +226,10 @@ public class CharInfoSc : MonoBehaviour
         else
             StatLabel[3].text = string.Format("{0}%", (int)((decimal)(GameManager.MOVESPEED - 1f) * 100));
         // Product of two multipliers, e.g. 1.1 * 1.2 = 1.32 shows 32%.
-        if (GameManager.UserStat[9] == 1)
+        if (GameManager.UserStat[(int)USERSTAT.ATTACK] == 1)
             StatLabel[4].text = "0%";
         else
-            StatLabel[4].text = string.Format("{0}%", (int)((1.0m * GameManager.UserStat[9] * UserData.GameData.UserAbility[3] - 1) * 100));
+            StatLabel[4].text = string.Format("{0}%", (int)((1.0m * GameManager.UserStat[(int)USERSTAT.ATTACK] * UserData.GameData.UserAbility[3] - 1) * 100));
 
         // Slot 5 holds the skill costume; its category only selects how many values fill the
         // localized text, and unknown categories use one value.

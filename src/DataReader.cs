@@ -1303,7 +1303,7 @@ public class DataReader : MonoBehaviour
 			// Quest keys are taken as 1..Count with no gaps, and UsetQuestInfo[i] belongs to key
 			// i+1. A missing key throws KeyNotFoundException.
 			QwestDataDic[i + 1].FirstGold += (GoldUp * QwestDataDic[i + 1].GoldUpgrade);
-			QwestDataDic[i + 1].FirstGold = (QwestDataDic[i + 1].FirstGold * GameManager.UserStat[5]);
+			QwestDataDic[i + 1].FirstGold = (QwestDataDic[i + 1].FirstGold * GameManager.UserStat[(int)USERSTAT.QUESTGOLD]);
 			// The buy cost is compounded here from the current BuyCost, so it must also start from
 			// the value restored from QwestOriginDic. ReSetQuestStat does that restore first.
 			SetQuestUpCost(i + 1);
@@ -1318,7 +1318,7 @@ public class DataReader : MonoBehaviour
 			// parsing its string form, and it leaves BuyCost untouched.
 			BigDecimal GoldUp = UserData.GameData.UsetQuestInfo[i].QuestLevel;
 			QwestDataDic[i + 1].FirstGold += (GoldUp * QwestDataDic[i + 1].GoldUpgrade);
-			QwestDataDic[i + 1].FirstGold = (QwestDataDic[i + 1].FirstGold * GameManager.UserStat[5]);
+			QwestDataDic[i + 1].FirstGold = (QwestDataDic[i + 1].FirstGold * GameManager.UserStat[(int)USERSTAT.QUESTGOLD]);
 		}
 	}
 	
@@ -1353,7 +1353,7 @@ public class DataReader : MonoBehaviour
 	{
 		// Adds one level of income, GoldUpgrade * UserStat[5], and then one level of cost. This
 		// matches one step of SetQuestData and SetQuestUpCost.
-		QwestDataDic[Index].FirstGold += (QwestDataDic[Index].GoldUpgrade) * GameManager.UserStat[5];
+		QwestDataDic[Index].FirstGold += (QwestDataDic[Index].GoldUpgrade) * GameManager.UserStat[(int)USERSTAT.QUESTGOLD];
 		ReSetQuestUpBuyCost(Index);
 	}
 	
@@ -1378,7 +1378,7 @@ public class DataReader : MonoBehaviour
 	
 	public BigDecimal NextQuestCost(int Index)
 	{
-		return QwestDataDic[Index].GoldUpgrade * GameManager.UserStat[5];
+		return QwestDataDic[Index].GoldUpgrade * GameManager.UserStat[(int)USERSTAT.QUESTGOLD];
 	}
 	
 	/// <summary>
@@ -1396,7 +1396,7 @@ public class DataReader : MonoBehaviour
 			if(UserData.GameData.UsetQuestInfo[i].QuestBuy)
 			{
 				decimal cTime = new decimal(QwestDataDic[i + 1].Second);
-				cTime *= GameManager.UserStat[11];
+				cTime *= GameManager.UserStat[(int)USERSTAT.QUEST_TIME];
 				decimal newtime = new decimal(0);
 				newtime = new decimal(1.0);
 				newtime = newtime / cTime;
@@ -1425,7 +1425,7 @@ public class DataReader : MonoBehaviour
 			if(UserData.GameData.UsetQuestInfo[i].QuestAble && UserData.GameData.UsetQuestInfo[i].QuestBuy)
 			{
 				decimal cTime = new decimal(QwestDataDic[i + 1].Second);
-				cTime *= GameManager.UserStat[11];
+				cTime *= GameManager.UserStat[(int)USERSTAT.QUEST_TIME];
 				decimal newtime = new decimal(0);
 				newtime = new decimal(1.0);
 				newtime = newtime / cTime;
@@ -1449,20 +1449,20 @@ public class DataReader : MonoBehaviour
 	/// </summary>
 	public void SaveWeaponStat()
 	{
-		OldStat = GameManager.UserStat[10];
+		OldStat = GameManager.UserStat[(int)USERSTAT.BUY_WEAPON];
 		for (int i = 0; i < WeaponDataDic.Count; i++) 
 		{
 			for (int j = 0; j < WeaponDataDic[i + 1].info.Count; j++) 
 			{
-				WeaponDataDic[i + 1].info[j].BigCost = WeaponDataDic[i + 1].info[j].BigCost * GameManager.UserStat[10];
+				WeaponDataDic[i + 1].info[j].BigCost = WeaponDataDic[i + 1].info[j].BigCost * GameManager.UserStat[(int)USERSTAT.BUY_WEAPON];
 			}
 		}
 	}
 	
 	public void SetWeaponList()
 	{
-		if (OldStat != GameManager.UserStat[10]) {
-			decimal factor = OldStat != 0 ? GameManager.UserStat[10] / OldStat : GameManager.UserStat[10];
+		if (OldStat != GameManager.UserStat[(int)USERSTAT.BUY_WEAPON]) {
+			decimal factor = OldStat != 0 ? GameManager.UserStat[(int)USERSTAT.BUY_WEAPON] / OldStat : GameManager.UserStat[(int)USERSTAT.BUY_WEAPON];
 			for (int i = 0; i < WeaponDataDic.Count; i++) 
 			{
 				for (int j = 0; j < WeaponDataDic[i + 1].info.Count; j++) 
@@ -1472,7 +1472,7 @@ public class DataReader : MonoBehaviour
 					WeaponDataDic[i + 1].info[j].BigCost = WeaponDataDic[i + 1].info[j].BigCost * factor;
 				}
 			}
-			OldStat = GameManager.UserStat[10];
+			OldStat = GameManager.UserStat[(int)USERSTAT.BUY_WEAPON];
 		}
 	}
 	
@@ -1813,7 +1813,7 @@ public class DataReader : MonoBehaviour
 			// A second, independent roll decides the normal box. UserStat[14] is a fraction scaled
 			// to the same 0..10000 range, so 0.05 passes for PerKind 0..500.
 			PerKind = UnityEngine.Random.Range(0, 10001);
-			if(PerKind <= GameManager.UserStat[14] * 10000)
+			if(PerKind <= GameManager.UserStat[(int)USERSTAT.TREASURE_TIME] * 10000)
 			{
 				//일반 보물
 				return 1;

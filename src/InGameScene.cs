@@ -1558,7 +1558,7 @@ public class InGameScene : MonoBehaviour
                     UserData.GameData.NG_EXP = 1;
                     NGExpObj.SetActive(false);
 
-                    BigDecimal AddUserCoin2 = RoundGetMoney * (BigDecimal)GameManager.UserStat[6] * (BigDecimal)addCoin;
+                    BigDecimal AddUserCoin2 = RoundGetMoney * (BigDecimal)GameManager.UserStat[(int)USERSTAT.COIN] * (BigDecimal)addCoin;
 
                     sbyte cAC5 = GameManager.AccessaryEquipSlot(5, false);
                     if (cAC5 >= 0)
@@ -2166,7 +2166,7 @@ public class InGameScene : MonoBehaviour
 
         decimal ModeMultiple = 1.0M + ((decimal)ClassInfo.Attack / 1000.0M);
         
-        decimal AbilityMultiple = UserData.GameData.UserAbility[0] + ((decimal)GameManager.CostumeUpgradeValue(GameManager.lpCurrentHero.aCostumeEquipInfo[0].ID, ABILITYTYPE.ATTACK, UserData.GameData.eCurrentHero) * 0.01M);
+        decimal AbilityMultiple = UserData.GameData.UserAbility[(int)USERABIL.DAMAGE] + ((decimal)GameManager.CostumeUpgradeValue(GameManager.lpCurrentHero.aCostumeEquipInfo[0].ID, ABILITYTYPE.ATTACK, UserData.GameData.eCurrentHero) * 0.01M);
         
         BigDecimal TotalDamage = PlayerDamage;
 
@@ -2181,20 +2181,20 @@ public class InGameScene : MonoBehaviour
 				
 				// Cloak 7 boosts only the part of UserStat[7] above 1. For example, stat 1.5 with
 				// val2 20 gives 1.5 + 0.5 * 0.2 = 1.6.
-				decimal DmgAddAboveOne = GameManager.UserStat[7] - 1.0M;
+				decimal DmgAddAboveOne = GameManager.UserStat[(int)USERSTAT.DMGADD] - 1.0M;
 				
 				decimal val3 = DmgAddAboveOne * val2 * 0.01M;
 				
-				TotalDamage = PlayerDamage * (BigDecimal)GameManager.UserStat[3] * (BigDecimal)ModeMultiple * (BigDecimal)(GameManager.UserStat[7] + val3) * (BigDecimal)AbilityMultiple * (BigDecimal)GameManager.ATKPOWER;
+				TotalDamage = PlayerDamage * (BigDecimal)GameManager.UserStat[(int)USERSTAT.DAMAGE] * (BigDecimal)ModeMultiple * (BigDecimal)(GameManager.UserStat[(int)USERSTAT.DMGADD] + val3) * (BigDecimal)AbilityMultiple * (BigDecimal)GameManager.ATKPOWER;
 			}
 			else
 			{
-				TotalDamage = PlayerDamage * (BigDecimal)GameManager.UserStat[3] * (BigDecimal)ModeMultiple * (BigDecimal)GameManager.UserStat[7] * (BigDecimal)AbilityMultiple * (BigDecimal)GameManager.ATKPOWER;
+				TotalDamage = PlayerDamage * (BigDecimal)GameManager.UserStat[(int)USERSTAT.DAMAGE] * (BigDecimal)ModeMultiple * (BigDecimal)GameManager.UserStat[(int)USERSTAT.DMGADD] * (BigDecimal)AbilityMultiple * (BigDecimal)GameManager.ATKPOWER;
 			}
 		}
 		else
 		{
-			TotalDamage = PlayerDamage * (BigDecimal)GameManager.UserStat[3] * (BigDecimal)ModeMultiple * (BigDecimal)GameManager.UserStat[7] * (BigDecimal)AbilityMultiple * (BigDecimal)GameManager.ATKPOWER;
+			TotalDamage = PlayerDamage * (BigDecimal)GameManager.UserStat[(int)USERSTAT.DAMAGE] * (BigDecimal)ModeMultiple * (BigDecimal)GameManager.UserStat[(int)USERSTAT.DMGADD] * (BigDecimal)AbilityMultiple * (BigDecimal)GameManager.ATKPOWER;
 		}
         
 		Cloak = GameManager.lpCurrentHero.aCloakEquipInfo[0];
@@ -2291,7 +2291,7 @@ public class InGameScene : MonoBehaviour
 
             if (isCri)
             {
-                Damage *= (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)ClassInfo.Critical / 1000.0M));
+                Damage *= (BigDecimal)(GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0M + ((decimal)ClassInfo.Critical / 1000.0M));
 
                 Damage *= new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero) / 100f));
             }
@@ -2306,11 +2306,11 @@ public class InGameScene : MonoBehaviour
             
             if (isCri)
             {
-                FontManager.Instance.CreateFont(0, 1, Damage.ToString(), true);
+                FontManager.Instance.CreateFont(0, (int)HitType.CRI, Damage.ToString(), true);
             }
             else
             {
-                FontManager.Instance.CreateFont(0, 0, Damage.ToString(), true);
+                FontManager.Instance.CreateFont(0, (int)HitType.HIT, Damage.ToString(), true);
             }
 
             if (RaidHP >= RaidInfo.Gauge)
@@ -2423,7 +2423,7 @@ public class InGameScene : MonoBehaviour
 						
 						if (isCri)
 						{
-							Damage *= (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)Class.Critical / 1000.0M));
+							Damage *= (BigDecimal)(GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0M + ((decimal)Class.Critical / 1000.0M));
 
                             Damage *= new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero) / 100f));
                         }
@@ -2464,11 +2464,11 @@ public class InGameScene : MonoBehaviour
 					
 					if (isCri)
 					{
-						FontManager.Instance.CreateFont(0, 1, Damage.ToString(), true);
+						FontManager.Instance.CreateFont(0, (int)HitType.CRI, Damage.ToString(), true);
 					}
 					else
 					{
-						FontManager.Instance.CreateFont(0, 0, Damage.ToString(), true);
+						FontManager.Instance.CreateFont(0, (int)HitType.HIT, Damage.ToString(), true);
 					}
 					HpLabel.text = GameManager.ChangeMoney(EnemyHp.ToString()) + "/" + GameManager.ChangeMoney(EnemyMainMaxHP.ToString());
 				}
@@ -2509,7 +2509,7 @@ public class InGameScene : MonoBehaviour
 						
 						if (isCri)
 						{
-							Damage *= (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)Class.Critical / 1000.0M));
+							Damage *= (BigDecimal)(GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0M + ((decimal)Class.Critical / 1000.0M));
 
                             Damage *= new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero) / 100f));
                         }
@@ -2561,11 +2561,11 @@ public class InGameScene : MonoBehaviour
 
 					if (isCri)
 					{
-						FontManager.Instance.CreateFont(0, 1, Damage.ToString(), true);
+						FontManager.Instance.CreateFont(0, (int)HitType.CRI, Damage.ToString(), true);
 					}
 					else
 					{
-						FontManager.Instance.CreateFont(0, 0, Damage.ToString(), true);
+						FontManager.Instance.CreateFont(0, (int)HitType.HIT, Damage.ToString(), true);
 					}
 					HpLabel.text = GameManager.ChangeMoney(SpecialEnemyHp.ToString()) + "/" + GameManager.ChangeMoney(EnemySpecialMaxHP.ToString());
 				}
@@ -2668,7 +2668,7 @@ public class InGameScene : MonoBehaviour
 				}
 
 				EnemyHp -= EnemyMainMaxHP * (BigDecimal)new decimal(GameManager.SETVALUE1[2] * 0.01f);		  
-				FontManager.Instance.CreateFont(0, 11, (EnemyMainMaxHP * (BigDecimal)new decimal(GameManager.SETVALUE1[2] * 0.01f)).ToString(), true);
+				FontManager.Instance.CreateFont(0, (int)HitType.DOGI, (EnemyMainMaxHP * (BigDecimal)new decimal(GameManager.SETVALUE1[2] * 0.01f)).ToString(), true);
 				return;
 			}
 		}
@@ -2689,7 +2689,7 @@ public class InGameScene : MonoBehaviour
                 var iPower = EnemyMainMaxHP * new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.INVINCIBLE, 1, GameManager.lpCurrentHero.eHero) * 0.01f));
 
                 EnemyHp -= iPower;
-                FontManager.Instance.CreateFont(0, 11, iPower.ToString(), true);
+                FontManager.Instance.CreateFont(0, (int)HitType.DOGI, iPower.ToString(), true);
                 return;
             }
         }
@@ -2775,7 +2775,7 @@ public class InGameScene : MonoBehaviour
 				}
 
 				SpecialEnemyHp -= EnemySpecialMaxHP * (BigDecimal)new decimal(GameManager.SETVALUE1[2] * 0.01f);
-				FontManager.Instance.CreateFont(0, 11, (EnemySpecialMaxHP * (BigDecimal)new decimal(GameManager.SETVALUE1[2] * 0.01f)).ToString(), true);
+				FontManager.Instance.CreateFont(0, (int)HitType.DOGI, (EnemySpecialMaxHP * (BigDecimal)new decimal(GameManager.SETVALUE1[2] * 0.01f)).ToString(), true);
 				return;
 			}
 		}
@@ -2789,7 +2789,7 @@ public class InGameScene : MonoBehaviour
                 var iPower = EnemySpecialMaxHP * new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.INVINCIBLE, 1, GameManager.lpCurrentHero.eHero) * 0.01f));
 
                 SpecialEnemyHp -= iPower;
-                FontManager.Instance.CreateFont(0, 11, iPower.ToString(), true);
+                FontManager.Instance.CreateFont(0, (int)HitType.DOGI, iPower.ToString(), true);
                 return;
             }
         }
@@ -3123,7 +3123,7 @@ public class InGameScene : MonoBehaviour
 	{
 		ClassData Class = DataReader.Instance.ClassDataDic[UserData.GameData.Class];
 
-		int iCri = (int)(GameManager.UserStat[8] * 1000M) + Class.Critical;
+		int iCri = (int)(GameManager.UserStat[(int)USERSTAT.CRITICAL] * 1000M) + Class.Critical;
 		int k = UnityEngine.Random.Range(1, 101);
 		
 		if (k < iCri)
@@ -3150,7 +3150,7 @@ public class InGameScene : MonoBehaviour
 	/// </summary>
 	public static float EndSeasonPetSlate()
     {
-		UserData.UserPet Skill3 = UserData.GameData.UserPetInfo[4];
+		UserData.UserPet Skill3 = UserData.GameData.UserPetInfo[(int)PetType.PET_KEY];
 		if (Skill3.PetBuy)
 		{
 			PetData Skill3_Data = DataReader.Instance.GetPetData(4, Skill3.PetLevel);
@@ -3160,7 +3160,7 @@ public class InGameScene : MonoBehaviour
 
 			float fValue = Skill3_Data.Key;
 			
-			UserData.UserCloak Cloak = GameManager.lpCurrentHero.aCloakEquipInfo[3];
+			UserData.UserCloak Cloak = GameManager.lpCurrentHero.aCloakEquipInfo[(int)RingName.RING_KEY];
 			
 			if (Cloak.CloakEquip)
 			{
@@ -3256,22 +3256,22 @@ public class InGameScene : MonoBehaviour
         if (UserData.GameData.UserTreasureInfo[2].TreasureBuy)
         {
             // Treasure 2 moves the table lookup forward by (stat - 1) * 1000 rows.
-            iMoreTreasureEnchant = (int)((GameManager.UserStat[2] - 1.0M) * 1000M) ;
+            iMoreTreasureEnchant = (int)((GameManager.UserStat[(int)USERSTAT.SEASON_FILM] - 1.0M) * 1000M) ;
         }
         
         BigDecimal FilmCount = 0;
         if (iCorrectDays + iMoreTreasureEnchant < DataReader.Instance.ReincarnationDataList.Count)
         {
             FilmCount = DataReader.Instance.ReincarnationDataDic[iCorrectDays + iMoreTreasureEnchant].Key * 
-                        (BigDecimal)GameManager.UserStat[0] * 
-                        (BigDecimal)GameManager.UserStat[1];
+                        (BigDecimal)GameManager.UserStat[(int)USERSTAT.FILM] * 
+                        (BigDecimal)GameManager.UserStat[(int)USERSTAT.GOLD_FILM];
         }
         else
         {
             // Past the table end, the last row is used.
             FilmCount = (int)(DataReader.Instance.ReincarnationDataDic[DataReader.Instance.ReincarnationDataList.Count].Key * 
-                              (BigDecimal)GameManager.UserStat[0] * 
-                              (BigDecimal)GameManager.UserStat[1]);
+                              (BigDecimal)GameManager.UserStat[(int)USERSTAT.FILM] * 
+                              (BigDecimal)GameManager.UserStat[(int)USERSTAT.GOLD_FILM]);
         }
 
         FilmCount += FilmCount * (BigDecimal)EndSeasonPetSlate();
@@ -3833,7 +3833,7 @@ public class InGameScene : MonoBehaviour
         
 										DamageCri *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS;
 							            
-							            Damage = DamageCri * (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)Class.Critical / 1000.0M));
+							            Damage = DamageCri * (BigDecimal)(GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0M + ((decimal)Class.Critical / 1000.0M));
 							        }
 						        }
 					        }
@@ -3929,7 +3929,7 @@ public class InGameScene : MonoBehaviour
 
 									DamageCri *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS;
 
-                                    Damage = DamageCri * (BigDecimal)(GameManager.UserStat[4] + 1.0M + ((decimal)Class.Critical / 1000.0M));
+                                    Damage = DamageCri * (BigDecimal)(GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0M + ((decimal)Class.Critical / 1000.0M));
                                 }
                             }
                         }

@@ -57,7 +57,7 @@ public class QuestTimeManager : MonoBehaviour
 			QuestTimer lpTimer = new QuestTimer() ;
 			// Base seconds are scaled by UserStat[11] and clamped to at least 1, e.g. 30 x 0.02 =
 			// 0.6 becomes 1.
-			float fValue = DataReader.Instance.QwestDataDic[i+1].Second * ( float )GameManager.UserStat[11] ;
+			float fValue = DataReader.Instance.QwestDataDic[i+1].Second * ( float )GameManager.UserStat[(int)USERSTAT.QUEST_TIME] ;
 			if( fValue < 1 ) fValue = 1 ;
 			lpTimer.fCoolTerm = fValue ;
 

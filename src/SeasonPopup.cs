@@ -80,7 +80,7 @@ public class SeasonPopup : MonoBehaviour
 			// A bought treasure at index 2 adds days from its stat: 1.05 gives (1.05 - 1) * 100 =
 			// 5 extra days.
 			if( UserData.GameData.UserTreasureInfo[ 2 ].TreasureBuy ) {
-					UpDay = (int)( (GameManager.UserStat[ 2 ] - 1.0m) * 100.0m );
+					UpDay = (int)( (GameManager.UserStat[(int)USERSTAT.SEASON_FILM] - 1.0m) * 100.0m );
 					Debug.LogFormat("Up Day : {0}", UpDay);
 				}
 			BigDecimal FilmCount;
@@ -89,12 +89,12 @@ public class SeasonPopup : MonoBehaviour
 			bool over = (BaseDay + UpDay) < DataReader.Instance.ReincarnationDataList.Count;
 			if(over)
 			{
-					FilmCount = ( DataReader.Instance.ReincarnationDataDic[BaseDay + UpDay].Key ) * (BigDecimal)GameManager.UserStat[ 0 ] * (BigDecimal)GameManager.UserStat[ 1 ];
+					FilmCount = ( DataReader.Instance.ReincarnationDataDic[BaseDay + UpDay].Key ) * (BigDecimal)GameManager.UserStat[(int)USERSTAT.FILM] * (BigDecimal)GameManager.UserStat[(int)USERSTAT.GOLD_FILM];
 				Debug.LogFormat("Film Count (case 1) {0}", FilmCount);
 			}
 			else
 			{
-					FilmCount = ( DataReader.Instance.ReincarnationDataDic[ DataReader.Instance.ReincarnationDataList.Count + UpDay ].Key ) * (BigDecimal)GameManager.UserStat[ 0 ] * (BigDecimal)GameManager.UserStat[ 1 ];
+					FilmCount = ( DataReader.Instance.ReincarnationDataDic[ DataReader.Instance.ReincarnationDataList.Count + UpDay ].Key ) * (BigDecimal)GameManager.UserStat[(int)USERSTAT.FILM] * (BigDecimal)GameManager.UserStat[(int)USERSTAT.GOLD_FILM];
 				Debug.LogFormat("Film Count (case 2) {0}", FilmCount);
 			}
 			string addFilmWihtPetStr = null;

@@ -637,7 +637,7 @@ public class TowerMode : MonoBehaviour
                 {
                     // The critical multiplier is stat + 1 + class critical/100. For example, 0.5 +
                     // 1 + 0.2 = 1.7, and the berserker percent is applied on top.
-                    mDamage *= (GameManager.UserStat[4] + 1.0m + ((decimal)lClassData.Critical / 100.0m));
+                    mDamage *= (GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0m + ((decimal)lClassData.Critical / 100.0m));
 
                     mDamage *= new SharpBag.Math.BigDecimal(1f + PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero, 0) / 100f);
                 }
@@ -751,7 +751,7 @@ public class TowerMode : MonoBehaviour
 
                     mDamage2 *= GameManager.COSTUMEUPGRADEBONUS;
 
-                    mDamage = mDamage2 * (GameManager.UserStat[4] + 1.0m + (decimal)lClassData.Critical / 100.0m);
+                    mDamage = mDamage2 * (GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0m + (decimal)lClassData.Critical / 100.0m);
                 }
             }
 

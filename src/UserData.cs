@@ -470,7 +470,7 @@ public class UserData : MonoBehaviour {
             ClassData _ClassData = DataReader.Instance.ClassDataDic[GameData.Class];
 
             if (GameData.UserTreasureInfo[(int)Artifact.Krishna].TreasureBuy)
-                _fClassHp = (float)(GameManager.UserStat[12] - (decimal)1) * 100 * ((_ClassData.Hp > 0 ? _ClassData.Hp : 1)/ 100.0f);
+                _fClassHp = (float)(GameManager.UserStat[(int)Artifact.Krishna] - (decimal)1) * 100 * ((_ClassData.Hp > 0 ? _ClassData.Hp : 1)/ 100.0f);
             else
                 _fClassHp = _ClassData.Hp;
 
@@ -482,7 +482,7 @@ public class UserData : MonoBehaviour {
             ClassData _ClassData = DataReader.Instance.ClassDataDic[GameData.Class];
 
             if (GameData.UserTreasureInfo[(int)Artifact.Krishna].TreasureBuy)
-                _fClassHp = (float)(GameManager.UserStat[12] - (decimal)1) * 100 * ((_ClassData.Hp > 0 ? _ClassData.Hp : 1) / 100.0f);
+                _fClassHp = (float)(GameManager.UserStat[(int)Artifact.Krishna] - (decimal)1) * 100 * ((_ClassData.Hp > 0 ? _ClassData.Hp : 1) / 100.0f);
             else
                 _fClassHp = _ClassData.Hp;
         }
