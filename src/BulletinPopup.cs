@@ -31,7 +31,7 @@ public class BulletinPopup : MonoBehaviour {
 	public static BulletinPopup Instance {
 		get {
 			if(_Instance == null) {
-				_Instance = FindObjectOfType<BulletinPopup>() as BulletinPopup;
+				_Instance = FindObjectOfType<BulletinPopup>();
 			}
 			return _Instance;
 		}

@@ -31,19 +31,19 @@ public class CharacterAnimator : MonoBehaviour
 
 	public enum AnimatorState
 	{
-		Idle = (int)0,
-		Move = (int)1,
-		Attack = (int)2,
-		Damage = (int)3,
-		Die = (int)4
+		Idle = 0,
+		Move = 1,
+		Attack = 2,
+		Damage = 3,
+		Die = 4
 	}
 
 	public enum TYPE
 	{
-		CHARACTER = (int)0,
-		PET = (int)1,
-		ENEMY = (int)2,
-		DRAGON = (int)3,
+		CHARACTER = 0,
+		PET = 1,
+		ENEMY = 2,
+		DRAGON = 3,
 
 	}
 

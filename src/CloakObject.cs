@@ -185,7 +185,7 @@ public class CloakObject : MonoBehaviour
             // equipping and unequipping need these calls.
             if (cindex == 1) //방어력 증가 망토
             {
-                decimal TempValue = GameManager.GetCloakValue((decimal)ObjectValue, "2");
+                decimal TempValue = GameManager.GetCloakValue(ObjectValue, "2");
                 Debug.Log("ObjectValue " + ObjectValue);
                 InGameScene.Instance.UserHpUp();
             }
@@ -204,7 +204,7 @@ public class CloakObject : MonoBehaviour
 
             if (cindex == 1) //방어력 증가 망토
             {
-                decimal TempValue = GameManager.GetCloakValue((decimal)ObjectValue, "2");
+                decimal TempValue = GameManager.GetCloakValue(ObjectValue, "2");
                 Debug.Log("ObjectValue " + ObjectValue);
                 InGameScene.Instance.UserHpUp();
             }

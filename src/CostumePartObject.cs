@@ -284,7 +284,7 @@ public class CostumePartObject : CostumeObject
 		else if(ObjectState == CostumeState.NeedEquip)
 		{
 			// Equip 착용
-			GameManager.SetCostumeInfo( ObjectType, scAccessaryExtendSlot, (int)ObjectIndex, lpPartData.Category );
+			GameManager.SetCostumeInfo( ObjectType, scAccessaryExtendSlot, ObjectIndex, lpPartData.Category );
 
 			// State is read back after SetCostumeInfo rather than set directly, so it reflects
 			// what was actually stored for the preview hero.

@@ -188,7 +188,7 @@ public class CostumeSetExObject : CostumeObject
 		else if(ObjectState == CostumeState.NeedEquip)
 		{
 			// set 인포 바로 입히기
-			GameManager.SetCostumeInfo( ObjectType, scAccessaryExtendSlot, (int)ObjectIndex, lpSetExData.iCategory );
+			GameManager.SetCostumeInfo( ObjectType, scAccessaryExtendSlot, ObjectIndex, lpSetExData.iCategory );
 			
 			m_eObjectState = GameManager.GetCostumeInfo ( ObjectIndex, CostumeList.Instance.ePreviewHero );
 			UIReset ( ObjectIndex );

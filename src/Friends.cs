@@ -255,7 +255,7 @@ public class FriendsListItem : MonoBehaviour
 	{
 		if((m_lpData.lpKakaoData != null) && (pParam.lUserID == m_lpData.lpKakaoData.lUserID) && m_lpThumnali)
 		{
-			m_lpThumnali.mainTexture = (Texture)pParam.lpThumbnailImg;
+			m_lpThumnali.mainTexture = pParam.lpThumbnailImg;
 		}
 	}
 }

@@ -52,7 +52,7 @@ public class FriendsListViewInvite : FriendsListView
             {
                 if (mNortifyTarget)
                 {
-                    mNortifyTarget.SendMessage("MsgChangeMessage", (string)string.Empty);
+                    mNortifyTarget.SendMessage("MsgChangeMessage", string.Empty);
                 }
             }
             else

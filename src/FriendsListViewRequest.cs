@@ -49,7 +49,7 @@ public class FriendsListViewRequest : FriendsListView
             {
                 if (mNortifyTarget)
                 {
-                    mNortifyTarget.SendMessage("MsgChangeMessage", (string)string.Empty);
+                    mNortifyTarget.SendMessage("MsgChangeMessage", string.Empty);
                 }
             }
             else

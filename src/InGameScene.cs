@@ -2300,7 +2300,7 @@ public class InGameScene : MonoBehaviour
             {
                 Damage *= (BigDecimal)GameManager.g_aACInfluence[iACMultySlot].mValue;
             }
-            Damage *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS;
+            Damage *= GameManager.COSTUMEUPGRADEBONUS;
 
             RaidHP += Damage;
             
@@ -2428,7 +2428,7 @@ public class InGameScene : MonoBehaviour
                             Damage *= new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero) / 100f));
                         }
 
-						Damage *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS; 
+						Damage *= GameManager.COSTUMEUPGRADEBONUS; 
 
                         EnemyHp -= Damage;
 					}
@@ -2514,7 +2514,7 @@ public class InGameScene : MonoBehaviour
                             Damage *= new SharpBag.Math.BigDecimal(1 + (PDSkillHelper.StatValue(PDSKILL.BERSERKER, 0, GameManager.lpCurrentHero.eHero) / 100f));
                         }
 						
-						Damage *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS;
+						Damage *= GameManager.COSTUMEUPGRADEBONUS;
 						
 						// Special mode reads cloak 0 from the user save; the other modes read it
 						// from the current hero.
@@ -3831,7 +3831,7 @@ public class InGameScene : MonoBehaviour
 								            DamageCri *= (BigDecimal)new decimal(GameManager.SETVALUE1[1]);
 							            }
         
-										DamageCri *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS;
+										DamageCri *= GameManager.COSTUMEUPGRADEBONUS;
 							            
 							            Damage = DamageCri * (BigDecimal)(GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0M + ((decimal)Class.Critical / 1000.0M));
 							        }
@@ -3927,7 +3927,7 @@ public class InGameScene : MonoBehaviour
                                         DamageCri *= (BigDecimal)new decimal(GameManager.SETVALUE1[1]);
                                     }
 
-									DamageCri *= (BigDecimal)GameManager.COSTUMEUPGRADEBONUS;
+									DamageCri *= GameManager.COSTUMEUPGRADEBONUS;
 
                                     Damage = DamageCri * (BigDecimal)(GameManager.UserStat[(int)USERSTAT.CDMG] + 1.0M + ((decimal)Class.Critical / 1000.0M));
                                 }

@@ -565,7 +565,7 @@ public class PetSc : MonoBehaviour
             UserData.UserCloak Cloak = GameManager.lpCurrentHero.aCloakEquipInfo[(int)RingName.RING_KEY];
             if (Cloak.CloakEquip == true)
             {
-                decimal CValue = (decimal)UserData.GameData.UserCloakInfo[(int)RingName.RING_KEY].Value;
+                decimal CValue = UserData.GameData.UserCloakInfo[(int)RingName.RING_KEY].Value;
                 decimal CLevel = GameManager.GetCloakValue(CValue, "4");
                 PetData pet = null;
                 pet = DataReader.Instance.GetPetData(4, UserData.GameData.UserPetInfo[(int)PetType.PET_KEY].PetLevel);

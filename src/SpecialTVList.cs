@@ -351,7 +351,7 @@ public class SpecialTVList : MonoBehaviour
         else
         {
 
-            UserData.GameData.UserJewel = (int)(UserData.GameData.UserJewel - GameManager.SPECIALJEWEL);
+            UserData.GameData.UserJewel = UserData.GameData.UserJewel - GameManager.SPECIALJEWEL;
             InGameScene.Instance.ReTextLabel();
             FontManager.Instance.CreateFont(1, 5, GameManager.SPECIALJEWEL.ToString(), true);
         }
@@ -639,7 +639,7 @@ public class SpecialTVList : MonoBehaviour
 
         if(iGemSum > 0)
         {
-            UserData.GameData.UserJewel = (int)(UserData.GameData.UserJewel + iGemSum);
+            UserData.GameData.UserJewel = UserData.GameData.UserJewel + iGemSum;
             FontManager.Instance.CreateFont(0, 5, iGemSum.ToString(), true);
         }
 

@@ -108,7 +108,7 @@ public class TowerUpgradeData
 				{
 					Cost m_Info = new Cost ();
 					m_Info.eType = types [i];
-					m_Info.fStart = (float)Convert.ToSingle (rReader.ReadString (), CultureInfo.InvariantCulture);
+					m_Info.fStart = Convert.ToSingle (rReader.ReadString (), CultureInfo.InvariantCulture);
 					m_Info.fIncrease = Convert.ToSingle (rReader.ReadString (), CultureInfo.InvariantCulture) * 0.01f;
 					
 					m_tmpData.aCost.Add (m_Info);

@@ -496,7 +496,7 @@ public class UserData : MonoBehaviour {
             {
                 if (_Cloak.Value > 0)
                 {
-                    decimal temp1 = (decimal)_Cloak.Value;
+                    decimal temp1 = _Cloak.Value;
                     decimal max = GameManager.GetCloakValue(temp1, "7");
 
                     decimal temp2 = GameManager.UserStat[(int)Artifact.Nguyen] - (decimal)1;
@@ -541,7 +541,7 @@ public class UserData : MonoBehaviour {
         UserCloak c = GameManager.lpCurrentHero.aCloakEquipInfo[(int)CloakCategory.Lranian];
         if (c.CloakEquip && c.Value > 0)
         {
-            decimal temp1 = (decimal)c.Value;
+            decimal temp1 = c.Value;
             decimal temp = GameManager.GetCloakValue(temp1, "2");
             // This bonus compounds on the ability total: value percent of the running AbilityBonus
             // is added. A value of 10 raises 120 to 132.
@@ -553,7 +553,7 @@ public class UserData : MonoBehaviour {
         UserCloak d = GameManager.lpCurrentHero.aCloakEquipInfo[(int)CloakCategory.SpectacularSword];
         if (d.CloakEquip && d.Value > 0)
         {
-            decimal temp1 = (decimal)d.Value;
+            decimal temp1 = d.Value;
             decimal tempvalue = GameManager.GetCloakValue(temp1, "10");
             // This is applied after the Lranian bonus, so the two percentages multiply rather than
             // add. With 10 and 10, 120 becomes 132 and then 145.2.

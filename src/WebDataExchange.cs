@@ -231,34 +231,34 @@ public class WebServerInfo
 
         if (lpAttachJson != null)
         {
-            alpBuff[0] = (lpAttachJson.HasField("COIN")) ? lpAttachJson["COIN"].GetDecimalValue() : (decimal)0;
-            alpBuff[1] = (lpAttachJson.HasField("HEART")) ? lpAttachJson.GetDecimalValue("HEART") : (decimal)0;
-            alpBuff[2] = (lpAttachJson.HasField("SLATE")) ? lpAttachJson.GetDecimalValue("SLATE") : (decimal)0;
-            alpBuff[3] = (lpAttachJson.HasField("GIFTCON")) ? lpAttachJson.GetDecimalValue("GIFTCON") : (decimal)0;
+            alpBuff[0] = (lpAttachJson.HasField("COIN")) ? lpAttachJson["COIN"].GetDecimalValue() : 0;
+            alpBuff[1] = (lpAttachJson.HasField("HEART")) ? lpAttachJson.GetDecimalValue("HEART") : 0;
+            alpBuff[2] = (lpAttachJson.HasField("SLATE")) ? lpAttachJson.GetDecimalValue("SLATE") : 0;
+            alpBuff[3] = (lpAttachJson.HasField("GIFTCON")) ? lpAttachJson.GetDecimalValue("GIFTCON") : 0;
 
             // Slot order is not field order: B goes to 5 and G to 6, and below SLATEx2 goes to 14
             // and EXPx2 to 15. Readers index by slot, so keep these pairs as they are.
-            alpBuff[4] = (lpAttachJson.HasField("R")) ? lpAttachJson.GetDecimalValue("R") : (decimal)0;
-            alpBuff[6] = (lpAttachJson.HasField("G")) ? lpAttachJson.GetDecimalValue("G") : (decimal)0;
-            alpBuff[5] = (lpAttachJson.HasField("B")) ? lpAttachJson.GetDecimalValue("B") : (decimal)0;
-            alpBuff[7] = (lpAttachJson.HasField("KEY")) ? lpAttachJson.GetDecimalValue("KEY") : (decimal)0;
-            alpBuff[8] = (lpAttachJson.HasField("HONOR")) ? lpAttachJson.GetDecimalValue("HONOR") : (decimal)0;
+            alpBuff[4] = (lpAttachJson.HasField("R")) ? lpAttachJson.GetDecimalValue("R") : 0;
+            alpBuff[6] = (lpAttachJson.HasField("G")) ? lpAttachJson.GetDecimalValue("G") : 0;
+            alpBuff[5] = (lpAttachJson.HasField("B")) ? lpAttachJson.GetDecimalValue("B") : 0;
+            alpBuff[7] = (lpAttachJson.HasField("KEY")) ? lpAttachJson.GetDecimalValue("KEY") : 0;
+            alpBuff[8] = (lpAttachJson.HasField("HONOR")) ? lpAttachJson.GetDecimalValue("HONOR") : 0;
 
-            alpBuff[9] = (lpAttachJson.HasField("BUFF")) ? lpAttachJson.GetDecimalValue("BUFF") : (decimal)0;
-            alpBuff[10] = (lpAttachJson.HasField("AUTO")) ? lpAttachJson.GetDecimalValue("AUTO") : (decimal)0;
-            alpBuff[11] = (lpAttachJson.HasField("PASSION")) ? lpAttachJson.GetDecimalValue("PASSION") : (decimal)0;
+            alpBuff[9] = (lpAttachJson.HasField("BUFF")) ? lpAttachJson.GetDecimalValue("BUFF") : 0;
+            alpBuff[10] = (lpAttachJson.HasField("AUTO")) ? lpAttachJson.GetDecimalValue("AUTO") : 0;
+            alpBuff[11] = (lpAttachJson.HasField("PASSION")) ? lpAttachJson.GetDecimalValue("PASSION") : 0;
 
-            alpBuff[12] = (lpAttachJson.HasField("SHOPBUFF")) ? lpAttachJson.GetDecimalValue("SHOPBUFF") : (decimal)0;
-            alpBuff[13] = (lpAttachJson.HasField("SHOPAUTO")) ? lpAttachJson.GetDecimalValue("SHOPAUTO") : (decimal)0;
+            alpBuff[12] = (lpAttachJson.HasField("SHOPBUFF")) ? lpAttachJson.GetDecimalValue("SHOPBUFF") : 0;
+            alpBuff[13] = (lpAttachJson.HasField("SHOPAUTO")) ? lpAttachJson.GetDecimalValue("SHOPAUTO") : 0;
 
-            alpBuff[15] = (lpAttachJson.HasField("EXPx2")) ? lpAttachJson.GetDecimalValue("EXPx2") : (decimal)0;
-            alpBuff[14] = (lpAttachJson.HasField("SLATEx2")) ? lpAttachJson.GetDecimalValue("SLATEx2") : (decimal)0;
+            alpBuff[15] = (lpAttachJson.HasField("EXPx2")) ? lpAttachJson.GetDecimalValue("EXPx2") : 0;
+            alpBuff[14] = (lpAttachJson.HasField("SLATEx2")) ? lpAttachJson.GetDecimalValue("SLATEx2") : 0;
         }
         else
         {
             for (int i = 0; i < alpBuff.Length; ++i)
             {
-                alpBuff[i] = (decimal)0;
+                alpBuff[i] = 0;
             }
         }
 
