@@ -107,19 +107,6 @@ public class RaidOpenPopup : MonoBehaviour {
 			RaidRockImg [i].gameObject.SetActive(true);
 			RaidClearImg [i].gameObject.SetActive(false);
 
-            // This unlock check uses m_iMode, which is still 0 here; NowDataInfo refreshes the
-            // grade locks for the current mode later.
-            if (i + 1 <= UserData.GameData.aUserRaidLevel[m_iMode])
-			{
-				RaidGradeObj[i].transform.FindChild("Rock2").gameObject.SetActive (false);
-				UIEventListener.Get (RaidGradeObj [i]).onClick = RaidSelectClick;
-			}
-			else
-			{
-				RaidGradeObj[i].transform.FindChild("Rock2").gameObject.SetActive (true);
-				UIEventListener.Get (RaidGradeObj [i]).onClick = null;
-			}
-
 			// Enables the Item_1..Item_n children, where n is RaidItemImg.Length; RaidResultItem
 			// later hides the reward slots that have no reward.
 			for(int j = 0; j <RaidItemImg.Length; j++){
