@@ -125,10 +125,9 @@ public class CostumeSetExUpgradePopup : MonoBehaviour
 
         if (m_lpUpgradeInfo.Level < m_lpCostumeSetExData.iMaxLevel)
         {
-            // Both lines add to iAttack0, including the hit-point line. The upgrade value is
-            // looked up for the level that would be reached next.
+            // The upgrade value is looked up for the level that would be reached next.
             m_aUpgradeLabel[0].text = string.Format(LocaleManager.Instance.Text(44), (m_lpCostumeSetExData.iAttack0 + DataReader.Instance.CostumeUpgradeValue(ID, ABILITYTYPE.ATTACK, 0, iNextLevel)).ToString());
-            m_aUpgradeLabel[1].text = string.Format(LocaleManager.Instance.Text(45), (m_lpCostumeSetExData.iAttack0 + DataReader.Instance.CostumeUpgradeValue(ID, ABILITYTYPE.HITPOINT, 0, iNextLevel)).ToString());
+            m_aUpgradeLabel[1].text = string.Format(LocaleManager.Instance.Text(45), (m_lpCostumeSetExData.iHP0 + DataReader.Instance.CostumeUpgradeValue(ID, ABILITYTYPE.HITPOINT, 0, iNextLevel)).ToString());
         }
         else
         {

@@ -160,7 +160,7 @@ public class CostumeHeroSkillTests
 		Has(s, "SuitBasic");
 		s = run.Do("show " + COSTUME + "/Parts/Set", "click " + Row("Set", 40000) + "/UpBtn", "wait 0.1", "show " + POPUP);
 		Has(s, "Name \"Red suit\"");
-		Has(s, "CostumeSetExUpgradePopup");
+		Has(s, "CostumeSetExUpgradePopup", "HP \"HP +22%\"");
 		run.Do("click " + POPUP + "/CostumeSetExUpgradePopup/Exit", "wait 0.1");
 
 		s = run.Do("click " + COSTUME + "/Man", "wait 0.1", "show " + HEROPOINT);
