@@ -541,6 +541,7 @@ public class DataManager : MonoBehaviour
 		{
 			// 데이터 로드
 			BinaryFormatter	Decodeformatter = new BinaryFormatter();
+			Decodeformatter.Binder = new SaveDataBinder();
 			MemoryStream	Decodedata = new MemoryStream(Convert.FromBase64String(sValue));
 			Hashtable	LoadList = new Hashtable();
 			LoadList = (Hashtable)Decodeformatter.Deserialize(Decodedata);
@@ -750,6 +751,7 @@ public class DataManager : MonoBehaviour
 	{
 		// 데이터 로드
 		BinaryFormatter	Decodeformatter = new BinaryFormatter();
+		Decodeformatter.Binder = new SaveDataBinder();
 		MemoryStream	Decodedata = new MemoryStream(Data);
 		Hashtable	LoadList = new Hashtable();
 

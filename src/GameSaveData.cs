@@ -1316,6 +1316,7 @@ public class GameSaveData
 		}
 		
 		IFormatter rFormatter					= new BinaryFormatter();
+		rFormatter.Binder						= new SaveDataBinder();
 		MemoryStream rStream					= new MemoryStream(apBytes);
 		
 		Hashtable rDataInfo						= new Hashtable();
