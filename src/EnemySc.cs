@@ -114,13 +114,12 @@ public class EnemySc : MonoBehaviour {
                 yield return new WaitForSeconds(UnityEngine.Random.Range(0.02f, 0.1f));
             }
 
-            AniPlay(ENEMY_TYPE.ATTACK);
-
-            // Die() sets eType to DIE, which is what ends the loop. AniPlay(ATTACK) has just set
-            // the state back to ATTACK, so a death that happens during a wait can be overwritten
-            // before this check sees it.
+            // Die() sets eType to DIE, which is what ends the loop. The check comes before
+            // AniPlay(ATTACK), which sets the state back to ATTACK.
             if (eType == ENEMY_TYPE.DIE)
                 break;
+
+            AniPlay(ENEMY_TYPE.ATTACK);
             yield return null;
         }
     }
