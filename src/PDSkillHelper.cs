@@ -19,11 +19,11 @@ public class PDSkillHelper
             if (lpData != null)
             {
                 // At level 0 or below, the hero's factor for this skill is truncated to int and
-                // added. Otherwise the value is doubled.
+                // added. Otherwise the value is scaled by that factor.
                 if (lpSkillInfo.iLevel <= 0)
                     fValue += (int)lpData.rafSkillFactor[(int)eSkill];
                 else
-                    fValue *= 2.0f;
+                    fValue *= lpData.rafSkillFactor[(int)eSkill];
             }
         }
         return fValue;
